@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds the inspector height range from minRespawnY to maxRespawnY.
+/// </summary>
+public class CanBeTriggeredSpawnerRandomHeight : CanBeTriggeredSpawner
+{
+	[Header("CanBeTriggeredSpawnerRandomHeight")]
+	public float maxRespawnY = 8f;
+
+	public float minRespawnY = 4f;
+
+}

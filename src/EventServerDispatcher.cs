@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Singleton that declares no members.
+/// </summary>
+public class EventServerDispatcher : Singleton<EventServerDispatcher>
+{
+
+}

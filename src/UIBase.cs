@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty MonoBehaviour base for interface scripts.
+/// </summary>
+public class UIBase : MonoBehaviour
+{
+}
