@@ -12,11 +12,11 @@ public class CanBeTriggeredReduceCollectBooster : CanBeTriggeredAddDamageBooster
 		// items must hold at least one element, or this line throws.
 		if (items[0] is IngameCollectables)
 		{
-			if ((IngameCollectables)items[0] == IngameCollectables.magicBook)
+			if ((IngameCollectables)items[0] == IngameCollectables.NoDoubleJumping)
 			{
 				StartCoroutine(NoDoubleJumpSequence());
 			}
-			if ((IngameCollectables)items[0] == IngameCollectables.horn)
+			if ((IngameCollectables)items[0] == IngameCollectables.Silent)
 			{
 				StartCoroutine(SilentSequence());
 			}

@@ -91,7 +91,7 @@ public abstract class CanBeTriggeredShieldBooster : CanBeTriggeredFollowerSpawne
 		yield return EnableShield(true);
 		float time = currentAttributes[0];
 		// The shield ends early as soon as the player's vitality status leaves Normal.
-		while (time > 0f && player.VitalityStatus == VitalityStatus.Normal)
+		while (time > 0f && player.VitalityStatus == BattleEntity.EntityVitalityStatus.Alive)
 		{
 			time -= Time.deltaTime;
 			yield return null;

@@ -189,7 +189,7 @@ public class Cannon : MonoBehaviour
 		PlayerTarget target = SceneSingletonRequireExisting<IngameController>.Instance.playerTarget;
 		target.Paused = true;
 		player.IsReservedForCarrying = true;
-		player.MakeCharacterCarried(value: true);
+		player.MakeCharacterCarried(true);
 		player.ForceUnmount();
 		player.Invincible = true;
 		// The hero is made carried, unmounted and invincible before the pull, so nothing can hit
@@ -208,7 +208,7 @@ public class Cannon : MonoBehaviour
 		target.AddTemporarySpeedModifier(speedAddition);
 		SceneSingletonRequireExisting<IngameController>.Instance.gapFillController.ActivateFillGaps();
 		yield return spawner.StartCoroutine(FlightSequence(player, target));
-		player.MakeCharacterCarried(value: false);
+		player.MakeCharacterCarried(false);
 		player.IsReservedForCarrying = false;
 		target.AddTemporarySpeedModifier(0f - speedAddition);
 		spawner.StartCoroutine(player.Land());

@@ -206,7 +206,7 @@ public class CardDealHandler
     Singleton<GameController>.Instance.ServerHandler.DoRequest(request, onSuccess, true);
   }
 
-  public void CardRead(int listId, Action<int> callback)
+  public void CardRead(int listId = 3, Action<int> callback = null)
   {
     List<string> newCardList = Singleton<GameState>.Instance.cardManage.getNeedReadCards(listId);
     // With nothing to read no request is sent and the callback is never invoked.

@@ -142,7 +142,7 @@ public class ClassicHandler
 
                 if (json.ContainsKey("rewards"))
                 {
-                    rewardContents = GetAwardDatas.GetResourceContent(json.GetArray("rewards"));
+                    rewardContents = Utility.LoadResourceContents(json.GetArray("rewards"));
                 }
 
                 if (ClassicNewScoreListeners != null && IsLastNewRecord)

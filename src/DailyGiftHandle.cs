@@ -83,7 +83,7 @@ public class DailyGiftHandle
                         ResourceContent content = new ResourceContent();
                         content.id = entry.Obj.GetString("id");
                         // Unknown type strings fall back to ResourceType.consumable.
-                        content.type = UtilityFunctions.StringToEnum(entry.Obj.GetString("type"), ResourceType.consumable, true);
+                        content.type = UtilityFunctions.StringToEnum(entry.Obj.GetString("type"), ResourceType.CONSUMABLES, true);
                         content.amount = (int)entry.Obj.GetNumber("amount");
                         rewardData.Add(content);
                     }
@@ -115,7 +115,7 @@ public class DailyGiftHandle
                 {
                     ResourceContent content = new ResourceContent();
                     content.id = entry.Obj.GetString("id");
-                    content.type = UtilityFunctions.StringToEnum(entry.Obj.GetString("type"), ResourceType.consumable, true);
+                    content.type = UtilityFunctions.StringToEnum(entry.Obj.GetString("type"), ResourceType.CONSUMABLES, true);
                     content.amount = (int)entry.Obj.GetNumber("amount");
                     addRewardData.Add(content);
                 }

@@ -158,7 +158,7 @@ public class FeverController : SceneSingleton<FeverController> {
         // A pending fever waits here while the player is not alive instead of being dropped, and
         // it starts on the first frame the player is alive again.
         if (SceneSingletonRequireExisting<IngameController>.Instance.Player.VitalityStatus !=
-            Entity.VitalityStatusType.Alive) {
+            BattleEntity.EntityVitalityStatus.Alive) {
             return;
         }
 

@@ -32,6 +32,7 @@ public enum GameEvent {
     /// Zero is default(GameEvent), so an unset field reads as Dummy rather than as a real event.
     /// </summary>
     Dummy = 0,
+    None = -1,
 
     #region worldevents
     /// <summary>

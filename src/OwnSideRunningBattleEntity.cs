@@ -2,6 +2,7 @@ using System.Collections;
 using FMODUnity;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using VitalityStatus = BattleEntity.EntityVitalityStatus;
 
 public abstract class OwnSideRunningBattleEntity : OwnSideBattleEntity
 {

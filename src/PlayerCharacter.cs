@@ -1024,7 +1024,7 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
     /// Pause all player skills except the "exception". For example, sometimes the player gets trapped in a spider net, but we don't want to pause the extension booster
     /// </summary>
     /// <param name="exception">The booster that keeps running.</param>
-    public void PauseSkills(Booster exception)
+    public void PauseSkills(Booster exception = null)
     {
         var boosters = SceneSingletonRequireExisting<IngameController>.Instance.BoosterInstances;
         foreach (Booster booster in boosters)

@@ -43,6 +43,7 @@ public enum PurchaseType {
     coinOffer2 = 49,
     coinOffer3 = 50,
     coinOffer4 = 51,
+    cardOffer2 = 52,
 
     // SECTION CONSUMABLES 150-159
     dashBoostConsumable = 150,

@@ -32,6 +32,7 @@ public enum ResourceType {
     EPIC_CARD = (int)ResourceTypeGroup.CardsType + 0x06,
     FREE_CARDS = (int)ResourceTypeGroup.CardsType + 0x07,
     SRND_CARD = (int)ResourceTypeGroup.CardsType + 0x08,
+    MINONS = (int)ResourceTypeGroup.CardsType,
 
     /** all consumables */
     CONSUMABLES = (int)ResourceTypeGroup.ConsumableType + 0x01,

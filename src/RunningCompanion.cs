@@ -120,7 +120,7 @@ public class RunningCompanion : OwnSideRunningBattleEntity, IBoosterAttributeRec
 
 	protected override void Update() {
 		// Skips all logic unless alive, not carried, and the mover has started.
-		if (VitalityStatus != VitalityStatus.Alive || CurrentState == CharacterState.Carried || !mover.MovingStarted) {
+		if (VitalityStatus != EntityVitalityStatus.Alive || CurrentState == CharacterState.Carried || !mover.MovingStarted) {
 			return;
 		}
 		CheckForAction();

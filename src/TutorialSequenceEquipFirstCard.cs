@@ -33,7 +33,7 @@ public class TutorialSequenceEquipFirstCard : CustomSequence
     private IEnumerator ShowOnUI()
     {
         // Open checkpoint ready, check bag view
-        SceneSingleton<UIManage>.Instance.OpenCheckPointsReady(open: true);
+        SceneSingleton<UIManage>.Instance.OpenCheckPointsReady(isPve: true);
         checkpointReady = SceneSingleton<UIManage>.Instance.checkPointScript;
         StartCoroutine(WaitForUISequence());
         // Each bare yield return null parks the coroutine until

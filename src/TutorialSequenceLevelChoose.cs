@@ -52,7 +52,7 @@ public class TutorialSequenceLevelChoose : CustomSequence
         // opened, so that screen shows the chosen level.
         SceneSingleton<WeldarixAnalytics>.Instance.CommonEvent("tutorial_choose_third_level", true);
         Singleton<GameState>.Instance.pveHandler.SetSelectLevel(0, 0, 2);
-        SceneSingleton<UIManage>.Instance.OpenCheckPointsReady(open: true);
+        SceneSingleton<UIManage>.Instance.OpenCheckPointsReady(isPve: true);
         SceneSingleton<UIManage>.Instance.HideTutorial();
 
         StartCoroutine(WaitForUISequence());

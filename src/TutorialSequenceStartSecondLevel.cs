@@ -4,7 +4,7 @@ using Facebook.MiniJSON;
 
 /// <summary>
 /// Starts story level index 1 of region 0 at the default difficulty; runs after
-/// TutorialSequenceEquipCard.
+/// TutorialSequenceEquipFirstCard.
 /// </summary>
 public class TutorialSequenceStartSecondLevel : CustomSequence
 {
@@ -25,7 +25,7 @@ public class TutorialSequenceStartSecondLevel : CustomSequence
     {
         get
         {
-            return typeof(TutorialSequenceEquipCard).ToString();
+            return typeof(TutorialSequenceEquipFirstCard).ToString();
         }
     }
 

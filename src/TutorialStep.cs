@@ -13,7 +13,7 @@ public class TutorialStep : MonoBehaviour
 			player = coll.transform.parent.GetComponent<BoostablePlayerCharacter>();
 		}
 		// A dead player entering the trigger does not change the step.
-		if (player == null || player.VitalityStatus != CharacterVitality.Alive)
+		if (player == null || player.VitalityStatus != BattleEntity.EntityVitalityStatus.Alive)
 		{
 			return;
 		}

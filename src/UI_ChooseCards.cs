@@ -118,7 +118,7 @@ public class UI_ChooseCards : MonoBehaviour
 
 	public void GoShop()
 	{
-		SceneSingleton<UIManage>.Instance.OpenLottery(isDirectlyOpen: false);
+		SceneSingleton<UIManage>.Instance.OpenLottery(NotCheckNetWork: false);
 		SceneSingleton<WeldarixAnalytics>.Instance.CommonEvent("fitCards_goShop", isImmediate: false);
 	}
 

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
 using Spine;
+using FighterStatus = BattleEntity.EntityVitalityStatus;
 
 public static class UtilityFunctions
 {
@@ -602,7 +603,7 @@ public static class UtilityFunctions
     /**
 	 * Play an animation on a skeleton animation, setting the variables shown.
 	 */
-    public static void PlayAnimation(this SkeletonAnimation animation, string animationName, bool loop, float fadeTime = 0.3f, float blend = 1f, float blendTime = 0f, float speed = 1f)
+    public static void PlayAnimation(this SkeletonAnimation animation, string animationName, bool loop = false, float fadeTime = 0.3f, float blend = 1f, float blendTime = 0f, float speed = 1f)
     {
         if (animation == null || string.IsNullOrEmpty(animationName))
             return;
@@ -626,7 +627,7 @@ public static class UtilityFunctions
         newTrackEntry.TimeScale = speed;  
     }
 
-    public static void PlayAnimation(this SkeletonGraphic animation, string animationName, bool loop, float fadeTime = 0f, float blend = 1f, float blendTime = 0f, float speed = 1f)
+    public static void PlayAnimation(this SkeletonGraphic animation, string animationName, bool loop = true, float fadeTime = 0f, float blend = 1f, float blendTime = 0f, float speed = 1f)
     {
         if (animation == null || string.IsNullOrEmpty(animationName) || animation.SkeletonData == null)
             return;

@@ -1,0 +1,7 @@
+/// <summary>
+/// Index into an action's attribute list.
+/// </summary>
+public enum BattleAttributeType
+{
+    Damage = 0,
+}

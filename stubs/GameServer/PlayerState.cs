@@ -1,0 +1,243 @@
+// Stand-in of the game's server: the one player's state it keeps in memory, and its "gameState" JSON.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace Weldarix.Server
+{
+    public sealed class PlayerState
+    {
+        public const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
+
+        public sealed class Card
+        {
+            public int Level = 1;
+            public int Frags;
+            public bool New = true;
+        }
+
+        public sealed class Boss
+        {
+            public int Level = 1;
+            public int Frags;
+        }
+
+        public sealed class Mail
+        {
+            public int Id;
+            public string Type;
+            public string Title;
+            public string Content;
+            public JsonArray Rewards;
+        }
+
+        public int UserId = 1001;
+        public string Name = "Player1001";
+        public string Avatar = "";
+        public int RenameCount;
+        public string Secret = "";
+        public string AccessToken = "";
+        public string DeviceId = "";
+
+        public Dictionary<string, int> Wallet = new Dictionary<string, int> { { "COINS", 2000 }, { "GEMS", 100 }, { "POINTS", 0 }, { "CHAMPIONSHIPS", 0 } };
+        public int Hearts = 5;
+        public Dictionary<string, int> Items = new Dictionary<string, int>();
+        public Dictionary<string, Card> Cards = new Dictionary<string, Card>();
+        public Dictionary<string, Boss> Bosses = new Dictionary<string, Boss>();
+        public List<string> EquippedCards = new List<string>();
+        public List<string> EquippedBossCards = new List<string>();
+        public string EquippedBoss = "";
+        public HashSet<string> CardsPlayed = new HashSet<string>();
+        public Dictionary<string, int> MetaEvents = new Dictionary<string, int>();
+        public int CurrentCharacter = 1;
+
+        public int[] LastSucceedStage = { 0, 0, -1 };
+        public int[] SelectedLevel = { 0, 0, 0 };
+        public Dictionary<string, int> LevelStars = new Dictionary<string, int>();
+        public HashSet<string> StarChests = new HashSet<string>();
+        public long MissionChests;
+
+        public int ArenaRank = 500;
+        public int ArenaRefreshCount;
+        public DateTime ArenaRefreshDate;
+        public JsonArray ArenaRecords = new JsonArray();
+
+        public DateTime MonthCardUntil;
+        public string MonthCardProduct = "";
+        public DateTime MonthCardClaimed;
+        public int SigninCount;
+        public DateTime SigninDate;
+
+        public DateTime NextDailyGift;
+        public int DailyGiftIndex;
+        public string AdGiftId;
+        public int LollyCount;
+        public DateTime LollyTime = new DateTime(2000, 1, 1);
+        public int CoinDeals, Gem1Deals, Gem2Deals;
+        public DateTime CoinDealTime = new DateTime(2000, 1, 1), Gem1DealTime = new DateTime(2000, 1, 1), Gem2DealTime = new DateTime(2000, 1, 1);
+
+        public HashSet<string> BoughtOffers = new HashSet<string>();
+        public HashSet<string> UsedCdKeys = new HashSet<string>();
+        public List<Mail> Mails = new List<Mail>
+        {
+            new Mail { Id = 1, Type = "Rests", Title = "Welcome", Content = "A gift for your first run.", Rewards = new JsonArray(Reward("GEMS", "", 20)) },
+            new Mail { Id = 2, Type = "Rank", Title = "Ladder reward", Content = "Your reward for last season's rank.", Rewards = new JsonArray(Reward("POINTS", "", 100), Reward("COINS", "", 300)) },
+        };
+        /// <summary>What the player has done, by task type (or "type:target"): all time, and today for the daily tasks.</summary>
+        public Dictionary<string, int> Counters = new Dictionary<string, int>();
+        public Dictionary<string, int> TodayCounters = new Dictionary<string, int>();
+        public DateTime CountersDate;
+        /// <summary>Progress the game reports itself (task/progress), by task id.</summary>
+        public Dictionary<string, int> TaskProgress = new Dictionary<string, int>();
+        /// <summary>Claimed tasks and achievements; daily task ids are kept with the day they were claimed.</summary>
+        public HashSet<string> TasksClaimed = new HashSet<string>();
+
+        /// <summary>Endless runs: region, score, time; the rankings are made from them.</summary>
+        public List<Tuple<int, int, DateTime>> EndlessRuns = new List<Tuple<int, int, DateTime>>();
+        /// <summary>The region (1-based) of the endless run in progress, 0 when none.</summary>
+        public int EndlessRegion;
+        public int LastRunCoins;
+        public bool LastRunDoubled = true;
+
+        /// <summary>
+        /// The server's gift codes: code to its rewards; a code listed in SingleUseCdKeys can be used once by
+        /// anyone, the others once by each player.
+        /// </summary>
+        public Dictionary<string, JsonArray> CdKeys = new Dictionary<string, JsonArray>
+        {
+            { "WELCOME", new JsonArray(Reward("GEMS", "", 50), Reward("COINS", "", 500)) },
+            { "GIFT2024", new JsonArray(Reward("HEARTS", "", 5)) },
+        };
+        public HashSet<string> SingleUseCdKeys = new HashSet<string> { "GIFT2024" };
+
+        public static JsonObject Reward(string type, string id, int amount)
+        {
+            return new JsonObject { ["type"] = type, ["id"] = id, ["amount"] = amount };
+        }
+
+        public static string Time(DateTime time)
+        {
+            return time.ToString(TimeFormat, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public int Balance(string currency)
+        {
+            int amount;
+            return Wallet.TryGetValue(currency, out amount) ? amount : 0;
+        }
+
+        /// <summary>Takes each amount of a {"COINS": n, "GEMS": n} object off; false, and nothing taken, if any is short.</summary>
+        public bool Spend(JsonObject currencyUsed)
+        {
+            if (currencyUsed == null)
+                return true;
+            foreach (var pair in currencyUsed)
+            {
+                if ((int)pair.Value < 0 || Balance(pair.Key) < (int)pair.Value)
+                    return false;
+            }
+            foreach (var pair in currencyUsed)
+                Wallet[pair.Key] = Balance(pair.Key) - (int)pair.Value;
+            return true;
+        }
+
+        internal JsonObject ToJson(GameTables tables, bool login, DateTime now)
+        {
+            var cards = new JsonArray();
+            foreach (var pair in Cards)
+                cards.Add(new JsonObject { ["id"] = pair.Key, ["level"] = pair.Value.Level, ["frags"] = pair.Value.Frags, ["new"] = Flag(pair.Value.New) });
+            var bosses = new JsonArray();
+            foreach (var pair in Bosses)
+                bosses.Add(new JsonObject { ["bossId"] = pair.Key, ["level"] = pair.Value.Level, ["frags"] = pair.Value.Frags });
+            var levels = new JsonArray();
+            foreach (var pair in LevelStars)
+            {
+                int[] at = pair.Key.Split('_').Select(int.Parse).ToArray();
+                levels.Add(new JsonObject { ["difficulty"] = at[0], ["region"] = at[1], ["sub"] = at[2], ["stars"] = pair.Value });
+            }
+            var starChests = new JsonArray();
+            foreach (string chest in StarChests)
+            {
+                string[] at = chest.Split('_');
+                starChests.Add(new JsonObject { ["region"] = int.Parse(at[0]), ["chest"] = int.Parse(at[1]) });
+            }
+            var metaEvents = new JsonArray();
+            foreach (var pair in MetaEvents)
+                metaEvents.Add(new JsonObject { ["id"] = pair.Key, ["value"] = pair.Value });
+            var wallet = new JsonObject();
+            foreach (var pair in Wallet)
+                wallet[pair.Key] = pair.Value;
+            DateTime today = now.Date;
+            var state = new JsonObject
+            {
+                ["user"] = new JsonObject { ["id"] = UserId, ["name"] = Name, ["avatar"] = Avatar, ["renameCount"] = RenameCount },
+                ["wallet"] = wallet,
+                ["hearts"] = Hearts,
+                ["currentCharacter"] = CurrentCharacter,
+                ["cards"] = cards,
+                ["bosses"] = bosses,
+                ["equipped"] = new JsonObject { ["weldarixCards"] = Strings(EquippedCards), ["bossCards"] = Strings(EquippedBossCards), ["boss"] = EquippedBoss },
+                ["lastSucceedStage"] = new JsonObject { ["difficulty"] = LastSucceedStage[0], ["region"] = LastSucceedStage[1], ["sub"] = LastSucceedStage[2] },
+                ["pve"] = new JsonObject
+                {
+                    ["selected"] = new JsonArray(SelectedLevel[0], SelectedLevel[1], SelectedLevel[2]),
+                    ["levels"] = levels,
+                    ["starChests"] = starChests,
+                    ["missionChests"] = MissionChests,
+                    ["missions"] = tables.Missions(),
+                },
+                ["arena"] = new JsonObject { ["rank"] = ArenaRank, ["refreshCount"] = ArenaRefreshCount },
+                ["match"] = new JsonObject { ["enabled"] = 1, ["secondsToStart"] = 0, ["secondsToEnd"] = (int)(today.AddDays(1) - now).TotalSeconds },
+                ["monthCard"] = new JsonObject
+                {
+                    ["active"] = Flag(MonthCardUntil > now),
+                    ["days"] = MonthCardUntil > now ? (int)Math.Ceiling((MonthCardUntil - now).TotalDays) : 0,
+                    ["claimable"] = Flag(MonthCardUntil > now && MonthCardClaimed.Date != today),
+                },
+                ["signin"] = new JsonObject { ["count"] = SigninCount, ["today"] = Flag(SigninDate.Date == today) },
+                ["dailyGift"] = new JsonObject
+                {
+                    ["seconds"] = Math.Max(0, (int)(NextDailyGift - now).TotalSeconds),
+                    ["lollyData"] = new JsonObject { ["lastTime"] = Time(LollyTime), ["claimCount"] = LollyCount },
+                },
+                ["cardDeals"] = new JsonObject
+                {
+                    ["coin"] = CoinDeals, ["gem1"] = Gem1Deals, ["gem2"] = Gem2Deals,
+                    ["coinTime"] = Time(CoinDealTime), ["gem1Time"] = Time(Gem1DealTime), ["gem2Time"] = Time(Gem2DealTime),
+                },
+                ["events"] = new JsonArray(),
+                ["offers"] = new JsonObject
+                {
+                    ["cardGift1"] = Flag(!BoughtOffers.Contains("cardOffer1")),
+                    ["specialGift"] = Flag(!BoughtOffers.Contains("offerBundle1")),
+                    ["coinsGift"] = Flag(!BoughtOffers.Contains("coinOffer1")),
+                    ["childrenDayGift"] = 0,
+                    ["crossPromoAppId"] = "",
+                },
+            };
+            if (login)
+            {
+                // The heroes' levels are raised on the client; the server names the heroes the player has.
+                state["characters"] = new JsonArray(tables.Rows("characters", "characters")
+                    .Select(c => (JsonNode)new JsonObject { ["id"] = GameTables.Int(c, "id"), ["level"] = 1, ["grade"] = Math.Max(1, GameTables.Int(c, "initialGrade")) }).ToArray());
+                state["metaEvents"] = metaEvents;
+            }
+            return state;
+        }
+
+        /// <summary>The game reads yes/no fields as numbers (GetNumber != 0).</summary>
+        public static JsonNode Flag(bool value)
+        {
+            return value ? 1 : 0;
+        }
+
+        private static JsonArray Strings(IEnumerable<string> values)
+        {
+            var array = new JsonArray();
+            foreach (string value in values)
+                array.Add(value);
+            return array;
+        }
+    }
+}
