@@ -3,5 +3,5 @@
 /// </summary>
 public enum BattleAttributeType
 {
-    Damage = 0,
+    Damage = 3,
 }

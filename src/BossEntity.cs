@@ -21,6 +21,8 @@ public class BossEntity : BattleEntity
     /// </summary>
     public readonly Dictionary<int, Func<float>> bossRevives = new Dictionary<int, Func<float>>();
 
+    public readonly Dictionary<int, BoostablePlayerCharacter.DamageMitigator> DamageMitigators = new Dictionary<int, BoostablePlayerCharacter.DamageMitigator>();
+
     public bool doStop { get; set; }
     protected float damageRate;
 
@@ -60,6 +62,17 @@ public class BossEntity : BattleEntity
 
     public override bool TakeDamage(int dmg, BattleEntity source, DamageSourceType sourceType, WeaponHitPosition hitPosition = null)
     {
+        if (VitalityStatus == EntityVitalityStatus.Alive)
+        {
+            foreach (BoostablePlayerCharacter.DamageMitigator mitigator in new List<BoostablePlayerCharacter.DamageMitigator>(DamageMitigators.Values))
+            {
+                mitigator(this, ref dmg, source, sourceType);
+            }
+            if (dmg <= 0)
+            {
+                return true;
+            }
+        }
         dmg = Mathf.RoundToInt(dmg * (1f + damageRate));
         if (VitalityStatus == EntityVitalityStatus.Alive && dmg >= Health)
         {

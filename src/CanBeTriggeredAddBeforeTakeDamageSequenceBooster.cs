@@ -51,6 +51,11 @@ public abstract class CanBeTriggeredAddBeforeTakeDamageSequenceBooster : CanBeTr
     protected Dictionary<int, BoostablePlayerCharacter.DamageMitigator> GetMitigators()
     {
         BoostablePlayerCharacter player = characterEntity as BoostablePlayerCharacter;
-        return player != null ? player.DamageMitigators : null;
+        if (player != null)
+        {
+            return player.DamageMitigators;
+        }
+        BossEntity boss = characterEntity as BossEntity;
+        return boss != null ? boss.DamageMitigators : null;
     }
 }

@@ -3,19 +3,14 @@ using UnityEngine;
 /// <summary>
 /// A booster whose follower keeps beside the hero while it runs.
 /// </summary>
-public class FollowPlayerBooster : Booster
+public class FollowPlayerBooster : PlayerBooster
 {
     [Header("FollowPlayerBooster")]
     public FollowTarget follower;
 
-    protected BoostablePlayerCharacter player;
-
     public override void Activate()
     {
         base.Activate();
-        player = SceneSingletonRequireExisting<IngameController>.Instance.Player;
-        player.OnDeathListeners -= CharacterDied;
-        player.OnDeathListeners += CharacterDied;
         PlaceFollower(follower, player.transform);
     }
 

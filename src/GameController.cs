@@ -161,6 +161,7 @@ public class GameController
         }
         LoadSettings(json.GetObject("settings"));
         LoadDataFromJson(json);
+        Singleton<CustomSequenceManager>.Instance.Initialize(MetaEventsHandler);
         HaveShownNotice = false;
         SceneManager.LoadScene(MenuSceneName);
     }

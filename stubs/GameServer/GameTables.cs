@@ -125,7 +125,17 @@ namespace Weldarix.Server
 
         public string CardRarity(string cardId)
         {
-            return Str(Rows("cards", "cards").FirstOrDefault(c => Str(c, "ID") == cardId), "Type");
+            return Str(Card(cardId), "Type");
+        }
+
+        public string CardSlot(string cardId)
+        {
+            return Str(Card(cardId), "Slot");
+        }
+
+        private JsonObject Card(string cardId)
+        {
+            return Rows("cards", "cards").FirstOrDefault(c => Str(c, "ID") == cardId);
         }
 
         /// <summary>The main or daily tasks of the task table, as {"id", "type", "goal", "target", "preTask", "rewards", "daily"}.</summary>

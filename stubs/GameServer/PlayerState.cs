@@ -95,8 +95,15 @@ namespace Weldarix.Server
 
         /// <summary>Endless runs: region, score, time; the rankings are made from them.</summary>
         public List<Tuple<int, int, DateTime>> EndlessRuns = new List<Tuple<int, int, DateTime>>();
-        /// <summary>The region (1-based) of the endless run in progress, 0 when none.</summary>
+        /// <summary>Match runs: match type, score, time; the match ranking is made from them.</summary>
+        public List<Tuple<string, int, DateTime>> MatchRuns = new List<Tuple<string, int, DateTime>>();
+        /// <summary>Matches entered (their tickets paid) and not yet played, by match type.</summary>
+        public Dictionary<string, int> MatchEntries = new Dictionary<string, int>();
+        /// <summary>The region (1-based) of the run in progress, 0 when none.</summary>
         public int EndlessRegion;
+        /// <summary>The run in progress is a match of this type, or a battle against this ladder player.</summary>
+        public string MatchRun;
+        public int PvpOpponent;
         public int LastRunCoins;
         public bool LastRunDoubled = true;
 
@@ -211,7 +218,7 @@ namespace Weldarix.Server
                 {
                     ["cardGift1"] = Flag(!BoughtOffers.Contains("cardOffer1")),
                     ["specialGift"] = Flag(!BoughtOffers.Contains("offerBundle1")),
-                    ["coinsGift"] = Flag(!BoughtOffers.Contains("coinOffer1")),
+                    ["coinsGift"] = Flag(!BoughtOffers.Contains("coinOffer")),
                     ["childrenDayGift"] = 0,
                     ["crossPromoAppId"] = "",
                 },

@@ -33,7 +33,7 @@ namespace Weldarix.Server
         private readonly HashSet<string> withoutState = new HashSet<string>
         {
             "meta/set", "user/secret", "social/gift", "pvp/ranking", "pvp/detail", "pvp/records", "mail/list", "notice",
-            "endless/enter", "endless/tops", "endless/detail", "endless/timing/enter",
+            "endless/enter", "endless/tops", "endless/detail", "endless/timing/enter", "match/ranking",
         };
         private int requestCount;
         private DateTime now;
@@ -63,6 +63,9 @@ namespace Weldarix.Server
                 { "pve/level/start", PveLevelStart },
                 { "pve/chest", PveChest },
                 { "match/enter", MatchEnter },
+                { "match/start", MatchStart },
+                { "match/ranking", MatchRanking },
+                { "pvp/battle/start", PvpBattleStart },
                 { "mail/list", MailList },
                 { "mail/claim", MailClaim },
                 { "notice", (s, r) => new JsonObject() },
@@ -188,16 +191,16 @@ namespace Weldarix.Server
             string product = Text(r, "purchaseName");
             if (Text(r, "receipt") == "")
                 throw new Refusal("iapVerifyFailed", "Receipt missing");
+            List<JsonObject> contents = tables.Contents(product);
+            if (contents.Count == 0 || !tables.IsIap(product))
+                throw new Refusal("invalidPurchase", "Unknown product " + product);
+            // A subscription gives its contents at once and its daily contents for its days (monthcard/claim).
             int days = tables.SubscriptionDays(product);
             if (days > 0)
             {
                 s.MonthCardUntil = (s.MonthCardUntil > now ? s.MonthCardUntil : now).AddDays(days);
                 s.MonthCardProduct = product;
-                return new JsonObject { ["rewards"] = new JsonArray() };
             }
-            List<JsonObject> contents = tables.Contents(product);
-            if (contents.Count == 0)
-                throw new Refusal("invalidPurchase", "Unknown product " + product);
             s.BoughtOffers.Add(product);
             return new JsonObject { ["rewards"] = Grant(s, contents) };
         }
@@ -614,7 +617,29 @@ namespace Weldarix.Server
             if (match == null)
                 throw new Refusal("invalidMatch", "Unknown match");
             Spend(s, new JsonObject { [Currency(GameTables.Str(match, "门票类型"))] = GameTables.Int(match, "门票价格") });
+            int entries;
+            s.MatchEntries.TryGetValue(Text(r, "type"), out entries);
+            s.MatchEntries[Text(r, "type")] = entries + 1;
             return new JsonObject();
+        }
+
+        /// <summary>Plays a match entered before (match/enter took its ticket) in the selected region.</summary>
+        private JsonObject MatchStart(PlayerState s, JsonObject r)
+        {
+            string type = Text(r, "type");
+            int entries;
+            if (!s.MatchEntries.TryGetValue(type, out entries) || entries == 0)
+                throw new Refusal("matchNotEntered", "Enter the match first");
+            s.MatchEntries[type] = entries - 1;
+            JsonObject reply = StartRun(s, s.SelectedLevel[1] + 1);
+            s.MatchRun = type;
+            return reply;
+        }
+
+        /// <summary>The running match lasts the day: the ranking of today's match runs.</summary>
+        private JsonObject MatchRanking(PlayerState s, JsonObject r)
+        {
+            return Ranking(s, s.MatchRuns.Where(run => run.Item3 >= now.Date).Select(run => run.Item2).ToList());
         }
 
         // ---- endless ----
@@ -622,10 +647,18 @@ namespace Weldarix.Server
         private JsonObject EndlessStart(PlayerState s, JsonObject r)
         {
             SpendHearts(s, tables.Config("HeartCost_PVP"));
+            return StartRun(s, Number(r, "region"));
+        }
+
+        /// <summary>A run starts in the region (1-based); the reply names the cards played for the first time.</summary>
+        private static JsonObject StartRun(PlayerState s, int region)
+        {
             var virgin = new JsonArray();
             foreach (string id in s.EquippedCards.Concat(s.EquippedBossCards).Where(id => s.CardsPlayed.Add(id)))
                 virgin.Add(id);
-            s.EndlessRegion = Number(r, "region");
+            s.EndlessRegion = region;
+            s.MatchRun = null;
+            s.PvpOpponent = 0;
             return new JsonObject { ["virginCards"] = virgin };
         }
 
@@ -648,10 +681,19 @@ namespace Weldarix.Server
             if (Number(r, "baseDiamonds") > 0)
                 rewards.Add(PlayerState.Reward("GEMS", "", Number(r, "baseDiamonds")));
             JsonArray given = Grant(s, rewards);
-            if (!s.EndlessRuns.Any(run => run.Item1 == region && run.Item2 >= score))
-                Count(s, "classic_new_record_count", 1, null);
-            s.EndlessRuns.Add(Tuple.Create(region, score, now));
-            Count(s, "classic_mode_count", 1, null);
+            if (s.MatchRun != null)
+            {
+                s.MatchRuns.Add(Tuple.Create(s.MatchRun, score, now));
+            }
+            else if (s.PvpOpponent == 0)
+            {
+                if (!s.EndlessRuns.Any(run => run.Item1 == region && run.Item2 >= score))
+                    Count(s, "classic_new_record_count", 1, null);
+                s.EndlessRuns.Add(Tuple.Create(region, score, now));
+                Count(s, "classic_mode_count", 1, null);
+            }
+            s.MatchRun = null;
+            s.PvpOpponent = 0;
             Count(s, "distance_count", distance, null);
             Count(s, "soldier_kill_count", Number(r, "stompableKilled"), null);
             Count(s, "building_destroy_count", Number(r, "buildingBroken"), null);
@@ -677,18 +719,20 @@ namespace Weldarix.Server
             return new JsonObject();
         }
 
-        /// <summary>The rank list of the region (0 for all) from the runs since the given time: this player's best.</summary>
+        /// <summary>The rank list of the region (0 for all) from the runs since the given time.</summary>
         private JsonObject EndlessRanking(PlayerState s, int region, DateTime since)
         {
-            var scores = s.EndlessRuns.Where(run => (region == 0 || run.Item1 == region) && run.Item3 >= since).Select(run => run.Item2).ToList();
-            var reply = new JsonObject { ["rank"] = scores.Count == 0 ? 0 : 1, ["tops"] = new JsonArray() };
+            return Ranking(s, s.EndlessRuns.Where(run => (region == 0 || run.Item1 == region) && run.Item3 >= since).Select(run => run.Item2).ToList());
+        }
+
+        /// <summary>A rank list of this player's best score of the runs (rank 0 and score 0 without any).</summary>
+        private static JsonObject Ranking(PlayerState s, List<int> scores)
+        {
+            var self = new JsonObject { ["userId"] = s.UserId, ["score"] = scores.Count == 0 ? 0 : scores.Max(), ["name"] = s.Name, ["country"] = "UN" };
+            var tops = new JsonArray();
             if (scores.Count > 0)
-            {
-                var self = new JsonObject { ["userId"] = s.UserId, ["score"] = scores.Max(), ["name"] = s.Name, ["country"] = "UN" };
-                reply["self"] = self;
-                ((JsonArray)reply["tops"]).Add(self.DeepClone());
-            }
-            return reply;
+                tops.Add(self.DeepClone());
+            return new JsonObject { ["rank"] = scores.Count == 0 ? 0 : 1, ["self"] = self, ["tops"] = tops };
         }
 
         private JsonObject EndlessTiming(PlayerState s, JsonObject r)
@@ -746,6 +790,18 @@ namespace Weldarix.Server
             return PvpInfo(s);
         }
 
+        /// <summary>A battle against one of the players PvpInfo offers (up to 20 ranks above); the hearts are taken.</summary>
+        private JsonObject PvpBattleStart(PlayerState s, JsonObject r)
+        {
+            int rank = Number(r, "opponentId") - PvpUserBase;
+            if (rank < Math.Max(1, s.ArenaRank - 20) || rank >= s.ArenaRank)
+                throw new Refusal("userNotFound", "No such opponent");
+            SpendHearts(s, tables.Config("HeartCost_PVP"));
+            JsonObject reply = StartRun(s, s.SelectedLevel[1] + 1);
+            s.PvpOpponent = Number(r, "opponentId");
+            return reply;
+        }
+
         private JsonObject PvpRanking(PlayerState s, JsonObject r)
         {
             var tops = new JsonArray();
@@ -775,9 +831,10 @@ namespace Weldarix.Server
             var rng = new Random(rank);
             List<string> cards = tables.CardPool("RANDOM_CARD");
             List<string> bosses = tables.Bosses();
+            // One card for each slot the player equips (pet, item, mount).
             var picked = new JsonArray();
-            foreach (string id in cards.OrderBy(c => rng.Next()).Take(Math.Min(3, cards.Count)))
-                picked.Add(id);
+            foreach (List<string> slot in cards.GroupBy(tables.CardSlot).Where(g => g.Key != "Exp").Select(g => g.ToList()))
+                picked.Add(slot[rng.Next(slot.Count)]);
             return new JsonObject
             {
                 ["userId"] = PvpUserBase + rank, ["name"] = "Player" + (PvpUserBase + rank), ["rank"] = rank,
