@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// The menu side booted through the host as a player starts the game: login, the main menu and its
+/// navigation.
+/// </summary>
+public class MenuTests : IDisposable
+{
+	public MenuTests()
+	{
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid() + ".json"));
+		Assert.True(GameHost.Boot());
+	}
+
+	public void Dispose()
+	{
+		GameHost.Shutdown();
+	}
+
+	[Fact]
+	public void LaunchReachesMainMenuWithLoginWallet()
+	{
+		string menu = GameHost.Show();
+
+		Assert.Contains("[UI_MainMenu]", menu);
+		Assert.Contains("coinAmount: " + GameHost.Server.State.Wallet["COINS"], menu);
+		Assert.Contains("diamondAmount: " + GameHost.Server.State.Wallet["GEMS"], menu);
+		Assert.Equal(GameHost.Server.State.Wallet["GEMS"], Singleton<GameState>.Instance.Wallet.GetBalanceForCurrency(Wallet.Currency.GEMS));
+	}
+
+	[Fact]
+	public void SettingsOpenAndBackKeyClosesThem()
+	{
+		Assert.Equal("", GameHost.Tap("UI_MainMenu.OpenSettingView"));
+		Assert.Contains("[SettingView]", GameHost.Show());
+
+		GameHost.Back();
+		GameHost.Wait(1);
+
+		Assert.DoesNotContain("[SettingView]", GameHost.Show());
+		Assert.True(GameHost.MainMenuShown);
+	}
+}
