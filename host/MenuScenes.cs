@@ -65,6 +65,16 @@ static class MenuScenes
         ("setSecretPrefab", "SetSecret", typeof(SetSecretView)),
     };
 
+    /// <summary>The menu's tutorial sequences, in the scene's order (which of several ready ones runs first).</summary>
+    static readonly Type[] Tutorials =
+    {
+        typeof(TutorialSequenceGetFirstCard), typeof(TutorialSequenceChooseFirstLevel), typeof(TutorialSequenceEquipFirstCard),
+        typeof(TutorialSequenceStartFirstLevel), typeof(TutorialSequenceStartSecondLevel), typeof(TutorialSequenceMissionPanel),
+        typeof(TutorialSequenceLevelChoose), typeof(TutorialSequenceStartThirdLevel), typeof(TutorialSequenceIndoorCutscene),
+        typeof(TutorialSequencePlayCutsceneInLevels), typeof(TutorialSequenceUnlockPvP), typeof(TutorialSequenceRename),
+        typeof(TutorialSequenceSetDefense), typeof(TutorialSequenceFirstPvPBattle), typeof(TutorialSequencePvPShop),
+    };
+
     /// <summary>The first scene: what lives for the whole run (loading overlay, fade, sprites), then the login.</summary>
     public static void BuildBoot()
     {
@@ -185,12 +195,23 @@ static class MenuScenes
         GameObject sound = Blank.Root("MenuSoundManager", false);
         Blank.Fill(sound.AddComponent<MenuSoundManager>());
 
+        GameObject tutorials = Blank.Root("Tutorials", false);
+        foreach (Type sequence in Tutorials)
+        {
+            Blank.Fill(Blank.Object(sequence.Name, tutorials.transform).AddComponent(sequence));
+        }
+        // The comic both cutscene tutorials load by name.
+        tutorials.GetComponentInChildren<TutorialSequenceIndoorCutscene>(true).cutscenePlayerName = "Comic";
+        tutorials.GetComponentInChildren<TutorialSequencePlayCutsceneInLevels>(true).cutscenePlayerName = "Comic";
+        TestLoop.RegisterResource("cutscene/Comic", Blank.Prefab<CutscenePlayer>("Comic").gameObject);
+
         Blank.Templates = null;
         Blank.Shape = null;
         camera.SetActive(true);
         back.SetActive(true);
         sound.SetActive(true);
         canvas.SetActive(true);
+        tutorials.SetActive(true);
     }
 
     /// <summary>What a screen's behaviour needs beyond blank fields.</summary>
@@ -254,6 +275,29 @@ static class MenuScenes
             Blank.Child(award.showAttachmentItem.transform, "face", typeof(Image));
             Blank.Child(award.showAttachmentItem.transform, "amount", typeof(Text));
         }
+        if (screen is UI_Ladder)
+        {
+            // The ladder's defence and shop buttons, which the PvP tutorials point at.
+            Blank.Object("defenseButton", screen.transform).tag = "PvPSetDefenseButton";
+            Blank.Object("shopButton", screen.transform).tag = "PvPShopButton";
+        }
+        if (screen is UI_Laddder_shop)
+        {
+            ((UI_Laddder_shop)screen).show_PVP_shop = true;
+        }
+        if (screen is UI_StarBox)
+        {
+            ((UI_StarBox)screen).awardItemObj = Blank.Prefab<AwardItem>("AwardItem").gameObject;
+        }
+        if (screen is UI_GameBalance)
+        {
+            ((UI_GameBalance)screen).awardItemPrefab = Blank.Prefab<AwardItem>("AwardItem").gameObject;
+        }
+        UI_DailyGift daily = screen as UI_DailyGift;
+        if (daily != null)
+        {
+            daily.newgift = Blank.Prefab<Gift>("newgift").gameObject;
+        }
         ShowCards cards = screen as ShowCards;
         if (cards != null)
         {
@@ -275,6 +319,27 @@ static class MenuScenes
             Blank.Child(((ShowCards)screen).onceTimeObj.transform, "label", typeof(Text));
             Blank.Child(((ShowCards)screen).onceTimeObj.transform, "count", typeof(Text));
         }
+        else if (screen is UI_MainMenu)
+        {
+            Blank.Part(screen, "openMoreGameBtn", typeof(Image), typeof(Button));
+        }
+        else if (screen is UI_CheckpointsReady)
+        {
+            ((UI_CheckpointsReady)screen).beginBtnObj.tag = "checkPoint_Begin";
+        }
+        else if (screen is CardMsgView)
+        {
+            ((CardMsgView)screen).equipButton.gameObject.tag = "CheckpointReadyEquipButton";
+        }
+        else if (screen is UI_DetailInfo)
+        {
+            ((UI_DetailInfo)screen).fightButton.tag = "PvPFightButton";
+        }
+        else if (screen is NewCardsSequence)
+        {
+            // The card's touch area, as the prefab sets it.
+            ((NewCardsSequence)screen).unopenedCardPrefab.explicitBounds = new Bounds(Vector3.zero, new Vector3(2f, 3f, 1f));
+        }
         else if (screen is UI_ChooseCards)
         {
             UI_ChooseCards cards = (UI_ChooseCards)screen;
@@ -283,6 +348,14 @@ static class MenuScenes
             {
                 Blank.Child(button, "board/bg", typeof(Image));
                 Blank.Child(button, "board/label", typeof(Text));
+            }
+        }
+        else if (screen is SettingView)
+        {
+            // One entry for each language of the settings' list, in its order.
+            for (int i = 0; i < 12; i++)
+            {
+                Blank.Add<UI_FontSetItem>("language" + i, ((SettingView)screen).FontSetList.transform);
             }
         }
         else if (screen is GemShopPanel)
@@ -332,6 +405,10 @@ static class MenuScenes
     static GameObject MainMenuTemplate()
     {
         UI_MainMenu menu = Blank.Prefab<UI_MainMenu>("MainMenu");
+        Blank.Object("taskButton", menu.transform).tag = "MainMenuMissionButton";
+        // The clip that the PvP tutorials wait on by this name.
+        menu.PvPUnlockAnimation = "un pvplock";
+        Blank.Add<UI_MatchEntry>("matchEntry", menu.transform);
         GameObject bar = Blank.Object("TopBar", menu.transform);
         UI_SetTopBar topBar = bar.AddComponent<UI_SetTopBar>();
         topBar.numbers = Blank.Digits();

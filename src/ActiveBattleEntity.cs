@@ -90,6 +90,19 @@ public class ActiveBattleEntity : BattleEntity
         }
     }
 
+    /// <summary>
+    /// A hit from the hero's side counts toward the combo.
+    /// </summary>
+    public override bool TakeDamage(int dmg, BattleEntity source, DamageSourceType sourceType, WeaponHitPosition hitPosition = null)
+    {
+        ComboController combo = FindObjectOfType<ComboController>();
+        if (combo != null && source != null && source.OnSameSide(Side.Player) && VitalityStatus == EntityVitalityStatus.Alive && dmg > 0)
+        {
+            combo.OnHit(this, dmg);
+        }
+        return base.TakeDamage(dmg, source, sourceType, hitPosition);
+    }
+
     public override void Die(DamageSourceType reason, BattleEntity from)
     {
         base.Die(reason, from);

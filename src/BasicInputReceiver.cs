@@ -12,6 +12,19 @@ public class BasicInputReceiver : MonoBehaviour, IInputReceiver
 
     public bool InputEnabled { get; set; } = true;
 
+    protected virtual void OnEnable()
+    {
+        SceneSingleton<InputReceiverHandler>.Instance.RegisterIInputReceiver(this);
+    }
+
+    protected virtual void OnDisable()
+    {
+        if (SceneSingleton<InputReceiverHandler>.DoesInstanceExist)
+        {
+            SceneSingleton<InputReceiverHandler>.Instance.UnregisterIInputReceiver(this);
+        }
+    }
+
     public virtual bool HitTest(Ray ray)
     {
         float distance;

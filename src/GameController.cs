@@ -347,7 +347,7 @@ public class GameController
     /// </summary>
     public void ServerErrorOccurred(string code, string message)
     {
-        DebugUtil.Error("Server error " + code + ": " + message);
+        DebugUtil.Warn("Server error " + code + ": " + message);
         if (code == NetworkingProperties.ServerErrorInvalidSessionToken)
         {
             ClientIsOutOfSync(true, true);

@@ -89,6 +89,7 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
         startX = playerTarget.GetTargetPosition().x;
         mainCameraController.SnapToTarget();
         SpawnBoosters();
+        EventCollectorInGame.Instance.StartCollect();
 
         Player.StartRunning();
         playerTarget.Paused = false;
@@ -110,9 +111,14 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
 
     protected void SpawnBoosters()
     {
+        List<CardDefinition> cards = Singleton<GameController>.Instance.SelectedCards;
         foreach (Booster prototype in boosterPrototypes)
         {
-            AttachBooster(prototype, true);
+            // The hero's own boosters have no id; a card's booster comes with the card equipped.
+            if (string.IsNullOrEmpty(prototype.BoosterId) || cards.Exists(card => card.ID == prototype.BoosterId))
+            {
+                AttachBooster(prototype, true);
+            }
         }
         foreach (AttachModifiersAtHeroSpawn modifier in AttachModifiersAtHeroSpawn.Attached)
         {
@@ -305,6 +311,7 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
                 GetCollected(IngameCollectables.Destruction) + GetCollected(IngameCollectables.Enemy),
                 GetCollected(IngameCollectables.Diamond), GetCollected(IngameCollectables.Lolipop), 0f, 0f, (int)Score);
         }
+        EventCollectorInGame.Instance.StopCollect();
         if (GameController.CurrentGameMode == GameController.GameMode.Mission)
         {
             GameController.CurrentShotcut = GameController.MainMenuShotcut.GoPveExit;

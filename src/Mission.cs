@@ -73,7 +73,9 @@ public class Mission
         {
             return false;
         }
-        CurrentCount++;
-        return CompletedCount.Length > 0 && CurrentCount == CompletedCount[0];
+        int before = CurrentCount;
+        // A distance mission counts metres, one event each hundred.
+        CurrentCount += Type == LevelType.Distance ? 100 : 1;
+        return CompletedCount.Length > 0 && before < CompletedCount[0] && CurrentCount >= CompletedCount[0];
     }
 }

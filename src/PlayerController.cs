@@ -16,6 +16,19 @@ public class PlayerController : MonoBehaviour, IInputReceiver
         InputEnabled = true;
     }
 
+    protected virtual void OnEnable()
+    {
+        SceneSingleton<InputReceiverHandler>.Instance.RegisterIInputReceiver(this);
+    }
+
+    protected virtual void OnDisable()
+    {
+        if (SceneSingleton<InputReceiverHandler>.DoesInstanceExist)
+        {
+            SceneSingleton<InputReceiverHandler>.Instance.UnregisterIInputReceiver(this);
+        }
+    }
+
     protected BoostablePlayerCharacter Player
     {
         get { return SceneSingletonRequireExisting<IngameController>.Instance.Player; }

@@ -38,6 +38,7 @@ public class SaverLogic : MonoBehaviour
         this.player = player;
         restLocalPosition = transform.localPosition;
         player.IsReservedForCarrying = true;
+        player.ForceUnmount();
         player.MakeCharacterCarried(true);
         yield return StartCoroutine(FlyTo(() => player.transform.position + holdOffset, 0.1f));
         carrying = true;

@@ -51,7 +51,7 @@ public class UI_ChooseLevel : AnimationViewBase
             Transform button = sixLevelBtnGameObject[i];
             button.gameObject.SetActive(i < count);
             button.GetComponent<Button>().interactable = IsLevelUnlocked(region, i);
-            button.GetComponentInChildren<Text>().text = (region + 1) + "-" + (i + 1);
+            button.GetComponentInChildren<Text>(true).text = (region + 1) + "-" + (i + 1);
         }
         SetStarBoxAnimation();
     }

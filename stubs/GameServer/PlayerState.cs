@@ -118,6 +118,10 @@ namespace Weldarix.Server
         };
         public HashSet<string> SingleUseCdKeys = new HashSet<string> { "GIFT2024" };
 
+        /// <summary>The game's current notice, shown from the main menu; empty for none.</summary>
+        public string Notice = "The spring championship starts this week!";
+
+
         public static JsonObject Reward(string type, string id, int amount)
         {
             return new JsonObject { ["type"] = type, ["id"] = id, ["amount"] = amount };
@@ -220,7 +224,7 @@ namespace Weldarix.Server
                     ["specialGift"] = Flag(!BoughtOffers.Contains("offerBundle1")),
                     ["coinsGift"] = Flag(!BoughtOffers.Contains("coinOffer")),
                     ["childrenDayGift"] = 0,
-                    ["crossPromoAppId"] = "",
+                    ["crossPromoAppId"] = GameTables.Str(tables.Rows("moreGames", "more").FirstOrDefault(), "App_Id"),
                 },
             };
             if (login)
@@ -229,6 +233,8 @@ namespace Weldarix.Server
                 state["characters"] = new JsonArray(tables.Rows("characters", "characters")
                     .Select(c => (JsonNode)new JsonObject { ["id"] = GameTables.Int(c, "id"), ["level"] = 1, ["grade"] = Math.Max(1, GameTables.Int(c, "initialGrade")) }).ToArray());
                 state["metaEvents"] = metaEvents;
+                if (Notice != "")
+                    state["notice"] = new JsonObject { ["id"] = 1, ["text"] = Notice };
             }
             return state;
         }

@@ -68,7 +68,7 @@ namespace Weldarix.Server
                 { "pvp/battle/start", PvpBattleStart },
                 { "mail/list", MailList },
                 { "mail/claim", MailClaim },
-                { "notice", (s, r) => new JsonObject() },
+                { "notice", (s, r) => s.Notice == "" ? new JsonObject() : new JsonObject { ["notice"] = new JsonObject { ["id"] = 1, ["text"] = s.Notice } } },
                 { "task/list", TaskList },
                 { "task/progress", (s, r) => { s.TaskProgress[Text(r, "taskId")] = Number(r, "progress"); return new JsonObject(); } },
                 { "task/claim", TaskClaim },
@@ -132,10 +132,23 @@ namespace Weldarix.Server
             return new JsonObject { ["accessToken"] = s.AccessToken, ["serverTime"] = PlayerState.Time(now), ["gameState"] = StateJson(s, true) };
         }
 
-        /// <summary>A new player owns the game's initial cards and the first boss, with them equipped.</summary>
+        /// <summary>The menu's first-run tutorials (their meta event ids); the PvP ones, from stage 1-6 on, are still ahead.</summary>
+        private static readonly string[] FirstRunTutorials =
+        {
+            "TutorialSequencePlayCutsceneInLevels", "TutorialSequenceStartFirstLevel", "TutorialSequenceGetFirstCard",
+            "TutorialSequenceChooseFirstLevel", "TutorialSequenceEquipFirstCard", "TutorialSequenceStartSecondLevel",
+            "TutorialSequenceMissionPanel", "TutorialSequenceLevelChoose", "TutorialSequenceIndoorCutscene", "TutorialSequenceStartThirdLevel",
+        };
+
+        /// <summary>A new player owns the game's initial cards and the first boss, with them equipped, and has been through
+        /// the menu's first-run tutorials: the first level (1-1, stage 10101 as the game counts them) is cleared.</summary>
         public void StartingState(PlayerState s)
         {
             now = DateTime.Now;
+            foreach (string id in FirstRunTutorials)
+                s.MetaEvents[id] = 1;
+            s.LastSucceedStage = new[] { 1, 1, 1 };
+            s.LevelStars["0_0_0"] = 1;
             var initial = tables.Value("gameConfig", "InitialCards") as JsonArray;
             if (initial != null)
             {

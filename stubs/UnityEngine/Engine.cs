@@ -233,7 +233,7 @@ namespace UnityEngine
         {
             c.destroyed = true;
             MonoBehaviour b = c as MonoBehaviour;
-            if (b == null) return;
+            if ((object)b == null) return;
             StopCoroutines(b, x => true);
             CancelInvoke(b, null);
         }

@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A level started from the menu through the host, and the damage rules the run rests on.
+/// </summary>
+public class LevelTests : IDisposable
+{
+	public LevelTests()
+	{
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "level-tests-" + Guid.NewGuid() + ".json"));
+		Assert.True(GameHost.Boot());
+		Assert.Equal("", GameHost.Tap("UI_MainMenu.PveBtnOnClick"));
+		GameHost.Wait(2);
+	}
+
+	public void Dispose()
+	{
+		GameHost.Shutdown();
+	}
+
+	static BoostablePlayerCharacter StartLevel(string chooseHandler, params string[] args)
+	{
+		Assert.Equal("", GameHost.Tap(chooseHandler, args));
+		Assert.Equal("", GameHost.Tap("UI_CheckpointsReady.BeginGame"));
+		Assert.True(GameHost.RunUntil(() => GameHost.Level != null && GameHost.Level.Player != null, 10), string.Join("\n", TestLoop.Errors) + GameHost.Show());
+		return GameHost.Level.Player;
+	}
+
+	static bool ResurrectOffered()
+	{
+		ResurrectDialog dialog = UnityEngine.Object.FindObjectOfType<ResurrectDialog>();
+		return dialog != null && dialog.isActiveAndEnabled;
+	}
+
+	[Fact]
+	public void FirstLevelRunsJumpsDiesInGapResurrectsOnceAndGivesUp()
+	{
+		BoostablePlayerCharacter hero = StartLevel("UI_ChooseLevel.OnLevelClicked", "0");
+		float distance = GameHost.Level.Distance;
+		GameHost.Wait(1);
+		Assert.True(GameHost.Level.Distance > distance);
+
+		float ground = hero.transform.position.y;
+		GameHost.Press();
+		GameHost.Frames(6);
+		Assert.True(hero.transform.position.y > ground + 1f);
+		GameHost.Release();
+		Assert.True(GameHost.RunUntil(() => hero.transform.position.y <= ground + 0.01f, 5));
+
+		Assert.True(GameHost.RunUntil(ResurrectOffered, 60));
+		Assert.NotEqual(BattleEntity.EntityVitalityStatus.Alive, hero.VitalityStatus);
+		int gems = GameHost.Server.State.Wallet["GEMS"];
+		Assert.Equal("", GameHost.Tap("ResurrectDialog.ResurrectButtonClicked"));
+		GameHost.Wait(1);
+		Assert.Equal(BattleEntity.EntityVitalityStatus.Alive, hero.VitalityStatus);
+		Assert.Equal(hero.MaxHealth, hero.Health);
+		Assert.True(GameHost.Server.State.Wallet["GEMS"] < gems);
+
+		// The first star (300 m) stops the run on the mission menu; the player runs on.
+		Assert.True(GameHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MissionCompletedMenu>() != null, 60));
+		Assert.Equal("", GameHost.Tap("MissionCompletedMenu.ContinueClicked"));
+		Assert.True(GameHost.RunUntil(ResurrectOffered, 60));
+		Assert.Equal("", GameHost.Tap("ResurrectDialog.GiveUp"));
+		Assert.True(GameHost.RunUntil(() => GameHost.Level == null && UnityEngine.Object.FindObjectOfType<UI_ChooseLevel>() != null, 10), GameHost.Show());
+	}
+
+	[Fact]
+	public void EndlessRunEndsInTheBalance()
+	{
+		StartLevel("UI_ChooseLevel.OnEndlessClicked");
+		Assert.True(GameHost.RunUntil(ResurrectOffered, 90));
+		Assert.Equal("", GameHost.Tap("ResurrectDialog.GiveUp"));
+
+		Assert.True(GameHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_GameBalance>() != null, 10));
+		Assert.Contains("[UI_GameBalance]", GameHost.Show());
+	}
+
+	[Fact]
+	public void DamageRulesInvincibleDizzyGapAndOutOfScreen()
+	{
+		BoostablePlayerCharacter hero = StartLevel("UI_ChooseLevel.OnLevelClicked", "0");
+		GameHost.Wait(1);
+		int health = hero.Health;
+
+		hero.Invincible = true;
+		Assert.True(hero.TakeDamage(1, null, BattleEntity.DamageSourceType.EnemyDefault));
+		Assert.Equal(health, hero.Health);
+		hero.Invincible = false;
+
+		Assert.True(hero.TakeDamage(1, null, BattleEntity.DamageSourceType.LoseControl));
+		Assert.True(hero.isDizzy);
+		Assert.Equal(health, hero.Health);
+		GameHost.Wait(2);
+		Assert.False(hero.isDizzy);
+
+		hero.transform.position = new Vector3(hero.transform.position.x, hero.killHeight - 1f, 0f);
+		GameHost.Frames(1);
+		Assert.Equal(health - 1, hero.Health);
+		Assert.Equal(BattleEntity.EntityVitalityStatus.Alive, hero.VitalityStatus);
+
+		GameHost.Wait(3);
+		Vector3 target = GameHost.Level.playerTarget.GetTargetPosition();
+		hero.transform.position = new Vector3(target.x + hero.killDistanceXFromTarget + 1f, hero.transform.position.y, 0f);
+		GameHost.Frames(1);
+		Assert.Equal(health - 2, hero.Health);
+	}
+}
