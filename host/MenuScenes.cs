@@ -409,6 +409,7 @@ static class MenuScenes
         // The clip that the PvP tutorials wait on by this name.
         menu.PvPUnlockAnimation = "un pvplock";
         Blank.Add<UI_MatchEntry>("matchEntry", menu.transform);
+        Blank.Add<UI_AddBar>("AddBar", menu.transform);
         GameObject bar = Blank.Object("TopBar", menu.transform);
         UI_SetTopBar topBar = bar.AddComponent<UI_SetTopBar>();
         topBar.numbers = Blank.Digits();

@@ -83,6 +83,7 @@ public class CompleteBoxManager
     {
       if (NetworkRequestHandler.CheckResponseThenLoadGameState(json, true))
       {
+        award = Utility.LoadResourceContents(json.GetArray("rewards"));
         SendAward();
 
         // The bit is set only after the server accepts, with the shift masked to 0..63.

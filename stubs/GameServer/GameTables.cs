@@ -15,7 +15,9 @@ namespace Weldarix.Server
         public static GameTables Load()
         {
             var tables = new GameTables();
-            string resources = FindResources(AppContext.BaseDirectory) ?? FindResources(Directory.GetCurrentDirectory());
+            string resources = Environment.GetEnvironmentVariable("GAME_RESOURCES");
+            if (string.IsNullOrEmpty(resources) || !Directory.Exists(resources))
+                resources = FindResources(AppContext.BaseDirectory) ?? FindResources(Directory.GetCurrentDirectory());
             if (resources == null)
                 return tables;
             foreach (string path in Directory.GetFiles(resources, "*.json", SearchOption.AllDirectories))
