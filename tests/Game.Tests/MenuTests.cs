@@ -42,4 +42,19 @@ public class MenuTests : IDisposable
 		Assert.DoesNotContain("[SettingView]", GameHost.Show());
 		Assert.True(GameHost.MainMenuShown);
 	}
+
+	[Fact]
+	public void RefusedRequestEndsInPromptBoxAndLostServerInRetryPanel()
+	{
+		Assert.Equal("", GameHost.Tap("SigninPanel.OnClaimClicked"));
+		GameHost.Wait(1);
+		GameHost.Tap("UI_ShowAwardView.CloseView");
+		Assert.Equal("", GameHost.Tap("SigninPanel.OnClaimClicked"));
+		GameHost.Wait(1);
+		Assert.Contains("[UI_promptBox]", GameHost.Show());
+
+		GameHost.Server.Dispose();
+		Assert.Equal("", GameHost.Tap("UI_MainMenu.OpenTask"));
+		Assert.True(GameHost.RunUntil(() => GameHost.Show().Contains("[RetryPanel]"), 10));
+	}
 }
