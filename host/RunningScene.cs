@@ -133,6 +133,7 @@ static class RunningScene
         Blank.Fill(buffalo);
 
         GameObject sting = Box("HornetPrototype", "Default", true);
+        sting.AddComponent<Rigidbody>().isKinematic = true;
         DirectHitWeapon hornet = sting.AddComponent<DirectHitWeapon>();
         hornet.sidedWith = BattleEntity.Side.Player;
         Blank.Fill(hornet);

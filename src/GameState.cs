@@ -37,6 +37,8 @@ public class GameState
     public MailHandle mailHandle { get; private set; }
     public TaskManager TaskManager { get; private set; }
     public ActivityHandler ActivityHandle { get; private set; }
+    public ConsumablesStorage ConsumablesStorage { get; private set; }
+    public ConsumableManager ConsumableManager { get; private set; }
 
     public int CurrentCharacter { get; private set; }
     public int CurrentSigninCount { get; private set; }
@@ -72,6 +74,8 @@ public class GameState
         mailHandle = new MailHandle();
         TaskManager = new TaskManager();
         ActivityHandle = new ActivityHandler();
+        ConsumablesStorage = new ConsumablesStorage();
+        ConsumableManager = new ConsumableManager(Singleton<GameModifierController>.Instance);
     }
 
     public float GetCharacterSkillValue(CharacterDefinition.Skill skill, int level, int grade)
@@ -90,6 +94,20 @@ public class GameState
             SceneSingleton<WeldarixAnalytics>.Instance.CommonEvent(pair.Key + "_" + pair.Value, false);
         }
         collector.ClearEvents();
+    }
+
+    /// <summary>
+    /// A run starts: each consumable chosen for it is used up, and the server takes it off.
+    /// </summary>
+    public void UseActiveConsumables()
+    {
+        foreach (ConsumableType type in ConsumableManager.GetAllActiveConsumables())
+        {
+            ConsumablesStorage.ModifyConsumableCount(type, -1);
+            Singleton<EventController>.Instance.EventOccurred(GameEvent.ConsumableUsed);
+            Singleton<GameController>.Instance.ServerHandler.DoRequest(new GenericRequest("consumable/use", "type", type.ToString()),
+                json => NetworkRequestHandler.CheckResponseThenLoadGameState(json, true));
+        }
     }
 
     public void LoadDataFromJson(JSONObject state)
@@ -128,6 +146,18 @@ public class GameState
         if (state.ContainsKey("bosses"))
         {
             bossManage.LoadFromJson(state.GetArray("bosses"));
+        }
+        JSONArray items = state.GetArray("items");
+        if (items != null)
+        {
+            ConsumablesStorage.ClearOwnedConsumables();
+            foreach (ResourceContent item in Utility.LoadResourceContents(items))
+            {
+                if (item.type == ResourceType.CONSUMABLES)
+                {
+                    ConsumablesStorage.SetConsumableCount((ConsumableType)Enum.Parse(typeof(ConsumableType), item.id), (int)item.amount);
+                }
+            }
         }
         JSONObject signin = state.GetObject("signin");
         if (signin != null)

@@ -89,6 +89,7 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
         startX = playerTarget.GetTargetPosition().x;
         mainCameraController.SnapToTarget();
         SpawnBoosters();
+        Singleton<GameState>.Instance.UseActiveConsumables();
         EventCollectorInGame.Instance.StartCollect();
 
         Player.StartRunning();
@@ -298,6 +299,7 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
         PlayerController.InputEnabled = false;
         playerTarget.Paused = true;
         Singleton<EventController>.Instance.EventOccurred(GameEvent.RunEnded);
+        Singleton<GameState>.Instance.ConsumableManager.Clear();
         Logger.Log("Run ended: distance " + (int)Distance + ", score " + (int)Score);
         if (GameController.CurrentGameMode == GameController.GameMode.Exercise)
         {
@@ -315,6 +317,10 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
         if (GameController.CurrentGameMode == GameController.GameMode.Mission)
         {
             GameController.CurrentShotcut = GameController.MainMenuShotcut.GoPveExit;
+            sendBalance = true;
+            SceneSingletonRequireExisting<Loading>.Instance.IsReadyToLoadScene = false;
+            Singleton<GameState>.Instance.pveHandler.End(ok => SceneSingletonRequireExisting<Loading>.Instance.IsReadyToLoadScene = true,
+                Singleton<GameState>.Instance.MissionStatus.CurrentActiveMission.GetCompletedMissionPart());
         }
         StartCoroutine(ReturnToMenu(sendBalance));
     }

@@ -79,6 +79,22 @@ public class PveHandler
     }
 
     /// <summary>
+    /// Ends the selected level with the stars its mission reached; the server keeps the best and unlocks the next level.
+    /// </summary>
+    public void End(Action<bool> callback, int stars)
+    {
+        var request = new GenericRequest("pve/level/end", new List<Pair<string, JSONValue>>
+        {
+            Pair.Of("difficulty", (JSONValue)SelectLevel[0]),
+            Pair.Of("region", (JSONValue)SelectLevel[1]),
+            Pair.Of("sub", (JSONValue)SelectLevel[2]),
+            Pair.Of("stars", (JSONValue)stars),
+        });
+        Singleton<GameController>.Instance.ServerHandler.DoRequest(request,
+            json => callback(NetworkRequestHandler.CheckResponseThenLoadGameState(json, true)), true);
+    }
+
+    /// <summary>
     /// Claims a star chest; region is 1-based as the server counts.
     /// </summary>
     public void Chest(Action<bool, List<ResourceContent>> callback, int chestId, int region)

@@ -212,9 +212,26 @@ public class UI_CheckpointsReady : MonoBehaviour
         SceneSingleton<UIManage>.Instance.OpenEndlessRankView(mode == Mode.Endless);
     }
 
+    /// <summary>
+    /// Chooses an owned consumable for the run, or takes the choice back; one not owned opens its
+    /// buy window.
+    /// </summary>
     public void OnConsumableClicked(int type)
     {
-        SceneSingleton<UIManage>.Instance.OpenConsumablesShop((ConsumableType)type);
+        ConsumableType consumable = (ConsumableType)type;
+        GameState state = Singleton<GameState>.Instance;
+        if (state.ConsumableManager.IsConsumableActive(consumable))
+        {
+            state.ConsumableManager.DeactivateConsumable(consumable);
+        }
+        else if (state.ConsumablesStorage.GetConsumableCount(consumable) > 0)
+        {
+            state.ConsumableManager.ActivateConsumable(consumable);
+        }
+        else
+        {
+            SceneSingleton<UIManage>.Instance.OpenConsumablesShop(consumable);
+        }
     }
 
     public void ResetCardlistFadout()

@@ -217,6 +217,7 @@ namespace Weldarix.Server
                     ["coin"] = CoinDeals, ["gem1"] = Gem1Deals, ["gem2"] = Gem2Deals,
                     ["coinTime"] = Time(CoinDealTime), ["gem1Time"] = Time(Gem1DealTime), ["gem2Time"] = Time(Gem2DealTime),
                 },
+                ["items"] = new JsonArray(Items.Select(i => (JsonNode)Reward(i.Key.Split(':')[0], i.Key.Split(':')[1], i.Value)).ToArray()),
                 ["events"] = new JsonArray(),
                 ["offers"] = new JsonObject
                 {

@@ -47,6 +47,15 @@ namespace Weldarix.Server
                 { "meta/set", MetaSet },
                 { "user/avatar", (s, r) => { s.Avatar = Text(r, "avatar"); return new JsonObject(); } },
                 { "user/secret", (s, r) => { s.Secret = Text(r, "secret"); return new JsonObject(); } },
+                { "consumable/use", (s, r) =>
+                    {
+                        string item = "CONSUMABLES:" + Text(r, "type");
+                        int held;
+                        if (!s.Items.TryGetValue(item, out held) || held < 1)
+                            throw new Refusal("notEnoughCurrency", "Not enough " + Text(r, "type"));
+                        s.Items[item] = held - 1;
+                        return new JsonObject();
+                    } },
                 { "social/gift", SocialGift },
                 { "signin/claim", SigninClaim },
                 { "iap/verify", IapVerify },
@@ -61,6 +70,7 @@ namespace Weldarix.Server
                 { "pvp/records", (s, r) => new JsonObject { ["records"] = s.ArenaRecords.DeepClone() } },
                 { "pve/enter", (s, r) => new JsonObject() },
                 { "pve/level/start", PveLevelStart },
+                { "pve/level/end", PveLevelEnd },
                 { "pve/chest", PveChest },
                 { "match/enter", MatchEnter },
                 { "match/start", MatchStart },
@@ -585,6 +595,26 @@ namespace Weldarix.Server
                 throw new Refusal("invalidLevel", "No such level");
             SpendHearts(s, hearts);
             s.SelectedLevel = new[] { difficulty, region, sub };
+            return new JsonObject();
+        }
+
+        /// <summary>A story level's end: its best stars are kept (at most its mission's targets), and a won level that comes
+        /// right after the last cleared stage (difficulty*10000 + region*100 + sub, 1-based as the game counts) becomes it.</summary>
+        private JsonObject PveLevelEnd(PlayerState s, JsonObject r)
+        {
+            int difficulty = Number(r, "difficulty"), region = Number(r, "region"), sub = Number(r, "sub");
+            Func<JsonObject, int> stage = m => (Number(m, "difficulty") + 1) * 10000 + (Number(m, "region") + 1) * 100 + Number(m, "sub") + 1;
+            List<JsonObject> levels = tables.Missions().OfType<JsonObject>().ToList();
+            JsonObject level = levels.FirstOrDefault(m => stage(m) == stage(r));
+            if (level == null)
+                throw new Refusal("invalidLevel", "No such level");
+            int stars = Math.Max(0, Math.Min(Number(r, "stars"), ((JsonArray)level["targets"]).Count)), best;
+            string key = difficulty + "_" + region + "_" + sub;
+            s.LevelStars.TryGetValue(key, out best);
+            s.LevelStars[key] = Math.Max(best, stars);
+            int cleared = s.LastSucceedStage[0] * 10000 + s.LastSucceedStage[1] * 100 + s.LastSucceedStage[2];
+            if (stars > 0 && levels.FirstOrDefault(m => stage(m) > cleared) == level)
+                s.LastSucceedStage = new[] { difficulty + 1, region + 1, sub + 1 };
             return new JsonObject();
         }
 
