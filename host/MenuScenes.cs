@@ -108,6 +108,12 @@ static class MenuScenes
             {
                 f.SetValue(manager, new[] { Color.white, Color.white, Color.white });
             }
+            else if (t == typeof(UI_SpritesManager.CrossPromoAppSprite[]))
+            {
+                // A picture for each game of the more-games table, by its app id.
+                f.SetValue(manager, ConfigurationLoader.Load<MoreGameDefinition>("moreGames").more.rows.ConvertAll(g =>
+                    new UI_SpritesManager.CrossPromoAppSprite { AppId = g.App_Id, contentSprite = new Sprite(), btnSprite = new Sprite() }).ToArray());
+            }
             else if (t.IsArray && t.GetElementType().IsValueType && !t.GetElementType().IsPrimitive)
             {
                 f.SetValue(manager, PerKey(t.GetElementType()));

@@ -24,6 +24,7 @@ static class RunningScene
         IngameController ingame = level.AddComponent<IngameController>();
         ingame.playerPrototype = Hero();
         ingame.boosterPrototypes = Boosters();
+        ingame.consumableBoosterPrototypes = Consumables();
         ingame.resurrectDialog = resurrect;
         ComboUIManage combo = Blank.Object("Combo", canvas.transform).AddComponent<ComboUIManage>();
         combo.numberSprites = Blank.Digits();
@@ -149,6 +150,37 @@ static class RunningScene
             glider, chicken, nest, Card<FollowingCharacterSpawner>("103", buffalo, 10f, 0f, 0f, 1f),
             Card<FollowingCharacterSpawner>("104", ladybird, 6f, 0f, 0f, 1f), storms
         };
+    }
+
+    /// <summary>The boosters consumables attach by id: the dashes ride a carrier (the death dash when the hero loses
+    /// health, dying too), the junior shield takes three hits, the boss breaker adds half the damage to the boss for 10 s
+    /// after a damage pickup.</summary>
+    static Booster[] Consumables()
+    {
+        Carrier carrier = Blank.Prefab<Carrier>("DashCarrier");
+        CanBeTriggeredCarrierBooster dash = Consumable<CanBeTriggeredCarrierBooster>("start_dash", 100f, 0f, 0f, 0f);
+        dash.carrier = carrier;
+        CanBeTriggeredCarrierBooster deathDash = Consumable<CanBeTriggeredCarrierBooster>("death_dash", 50f, 0f, 0f, 0f);
+        deathDash.carrier = carrier;
+        Blank.Object("Trigger", deathDash.transform, typeof(GetHitTrigger));
+        CanBeTriggeredDestroyedableShield shield = Consumable<CanBeTriggeredDestroyedableShield>("junior_shield", 0f, 3f, 0f, 0f);
+        CanBeTriggeredAddDamageBooster breaker = Consumable<CanBeTriggeredAddDamageBooster>("attack_boss", 0f, 0.5f, 10f, 0f);
+        Blank.Object("Trigger", breaker.transform, typeof(ResourceCollectedSkillTrigger)).GetComponent<ResourceCollectedSkillTrigger>().resources =
+            new[] { IngameCollectables.AddDamageCollectable };
+        Booster[] boosters = { dash, deathDash, shield, breaker };
+        foreach (Booster booster in boosters)
+        {
+            Blank.Fill(booster);
+        }
+        return boosters;
+    }
+
+    static T Consumable<T>(string id, params float[] attributes) where T : Booster
+    {
+        T booster = Blank.Object(id, Blank.Templates).AddComponent<T>();
+        booster.BoosterId = id;
+        booster.attributes = attributes;
+        return booster;
     }
 
     /// <summary>A card's booster template that spawns the companion, with the card's four attributes.</summary>
