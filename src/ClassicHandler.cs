@@ -8,7 +8,7 @@ public class ClassicHandler
 {
     public event Action<int, int> ClassicNewScoreListeners;
 
-    private EndlessLevelEvent currentEvent = null;
+    public EndlessLevelEvent currentEvent = null;
 
     public int myRank;
     public RankEntry userRankEntry;

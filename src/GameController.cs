@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Weldarix.JSON;
+using Weldarix.Analytics.Event;
 
 /// <summary>
 /// Lives for the whole run: logs in, keeps the account and settings, and moves between the menu
@@ -298,11 +299,14 @@ public class GameController
 
     /// <summary>
     /// Starts a run the server must first accept, such as a match or a PvP battle, in the world of
-    /// the selected region.
+    /// the selected region. Like an endless run, it enters the region's ranking first and ends
+    /// through ClassicHandler.Balance.
     /// </summary>
     public void StartRun(AbstractServiceRequest request, WorldType world)
     {
-        serverHandler.DoRequest(request, json =>
+        ClassicHandler classic = Singleton<GameState>.Instance.classicHandler;
+        int region = Singleton<GameState>.Instance.pveHandler.SelectLevel[1];
+        classic.EndlessEnter(() => serverHandler.DoRequest(request, json =>
         {
             if (!NetworkRequestHandler.CheckResponseThenLoadGameState(json, true))
             {
@@ -310,7 +314,8 @@ public class GameController
             }
             CurrentGameMode = GameMode.Classic;
             GameInitializer.currentWorldType = world;
-            GameInitializer.currentRegionIndex = Singleton<GameState>.Instance.pveHandler.SelectLevel[1];
+            GameInitializer.currentRegionIndex = region;
+            classic.currentEvent = new EndlessLevelEvent(region.ToString(), false);
             CardsNotUsedPreviouslyIngame.Clear();
             JSONArray virginCards = json.GetArray("virginCards");
             if (virginCards != null)
@@ -321,7 +326,7 @@ public class GameController
                 }
             }
             GoToRunningScene(true);
-        }, true);
+        }, true), region + 1);
     }
 
     /// <summary>
