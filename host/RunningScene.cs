@@ -208,7 +208,7 @@ static class RunningScene
         body.center = new Vector3(0f, 1f, 0f);
         body.size = new Vector3(1f, 2f, 1f);
         ActiveBattleEntity entity = enemy.AddComponent<ActiveBattleEntity>();
-        entity.entityType = ActiveBattleEntity.EntityType.StompableMelee;
+        entity.entityType = JumpBattleEntity.EntityType.StompableMelee;
         entity.scoreFromDestroying = 10;
         entity.eventsToDispatchOnDeath = new[] { GameEvent.StompableKilled };
         Blank.Fill(entity);

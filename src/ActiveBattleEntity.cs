@@ -7,20 +7,6 @@ using UnityEngine;
 /// </summary>
 public class ActiveBattleEntity : BattleEntity
 {
-    public enum EntityType
-    {
-        StompableMelee,
-        UnStompableMelee,
-        Rocket,
-        Hovering,
-        Building,
-        Harmless,
-        Weapon,
-        Boss,
-        HitBossWeapon,
-        UnDefined
-    }
-
     /// <summary>
     /// Another name for the vitality values, used by the boosters.
     /// </summary>
@@ -30,7 +16,7 @@ public class ActiveBattleEntity : BattleEntity
     }
 
     [Header("ActiveBattleEntity")]
-    public EntityType entityType = EntityType.UnDefined;
+    public JumpBattleEntity.EntityType entityType = JumpBattleEntity.EntityType.UnDefined;
     public int scoreFromDestroying;
     public IngameCollectables scoreType = IngameCollectables.Enemy;
     public GameEvent[] eventsToDispatchOnDeath;
@@ -76,7 +62,7 @@ public class ActiveBattleEntity : BattleEntity
             return;
         }
         OwnSideRunningBattleEntity runner = ent as OwnSideRunningBattleEntity;
-        if (entityType == EntityType.StompableMelee && runner != null && !runner.IsGrounded
+        if (entityType == JumpBattleEntity.EntityType.StompableMelee && runner != null && !runner.IsGrounded
             && runner.GetForce().y <= 0f && runner.transform.position.y > transform.position.y)
         {
             runner.Bounce(pushForce);
