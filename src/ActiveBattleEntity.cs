@@ -7,6 +7,20 @@ using UnityEngine;
 /// </summary>
 public class ActiveBattleEntity : BattleEntity
 {
+    public enum EntityType
+    {
+        StompableMelee,
+        UnStompableMelee,
+        Rocket,
+        Hovering,
+        Building,
+        Harmless,
+        Weapon,
+        Boss,
+        HitBossWeapon,
+        UnDefined
+    }
+
     /// <summary>
     /// Another name for the vitality values, used by the boosters.
     /// </summary>
@@ -16,7 +30,7 @@ public class ActiveBattleEntity : BattleEntity
     }
 
     [Header("ActiveBattleEntity")]
-    public JumpBattleEntity.EntityType entityType = JumpBattleEntity.EntityType.UnDefined;
+    public EntityType entityType = EntityType.UnDefined;
     public int scoreFromDestroying;
     public IngameCollectables scoreType = IngameCollectables.Enemy;
     public GameEvent[] eventsToDispatchOnDeath;
@@ -62,7 +76,7 @@ public class ActiveBattleEntity : BattleEntity
             return;
         }
         OwnSideRunningBattleEntity runner = ent as OwnSideRunningBattleEntity;
-        if (entityType == JumpBattleEntity.EntityType.StompableMelee && runner != null && !runner.IsGrounded
+        if (entityType == EntityType.StompableMelee && runner != null && !runner.IsGrounded
             && runner.GetForce().y <= 0f && runner.transform.position.y > transform.position.y)
         {
             runner.Bounce(pushForce);

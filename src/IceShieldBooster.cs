@@ -57,7 +57,7 @@ public class IceShieldBooster : ShieldBooster
     {
         // Enemies that are already disarmed are skipped, so neither the visuals nor the event are
         // produced twice.
-        if (ent.IsDisarmed || ent.VitalityStatus != ActiveBattleEntity.VitalityState.Alive || ent.entityType == JumpBattleEntity.EntityType.Building)
+        if (ent.IsDisarmed || ent.VitalityStatus != ActiveBattleEntity.VitalityState.Alive || ent.entityType == ActiveBattleEntity.EntityType.Building)
         {
             return;
         }

@@ -41,7 +41,7 @@ public abstract class ShieldBooster : FollowPlayerBooster
     {
         // Only buildings destroyed by EnemyDefault damage count, and not while the shield is
         // already up.
-        if (shieldActive || reason != BattleEntity.DamageSourceType.EnemyDefault || player.VitalityStatus != ActiveBattleEntity.VitalityState.Alive || enemy.entityType != JumpBattleEntity.EntityType.Building) { return; }
+        if (shieldActive || reason != BattleEntity.DamageSourceType.EnemyDefault || player.VitalityStatus != ActiveBattleEntity.VitalityState.Alive || enemy.entityType != ActiveBattleEntity.EntityType.Building) { return; }
 
         currentKills++;
         UpdateState();
