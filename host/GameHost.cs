@@ -21,7 +21,8 @@ public static class GameHost
     public static bool QuitRequested { get; private set; }
 
     /// <summary>Starts a fresh server stand-in and points http_proxy at it, registers the scenes, loads the
-    /// boot scene and runs frames until the main menu shows (at most maxSeconds of game time).</summary>
+    /// boot scene and runs frames until the main menu shows, or a brand-new player's practice run
+    /// (at most maxSeconds of game time).</summary>
     public static bool Boot(float maxSeconds = 30f)
     {
         Shutdown();
@@ -34,7 +35,7 @@ public static class GameHost
         TestLoop.RegisterScene(GameController.MenuSceneName, MenuScenes.BuildMenu);
         TestLoop.RegisterScene(GameController.RunningSceneName, RunningScene.Build);
         TestLoop.LoadScene(MenuScenes.BootSceneName);
-        return RunUntil(() => MainMenuShown, maxSeconds);
+        return RunUntil(() => MainMenuShown || (Level != null && Level.Player != null), maxSeconds);
     }
 
     public static void Shutdown()

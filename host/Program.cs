@@ -5,7 +5,7 @@ static class Program
 {
     public static int Main()
     {
-        Console.WriteLine(GameHost.Boot() ? "host: main menu up" : "host: the main menu did not show");
+        Console.WriteLine(!GameHost.Boot() ? "host: the main menu did not show" : GameHost.Level != null ? "host: practice run up" : "host: main menu up");
         string line;
         while (!GameHost.QuitRequested && (line = Console.ReadLine()) != null)
         {

@@ -39,6 +39,9 @@ static partial class RunningScene
         camera.tag = "MainCamera";
         ingame.mainCameraController.shakeController = camera.AddComponent<CameraShakeController>();
         Blank.Fill(ingame.mainCameraController);
+        // The saver waits on screen above the hero's place, moving with the camera.
+        ingame.playerSaver = Blank.Add<SavePlayerWhenPlayerTakeDamage>("PlayerSaver", rig.transform);
+        ingame.playerSaver.transform.localPosition = -ingame.mainCameraController.offsetFromTarget + new Vector3(0f, 8f, 0f);
         Blank.Fill(ingame);
 
         GameInitializer initializer = Blank.Add<GameInitializer>("GameInitializer", level.transform);
@@ -81,8 +84,9 @@ static partial class RunningScene
         return player;
     }
 
-    /// <summary>The in-level tutorial: its manager with the speech bubble on the canvas, the sequence, and the
-    /// triggers at the start of the level that move it to the double jump and to its end.</summary>
+    /// <summary>The in-level tutorial: its manager with the speech bubble on the canvas, the sequence, and in the
+    /// practice run the triggers at the start of the level that move it to the double jump and to its end, and the
+    /// one where the practice run ends.</summary>
     static void Tutorial(Transform level, Transform canvas)
     {
         IngameTutorialManager manager = Blank.Object("IngameTutorialManager", level).AddComponent<IngameTutorialManager>();
@@ -90,8 +94,16 @@ static partial class RunningScene
         manager.Notification.gameObject.SetActive(false);
         Blank.Fill(manager);
         Blank.Object("IngameTutorialSequence", level, typeof(IngameTutorialSequence));
+        if (GameController.CurrentGameMode != GameController.GameMode.Exercise)
+        {
+            return;
+        }
         Step(level, IngameTutorialSequence.step.DoubleJump, -15f);
         Step(level, IngameTutorialSequence.step.Finish, -30f);
+        GameObject done = Blank.Object("TutorialDone", level, typeof(BoxCollider), typeof(TutorialDone));
+        done.GetComponent<BoxCollider>().isTrigger = true;
+        done.GetComponent<BoxCollider>().size = new Vector3(1f, 20f, 1f);
+        done.transform.position = new Vector3(-100f, 0f, 0f);
     }
 
     static void Step(Transform level, IngameTutorialSequence.step step, float x)

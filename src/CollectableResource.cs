@@ -26,5 +26,9 @@ public class CollectableResource : Collectable
     protected override void Collected(PlayerCharacter player)
     {
         SceneSingletonRequireExisting<IngameController>.Instance.ResourceCollected(ingameCollectables, amount);
+        if (ingameCollectables == IngameCollectables.Diamond)
+        {
+            Singleton<EventController>.Instance.EventOccurred(GameEvent.GoldDiamondCollected);
+        }
     }
 }

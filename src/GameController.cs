@@ -162,6 +162,13 @@ public class GameController
         }
         LoadSettings(json.GetObject("settings"));
         LoadDataFromJson(json);
+        // The first launch is the practice run; its end sets the tutorials up (FirstRunTutorialDone).
+        if (!metaEventsHandler.DoesMetaEventExist(typeof(IngameTutorialSequence).ToString()))
+        {
+            CurrentGameMode = GameMode.Exercise;
+            GoToRunningScene(false);
+            return;
+        }
         Singleton<CustomSequenceManager>.Instance.Initialize(MetaEventsHandler);
         HaveShownNotice = false;
         SceneManager.LoadScene(MenuSceneName);

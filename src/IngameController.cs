@@ -56,6 +56,7 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
     protected float startX;
     protected int hundredMetersReached;
     protected int resurrectCount;
+    protected int destroyedCount;
 
     /// <summary>
     /// Metres run so far.
@@ -192,6 +193,7 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
 
     public void ActiveBattleEntityDied(ActiveBattleEntity entity, BattleEntity.DamageSourceType reason, BattleEntity from)
     {
+        destroyedCount++;
         if (ActiveBattleEntityDiedListeners != null)
         {
             ActiveBattleEntityDiedListeners(entity, reason, from);
@@ -301,16 +303,12 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
         Singleton<EventController>.Instance.EventOccurred(GameEvent.RunEnded);
         Singleton<GameState>.Instance.ConsumableManager.Clear();
         Logger.Log("Run ended: distance " + (int)Distance + ", score " + (int)Score);
-        if (GameController.CurrentGameMode == GameController.GameMode.Exercise)
-        {
-            SceneSingletonRequireExisting<IngameTutorialManager>.Instance.FirstRunTutorialDone();
-        }
         bool sendBalance = GameController.CurrentGameMode == GameController.GameMode.Classic;
         if (sendBalance)
         {
             SceneSingletonRequireExisting<Loading>.Instance.IsReadyToLoadScene = false;
             Singleton<GameState>.Instance.classicHandler.Balance(GameInitializer.currentRegionIndex + 1, (int)Distance,
-                GetCollected(IngameCollectables.Destruction) + GetCollected(IngameCollectables.Enemy),
+                destroyedCount,
                 GetCollected(IngameCollectables.Diamond), GetCollected(IngameCollectables.Lolipop), 0f, 0f, (int)Score);
         }
         EventCollectorInGame.Instance.StopCollect();

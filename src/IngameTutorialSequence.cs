@@ -1,6 +1,8 @@
 /// <summary>
-/// The in-level tutorial. It starts with the run; TutorialStep triggers along the level move it
-/// from step to step, each with its notification, and the last step ends it.
+/// The in-level tutorial of the practice run. It starts with the run (IngameTutorialManager);
+/// TutorialStep triggers along the level move it from step to step, each with its notification.
+/// At the end of the level TutorialDone raises "TE_RunEnded": the sequence is then stored done and
+/// the practice run ends.
 /// </summary>
 public class IngameTutorialSequence : CustomSequence
 {
@@ -22,7 +24,7 @@ public class IngameTutorialSequence : CustomSequence
 
     public override string RequiredEventToActivate
     {
-        get { return "TE_RunStarted"; }
+        get { return "TE_RunEnded"; }
     }
 
     public override bool PersistsThroughSceneChanges
@@ -38,7 +40,7 @@ public class IngameTutorialSequence : CustomSequence
     public override void Activate(string eventName)
     {
         base.Activate(eventName);
-        StartRunning();
+        mngr.MarkCustomSequenceDone(Id, Finished);
     }
 
     public void StartRunning()
@@ -61,18 +63,11 @@ public class IngameTutorialSequence : CustomSequence
             return;
         }
         notification.Hide();
-        mngr.MarkCustomSequenceDone(Id, Finished);
     }
 
-    /// <summary>
-    /// The practice run ends with its tutorial; a story level runs on.
-    /// </summary>
     protected void Finished()
     {
         Deactive();
-        if (GameController.CurrentGameMode == GameController.GameMode.Exercise)
-        {
-            SceneSingletonRequireExisting<IngameController>.Instance.EndRun();
-        }
+        SceneSingletonRequireExisting<IngameController>.Instance.EndRun();
     }
 }

@@ -17,9 +17,12 @@ public class MissionManager
 
     public Mission CurrentActiveMission { get; private set; }
 
+    /// <summary>
+    /// True once the run has met the mission's last star.
+    /// </summary>
     public bool IsCurrentMissionCompleted
     {
-        get { return CurrentActiveMission != null && CurrentActiveMission.GetCompletedMissionPart() > 0; }
+        get { return CurrentActiveMission != null && CurrentActiveMission.GetCompletedMissionPart() >= CurrentActiveMission.CompletedCount.Length; }
     }
 
     public MissionManager()
@@ -59,15 +62,23 @@ public class MissionManager
     private void OnGameEvent(GameEvent e, object data)
     {
         Mission mission = CurrentActiveMission;
-        if (GameController.CurrentGameMode != GameController.GameMode.Mission || mission == null || !mission.CountEvent(e))
+        if (GameController.CurrentGameMode != GameController.GameMode.Mission || mission == null || e != mission.Event)
         {
             return;
         }
-        if (MissionCompletedListeners != null)
+        if (mission.CountEvent(e))
         {
-            MissionCompletedListeners(mission);
+            if (MissionCompletedListeners != null)
+            {
+                MissionCompletedListeners(mission);
+            }
+            Singleton<EventController>.Instance.EventOccurred(GameEvent.MissionCompleted, mission);
         }
-        Singleton<EventController>.Instance.EventOccurred(GameEvent.MissionCompleted, mission);
+        // The last star ends the run.
+        if (IsCurrentMissionCompleted)
+        {
+            SceneSingletonRequireExisting<IngameController>.Instance.EndRun();
+        }
     }
 
     private static int Key(int difficulty, int region, int level)

@@ -142,30 +142,37 @@ namespace Weldarix.Server
             return new JsonObject { ["accessToken"] = s.AccessToken, ["serverTime"] = PlayerState.Time(now), ["gameState"] = StateJson(s, true) };
         }
 
-        /// <summary>The menu's first-run tutorials (their meta event ids); the PvP ones, from stage 1-6 on, are still ahead.</summary>
+        /// <summary>The practice run's and the menu's first-run tutorials (their meta event ids); the PvP ones, from stage 1-6 on, are still ahead.</summary>
         private static readonly string[] FirstRunTutorials =
         {
+            "IngameTutorialSequence",
             "TutorialSequencePlayCutsceneInLevels", "TutorialSequenceStartFirstLevel", "TutorialSequenceGetFirstCard",
             "TutorialSequenceChooseFirstLevel", "TutorialSequenceEquipFirstCard", "TutorialSequenceStartSecondLevel",
             "TutorialSequenceMissionPanel", "TutorialSequenceLevelChoose", "TutorialSequenceIndoorCutscene", "TutorialSequenceStartThirdLevel",
         };
 
         /// <summary>A new player owns the game's initial cards and the first boss, with them equipped, and has been through
-        /// the menu's first-run tutorials: the first level (1-1, stage 10101 as the game counts them) is cleared.</summary>
+        /// the practice run and the menu's first-run tutorials: the first level (1-1, stage 10101 as the game counts them) is
+        /// cleared. With GAME_SERVER_NEW_PLAYER=1 the player is brand-new: nothing done, no card equipped.</summary>
         public void StartingState(PlayerState s)
         {
             now = DateTime.Now;
-            foreach (string id in FirstRunTutorials)
+            bool brandNew = Environment.GetEnvironmentVariable("GAME_SERVER_NEW_PLAYER") == "1";
+            foreach (string id in brandNew ? new string[0] : FirstRunTutorials)
                 s.MetaEvents[id] = 1;
-            s.LastSucceedStage = new[] { 1, 1, 1 };
-            s.LevelStars["0_0_0"] = 1;
+            if (!brandNew)
+            {
+                s.LastSucceedStage = new[] { 1, 1, 1 };
+                s.LevelStars["0_0_0"] = 1;
+            }
             var initial = tables.Value("gameConfig", "InitialCards") as JsonArray;
             if (initial != null)
             {
                 foreach (JsonNode id in initial)
                 {
                     AddCard(s, id.ToString(), 1);
-                    s.EquippedCards.Add(id.ToString());
+                    if (!brandNew)
+                        s.EquippedCards.Add(id.ToString());
                 }
             }
             string boss = tables.Bosses().FirstOrDefault();

@@ -7,7 +7,7 @@ using Weldarix.Server;
 using Xunit;
 
 /// <summary>
-/// The level's jobs besides the run itself (G2-G7), each in the first level started from the menu through the host.
+/// The level's jobs besides the run itself (G2-G6), each in the first level started from the menu through the host.
 /// </summary>
 public class LevelJobsTests : IDisposable
 {
@@ -39,7 +39,7 @@ public class LevelJobsTests : IDisposable
 	}
 
 	/// <summary>Where the nearest gap ahead of x begins (the level runs toward -x), or null when the ground laid is unbroken.</summary>
-	static float? NextGap(float x)
+	internal static float? NextGap(float x)
 	{
 		int layer = LayerMask.NameToLayer("GroundLayer");
 		List<Transform> ground = UnityEngine.Object.FindObjectsOfType<BoxCollider>().Where(c => c.gameObject.layer == layer).Select(c => c.transform).ToList();
@@ -49,7 +49,7 @@ public class LevelJobsTests : IDisposable
 	}
 
 	/// <summary>Runs until the condition holds (at most maxSeconds), tapping to jump just before each gap as a player would.</summary>
-	static bool RunJumpingGaps(Func<bool> until, float maxSeconds)
+	internal static bool RunJumpingGaps(Func<bool> until, float maxSeconds)
 	{
 		BoostablePlayerCharacter hero = GameHost.Level.Player;
 		float end = Time.realtimeSinceStartup + maxSeconds;
@@ -178,22 +178,5 @@ public class LevelJobsTests : IDisposable
 		Assert.True(RunJumpingGaps(() => hero.Health < 3, 10));
 		Assert.Equal(2, hero.Health);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<ActiveBattleEntity>(), e => Mathf.Abs(e.transform.position.x - hero.transform.position.x) < 2f && e.VitalityStatus == BattleEntity.EntityVitalityStatus.Alive);
-	}
-
-	[Fact]
-	public void FirstRunTutorialStepsAlongTheLevelAndIsStoredDone()
-	{
-		StartLevel();
-		TutorialNotification bubble = SceneSingletonRequireExisting<IngameTutorialManager>.Instance.Notification;
-		Assert.True(bubble.gameObject.activeSelf);
-		Assert.Equal("Tap to jump!", bubble.text.text);
-
-		Assert.True(GameHost.RunUntil(() => bubble.text.text == "Tap again in the air to double jump!", 3));
-		Assert.True(bubble.gameObject.activeSelf);
-		Assert.False(GameHost.Server.State.MetaEvents.ContainsKey("IngameTutorialSequence"));
-
-		Assert.True(GameHost.RunUntil(() => !bubble.gameObject.activeSelf, 3));
-		Assert.True(GameHost.RunUntil(() => GameHost.Server.State.MetaEvents.ContainsKey("IngameTutorialSequence"), 2));
-		Assert.Equal(1, GameHost.Server.State.MetaEvents["IngameTutorialSequence"]);
 	}
 }

@@ -60,8 +60,11 @@ public class LevelTests : IDisposable
 		Assert.True(GameHost.Server.State.Wallet["GEMS"] < gems);
 
 		// The first star (300 m) stops the run on the mission menu; the player runs on.
-		Assert.True(GameHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<MissionCompletedMenu>() != null, 60));
+		Assert.True(LevelJobsTests.RunJumpingGaps(() => UnityEngine.Object.FindObjectOfType<MissionCompletedMenu>() != null, 60));
 		Assert.Equal("", GameHost.Tap("MissionCompletedMenu.ContinueClicked"));
+		// A fall this far on: the saver, waiting on screen, carries the hero back in under 3 s.
+		Assert.True(GameHost.RunUntil(() => hero.CurrentState == OwnSideRunningBattleEntity.CharacterState.Carried, 10));
+		Assert.True(GameHost.RunUntil(() => hero.CurrentState != OwnSideRunningBattleEntity.CharacterState.Carried, 3));
 		Assert.True(GameHost.RunUntil(ResurrectOffered, 60));
 		Assert.Equal("", GameHost.Tap("ResurrectDialog.GiveUp"));
 		Assert.True(GameHost.RunUntil(() => GameHost.Level == null && UnityEngine.Object.FindObjectOfType<UI_ChooseLevel>() != null, 10), GameHost.Show());
@@ -71,11 +74,19 @@ public class LevelTests : IDisposable
 	public void EndlessRunEndsInTheBalance()
 	{
 		StartLevel("UI_ChooseLevel.OnEndlessClicked");
+		IngameController level = GameHost.Level;
+		int kills = 0;
+		level.ActiveBattleEntityDiedListeners += (enemy, reason, from) => kills++;
 		Assert.True(GameHost.RunUntil(ResurrectOffered, 90));
+		int distance = (int)level.Distance, diamonds = level.GetCollected(IngameCollectables.Diamond);
 		Assert.Equal("", GameHost.Tap("ResurrectDialog.GiveUp"));
 
 		Assert.True(GameHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_GameBalance>() != null, 10));
 		Assert.Contains("[UI_GameBalance]", GameHost.Show());
+		// The balance sends the monsters destroyed (the server's score counts 10 each) and the diamonds picked up.
+		Assert.True(kills > 0 && diamonds > 0);
+		Assert.Equal(distance + kills * 10, GameHost.Server.State.EndlessRuns[0].Item2);
+		Assert.Equal(diamonds, GameHost.Server.State.Counters["diamonds_count"]);
 	}
 
 	[Fact]

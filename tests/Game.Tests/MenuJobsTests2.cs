@@ -16,6 +16,7 @@ public class MenuServicesTests : IDisposable
 {
 	static readonly string[] Tutorials =
 	{
+		"IngameTutorialSequence",
 		"TutorialSequencePlayCutsceneInLevels", "TutorialSequenceStartFirstLevel", "TutorialSequenceGetFirstCard",
 		"TutorialSequenceChooseFirstLevel", "TutorialSequenceEquipFirstCard", "TutorialSequenceStartSecondLevel",
 		"TutorialSequenceMissionPanel", "TutorialSequenceLevelChoose", "TutorialSequenceIndoorCutscene",
