@@ -28,7 +28,7 @@ static class MenuScenes
         ("setPlayerIconPrefab", "PlayerAvatar", typeof(SetPlayerAvatarPanel)),
         ("chooseCardsPrefab", "ChooseCards", typeof(UI_ChooseCards)),
         ("chooseMatchPrefab", "ChooseMatch", typeof(UI_MatchPanel)),
-        ("matchShopPrefab", "MatchShop", null),
+        ("matchShopPrefab", "MatchShop", typeof(UI_Laddder_shop)),
         ("endlessTimingRankPrefab", "EndlessTimingRank", typeof(UI_EndlessTimingRank)),
         ("pormptBoxPrefab", "PromptBox", typeof(UI_promptBox)),
         ("showAwarPrefab", "ShowAward", typeof(UI_ShowAwardView)),
@@ -289,7 +289,7 @@ static class MenuScenes
         }
         if (screen is UI_Laddder_shop)
         {
-            ((UI_Laddder_shop)screen).show_PVP_shop = true;
+            ((UI_Laddder_shop)screen).show_PVP_shop = screen.name == "LadderShop";
         }
         if (screen is UI_StarBox)
         {

@@ -18,6 +18,11 @@ public class ArenaHandler
     /// </summary>
     public RankingPlayerInfo CurrentOpponent { get; set; }
 
+    /// <summary>
+    /// Whether the battle whose balance is shown was won; null after any other run.
+    /// </summary>
+    public bool? LastBattleWon { get; set; }
+
     private int rank;
 
     public ArenaHandler()
@@ -50,10 +55,23 @@ public class ArenaHandler
     }
 
     /// <summary>
-    /// Fights CurrentOpponent's defence.
+    /// Fights CurrentOpponent's defence; with none chosen (the play button beside the defence cards), the
+    /// nearest player above on the ladder.
     /// </summary>
     public void StartBattle()
     {
+        if (CurrentOpponent == null)
+        {
+            RequestPVPInfos(ok =>
+            {
+                CurrentOpponent = NearbyPlayers.FindLast(p => p.rankInfo.rank < rank);
+                if (ok && CurrentOpponent != null)
+                {
+                    StartBattle();
+                }
+            });
+            return;
+        }
         Singleton<GameController>.Instance.StartRun(new GenericRequest("pvp/battle/start", "opponentId", CurrentOpponent.rankInfo.userID), WorldType.Endless);
     }
 

@@ -145,6 +145,8 @@ public class ClassicHandler
                     rewardContents = Utility.LoadResourceContents(json.GetArray("rewards"));
                 }
 
+                GameState.Instance.ArenaOffice.LastBattleWon = json.ContainsKey("win") ? json.GetNumber("win") != 0 : (bool?)null;
+
                 if (ClassicNewScoreListeners != null && IsLastNewRecord)
                 {
                     ClassicNewScoreListeners(region, lastScore);

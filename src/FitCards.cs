@@ -36,6 +36,11 @@ public class FitCards : MonoBehaviour
     public void OnPlayClicked()
     {
         SceneSingleton<UIManage>.Instance.HideFitCard();
+        if (!weldarixOrBoss)
+        {
+            // The defence's play button fights no one chosen: ArenaHandler.StartBattle takes the nearest rival.
+            Singleton<GameState>.Instance.ArenaOffice.CurrentOpponent = null;
+        }
         SceneSingleton<UIManage>.Instance.OpenCheckPointsReady(weldarixOrBoss);
     }
 

@@ -11,6 +11,7 @@ public class MatchHandler
 
     private double startAt;
     private double endAt;
+    private MatchType currentType;
 
     /// <summary>
     /// Seconds left, counted on the realtimeSinceStartup clock from when the server told them.
@@ -30,6 +31,7 @@ public class MatchHandler
     /// </summary>
     public void TryEnterMatch(MatchType type, Action<bool> callback)
     {
+        currentType = type;
         GameDataMatches.MatchDatas match = GameDatas.matches.GetMatchData(type);
         if (!IsMatchEnabled || match == null)
         {
@@ -52,11 +54,12 @@ public class MatchHandler
     }
 
     /// <summary>
-    /// The ranking of the running match: the player's rank (0 when unranked), his entry and the top entries.
+    /// The ranking of the running match of the type entered last: the player's rank (0 when unranked), his entry
+    /// and the top entries.
     /// </summary>
     public void RequestRanking(Action<bool, int, ClassicHandler.RankEntry, ClassicHandler.RankEntry[]> callback)
     {
-        Singleton<GameController>.Instance.ServerHandler.DoRequest(new GenericRequest("match/ranking", null), json =>
+        Singleton<GameController>.Instance.ServerHandler.DoRequest(new GenericRequest("match/ranking", "type", currentType.ToString()), json =>
         {
             if (!NetworkRequestHandler.CheckResponse(json, true))
             {

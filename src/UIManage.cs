@@ -293,6 +293,15 @@ public class UIManage : SceneSingleton<UIManage>
     /// </summary>
     public void HideChooseMatch() { OpenMainMenu(true); }
 
+    public void OpenMatchShop()
+    {
+        if (UtilityFunctions.IsNull(matchShopView))
+        {
+            matchShopView = NewGameObject(matchShopPrefab, transform);
+        }
+        Show(matchShopView, Properties.normal, HideMatchShop);
+    }
+
     public void HideMatchShop()
     {
         if (UtilityFunctions.IsNull(matchShopView))

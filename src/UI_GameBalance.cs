@@ -56,8 +56,18 @@ public class UI_GameBalance : MonoBehaviour
         }, classic.lastRewardCoins);
     }
 
+    /// <summary>
+    /// After a battle the ladder opens on its result, among the players near the new rank.
+    /// </summary>
     public void Close()
     {
         SceneSingleton<UIManage>.Instance.HideGameBalance();
+        ArenaHandler arena = Singleton<GameState>.Instance.ArenaOffice;
+        if (arena.LastBattleWon.HasValue)
+        {
+            bool win = arena.LastBattleWon.Value;
+            arena.LastBattleWon = null;
+            arena.RequestPVPInfos(ok => SceneSingleton<UIManage>.Instance.OpenLadderAfterPVPGameBalance(win));
+        }
     }
 }

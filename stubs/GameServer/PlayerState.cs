@@ -95,10 +95,12 @@ namespace Weldarix.Server
 
         /// <summary>Endless runs: region, score, time; the rankings are made from them.</summary>
         public List<Tuple<int, int, DateTime>> EndlessRuns = new List<Tuple<int, int, DateTime>>();
-        /// <summary>Match runs: match type, score, time; the match ranking is made from them.</summary>
+        /// <summary>Runs of the match in progress: match type, score, time; its ranking is made from them, its rewards paid when it ends.</summary>
         public List<Tuple<string, int, DateTime>> MatchRuns = new List<Tuple<string, int, DateTime>>();
         /// <summary>Matches entered (their tickets paid) and not yet played, by match type.</summary>
         public Dictionary<string, int> MatchEntries = new Dictionary<string, int>();
+        /// <summary>The match in progress, or the next one during the break before it.</summary>
+        public DateTime MatchBegin, MatchEnd;
         /// <summary>The region (1-based) of the run in progress, 0 when none.</summary>
         public int EndlessRegion;
         /// <summary>The run in progress is a match of this type, or a battle against this ladder player.</summary>
@@ -199,7 +201,12 @@ namespace Weldarix.Server
                     ["missions"] = tables.Missions(),
                 },
                 ["arena"] = new JsonObject { ["rank"] = ArenaRank, ["refreshCount"] = ArenaRefreshCount },
-                ["match"] = new JsonObject { ["enabled"] = 1, ["secondsToStart"] = 0, ["secondsToEnd"] = (int)(today.AddDays(1) - now).TotalSeconds },
+                ["match"] = new JsonObject
+                {
+                    ["enabled"] = Flag(now >= MatchBegin && now < MatchEnd),
+                    ["secondsToStart"] = Math.Max(0, (int)(MatchBegin - now).TotalSeconds),
+                    ["secondsToEnd"] = Math.Max(0, (int)(MatchEnd - now).TotalSeconds),
+                },
                 ["monthCard"] = new JsonObject
                 {
                     ["active"] = Flag(MonthCardUntil > now),

@@ -115,6 +115,7 @@ namespace Weldarix.Server
             if (!handlers.TryGetValue(service, out handler))
                 return null;
             now = DateTime.Now;
+            EndMatch(state);
             JsonObject reply;
             try
             {
@@ -659,6 +660,8 @@ namespace Weldarix.Server
             JsonObject match = tables.Rows("matches", "比赛定义").FirstOrDefault(m => GameTables.Str(m, "类型") == Text(r, "type"));
             if (match == null)
                 throw new Refusal("invalidMatch", "Unknown match");
+            if (now < s.MatchBegin)
+                throw new Refusal("matchClosed", "The match has not begun");
             Spend(s, new JsonObject { [Currency(GameTables.Str(match, "门票类型"))] = GameTables.Int(match, "门票价格") });
             int entries;
             s.MatchEntries.TryGetValue(Text(r, "type"), out entries);
@@ -679,10 +682,42 @@ namespace Weldarix.Server
             return reply;
         }
 
-        /// <summary>The running match lasts the day: the ranking of today's match runs.</summary>
+        /// <summary>The ranking of the match in progress, of the runs of its type.</summary>
         private JsonObject MatchRanking(PlayerState s, JsonObject r)
         {
-            return Ranking(s, s.MatchRuns.Where(run => run.Item3 >= now.Date).Select(run => run.Item2).ToList());
+            return Ranking(s, s.MatchRuns.Where(run => run.Item1 == Text(r, "type")).Select(run => run.Item2).ToList());
+        }
+
+        /// <summary>
+        /// The match whose time is up ends: the runs of each match type are ranked and each rank is mailed its rewards
+        /// of the match table with the match's trophies. The next match begins after the table's break (now, after a
+        /// longer pause) and lasts the table's time.
+        /// </summary>
+        private void EndMatch(PlayerState s)
+        {
+            if (now < s.MatchEnd)
+                return;
+            foreach (string type in s.MatchRuns.Select(run => run.Item1).Distinct())
+            {
+                // The one player here is the first of each match he played; a rank's rewards are the rows of the
+                // first rank band (排名 is a band's last rank) that holds it.
+                int rank = 1;
+                List<JsonObject> rows = tables.Rows("matches", "排名奖励").Where(m => GameTables.Str(m, "类型") == type).ToList();
+                int band = rows.Select(m => GameTables.Int(m, "排名")).Where(last => last >= rank).DefaultIfEmpty(0).Min();
+                var rewards = new JsonArray(rows.Where(m => GameTables.Int(m, "排名") == band).Select(m => (JsonNode)GameTables.Content(m, "奖励类型", "奖励ID", "奖励数量")).ToArray());
+                JsonObject match = tables.Rows("matches", "比赛定义").FirstOrDefault(m => GameTables.Str(m, "类型") == type);
+                rewards.Add(PlayerState.Reward("CHAMPIONSHIPS", "", GameTables.Int(match, "奖杯数量")));
+                s.Mails.Add(new PlayerState.Mail
+                {
+                    Id = s.Mails.Select(m => m.Id).DefaultIfEmpty(0).Max() + 1, Type = "Rank", Title = "Championship reward",
+                    Content = "Rank " + rank + " in the " + type + " championship.", Rewards = rewards,
+                });
+            }
+            s.MatchRuns.Clear();
+            JsonObject times = tables.Rows("matches", "比赛时间").FirstOrDefault();
+            int length = GameTables.Int(times, "比赛秒数"), pause = GameTables.Int(times, "休赛秒数");
+            s.MatchBegin = s.MatchEnd.AddSeconds(pause + length) <= now ? now : s.MatchEnd.AddSeconds(pause);
+            s.MatchEnd = s.MatchBegin.AddSeconds(length);
         }
 
         // ---- endless ----
@@ -707,7 +742,7 @@ namespace Weldarix.Server
 
         /// <summary>
         /// Score and coins of the started run from its distance, destruction and the bonuses it reports; the run
-        /// counts for the region (1-based) it was started in.
+        /// counts for the region (1-based) it was started in, or for its match, or settles its battle ("win").
         /// </summary>
         private JsonObject EndlessEnd(PlayerState s, JsonObject r)
         {
@@ -718,11 +753,12 @@ namespace Weldarix.Server
             if (distance < 0 || destruction < 0)
                 throw new Refusal("invalidResult", "Invalid result");
             s.EndlessRegion = 0;
-            int score = (int)((distance + destruction * 10) * (1 + scoreExtra));
+            int score = Score(distance, destruction, scoreExtra);
             int coins = (int)(distance / 10 * (1 + coinExtra));
             var rewards = new List<JsonObject> { PlayerState.Reward("COINS", "", coins) };
             if (Number(r, "baseDiamonds") > 0)
                 rewards.Add(PlayerState.Reward("GEMS", "", Number(r, "baseDiamonds")));
+            JsonNode won = s.PvpOpponent == 0 ? null : PlayerState.Flag(SettleBattle(s, score, rewards));
             JsonArray given = Grant(s, rewards);
             if (s.MatchRun != null)
             {
@@ -749,7 +785,15 @@ namespace Weldarix.Server
             }
             s.LastRunCoins = coins;
             s.LastRunDoubled = false;
-            return new JsonObject { ["score"] = score, ["coins"] = coins, ["rewards"] = given };
+            var reply = new JsonObject { ["score"] = score, ["coins"] = coins, ["rewards"] = given };
+            if (won != null)
+                reply["win"] = won;
+            return reply;
+        }
+
+        private static int Score(int distance, int destruction, double scoreExtra)
+        {
+            return (int)((distance + destruction * 10) * (1 + scoreExtra));
         }
 
         /// <summary>The run's coins once more, after a rewarded ad.</summary>
@@ -843,6 +887,34 @@ namespace Weldarix.Server
             JsonObject reply = StartRun(s, s.SelectedLevel[1] + 1);
             s.PvpOpponent = Number(r, "opponentId");
             return reply;
+        }
+
+        /// <summary>
+        /// A battle's end: the run's score against the opponent's run, made from his rank as the ladder players are
+        /// and scored as an endless run. A win takes the opponent's place and the points that the ladder's rank table
+        /// gives the new rank (a row covers the ranks up to its 最大排名); either way the battle is recorded.
+        /// </summary>
+        private bool SettleBattle(PlayerState s, int score, List<JsonObject> rewards)
+        {
+            int rank = s.PvpOpponent - PvpUserBase;
+            JsonObject opponent = LadderPlayer(s, rank);
+            // The opponent's run: farther the higher his rank, with a kill every 20 m.
+            int distance = 300000 / (rank + 100);
+            bool win = score > Score(distance, distance / 20, 0);
+            int rankDelta = win ? s.ArenaRank - rank : 0;
+            if (win)
+            {
+                s.ArenaRank = rank;
+                List<JsonObject> rows = tables.Rows("rankRewards", "排名奖励");
+                int band = rows.Select(row => GameTables.Int(row, "最大排名")).Where(last => last >= rank).DefaultIfEmpty(0).Min();
+                rewards.AddRange(rows.Where(row => GameTables.Int(row, "最大排名") == band && GameTables.Str(row, "奖励类型") == "POINTS")
+                    .Select(row => GameTables.Content(row, "奖励类型", "奖励ID", "奖励数量")));
+            }
+            s.ArenaRecords.Insert(0, new JsonObject
+            {
+                ["opponentName"] = Text(opponent, "name"), ["opponentAvatar"] = Text(opponent, "avatar"), ["win"] = PlayerState.Flag(win), ["rankDelta"] = rankDelta,
+            });
+            return win;
         }
 
         private JsonObject PvpRanking(PlayerState s, JsonObject r)

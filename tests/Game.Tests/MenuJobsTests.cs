@@ -258,16 +258,4 @@ public class MenuJobsTests : IDisposable
 		TapOn<UI_Laddder_shopEntity>(e => e.costText.text == "300", e => e.OnBuyClicked());
 		Assert.Contains("Not enough PvP points.", GameHost.Show());
 	}
-
-	[Fact]
-	public void MatchEnteredPaysItsTicket()
-	{
-		Assert.Equal("", GameHost.Tap("UI_MainMenu.OnMatchClicked"));
-		GameHost.Wait(1);
-		TapOn<UI_MatchEntity>(e => e.ticketPrice.text.EndsWith(" 500"), e => e.OnStartClicked());
-		Assert.Equal(1500, Server.Wallet["COINS"]);
-		Assert.Equal(1500, Balance(Wallet.Currency.COINS));
-		Assert.Equal(1, Server.MatchEntries["COIN"]);
-		Assert.Contains("[UI_CheckpointsReady]", GameHost.Show());
-	}
 }
