@@ -259,7 +259,7 @@ public static class GameHost
     public static void Release() { Touch(false); }
 
     /// <summary>The active panels (active objects carrying one of the game's scripts, on a UI root) with their texts and buttons,
-    /// and the level's distance and hero when a level runs.</summary>
+    /// and the level's distance, hero and boss when a level runs.</summary>
     public static string Show()
     {
         StringBuilder text = new StringBuilder();
@@ -288,6 +288,11 @@ public static class GameHost
         {
             Vector3 p = hero.transform.position;
             line += string.Format(CultureInfo.InvariantCulture, "; hero at ({0:0.00}, {1:0.00}), {2}, {3}, health {4}", p.x, p.y, hero.VitalityStatus, hero.CurrentState, hero.Health);
+        }
+        BossEntity boss = level.BossInstance;
+        if (boss != null)
+        {
+            line += string.Format(CultureInfo.InvariantCulture, "; boss {0} at {1:0.00}, {2}, health {3}", boss.name.Replace("(Clone)", ""), boss.transform.position.x, boss.VitalityStatus, boss.Health);
         }
         return line;
     }

@@ -1,5 +1,5 @@
 // Unity's part: the running scene, built in code: the level's controller and what it holds, the hero's prefab,
-// the card boosters, the camera, the world's parts (ground, gap fill, a pickup, an enemy), the in-level UI, the
+// the card boosters, the camera, the world's parts (ground, gap fill, pickups, enemies, bosses), the in-level UI, the
 // in-level tutorial and the sound.
 using System.Collections.Generic;
 using UnityEngine;
@@ -42,7 +42,7 @@ static partial class RunningScene
         Blank.Fill(ingame);
 
         GameInitializer initializer = Blank.Add<GameInitializer>("GameInitializer", level.transform);
-        World(initializer.WorldGenerator);
+        World(initializer);
         level.AddComponent<BattleEntitySpawner>();
         ComboController comboController = Blank.Object("ComboController", level.transform).AddComponent<ComboController>();
         comboController.skillItems = new List<ComboController.ComboSkillItem>

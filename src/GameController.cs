@@ -300,7 +300,7 @@ public class GameController
     /// <summary>
     /// Starts a run the server must first accept, such as a match or a PvP battle, in the world of
     /// the selected region. Like an endless run, it enters the region's ranking first and ends
-    /// through ClassicHandler.Balance.
+    /// through ClassicHandler.Balance. A PvP battle's answer names the opponent with his defence.
     /// </summary>
     public void StartRun(AbstractServiceRequest request, WorldType world)
     {
@@ -311,6 +311,11 @@ public class GameController
             if (!NetworkRequestHandler.CheckResponseThenLoadGameState(json, true))
             {
                 return;
+            }
+            JSONObject opponent = json.GetObject("opponent");
+            if (opponent != null)
+            {
+                Singleton<GameState>.Instance.ArenaOffice.CurrentOpponent = new RankingPlayerInfo(opponent);
             }
             CurrentGameMode = GameMode.Classic;
             GameInitializer.currentWorldType = world;

@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The PvE map ("levels"): how many levels each region has, and the star chest rewards.
+/// The PvE map ("levels"): how many levels each region has, the star chest rewards and the bosses.
 /// </summary>
 public class GameDataLevels
 {
 	private readonly List<LevelRegionData> regions = new List<LevelRegionData>();
 	private readonly Dictionary<string, List<StarReward>> starRewards = new Dictionary<string, List<StarReward>>();
+	private readonly List<LevelBossData> bosses = new List<LevelBossData>();
 
 	public GameDataLevels()
 	{
@@ -23,6 +24,27 @@ public class GameDataLevels
 			}
 			starRewards[reward.key].Add(reward);
 		}
+		foreach (LevelBossData boss in def.bosses)
+		{
+			bosses.Add(boss);
+		}
+	}
+
+	/// <summary>
+	/// The boss of a level, whose row carries the key "difficulty_region_sub", all zero-based (e.g.
+	/// "0_1_2" for 2-3). Null for a level without a boss.
+	/// </summary>
+	public LevelBossData GetLevelBoss(int difficulty, int region, int sub)
+	{
+		return bosses.Find(b => b.LevelId == difficulty + "_" + region + "_" + sub);
+	}
+
+	/// <summary>
+	/// The first row of a boss, for a fight outside its level (a PvP defence). Null when there is none.
+	/// </summary>
+	public LevelBossData GetBoss(string bossId)
+	{
+		return bosses.Find(b => b.BossId == bossId);
 	}
 
 	/// <summary>

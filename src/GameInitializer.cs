@@ -1,8 +1,11 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Sets the running scene up for the level chosen in the menu: the world is laid out first, then
-/// the run starts.
+/// Sets the running scene up for the level chosen in the menu: the run starts with the camera on
+/// the hero, the world is laid out from the level table, and a boss level or a PvP battle brings
+/// its boss with its skills and cards.
 /// </summary>
 public class GameInitializer : SceneSingleton<GameInitializer>
 {
@@ -12,13 +15,79 @@ public class GameInitializer : SceneSingleton<GameInitializer>
     public static int currentSubLvIndex;
 
     public WorldGenerator WorldGenerator;
+    /// <summary>
+    /// The bosses, found by their BossId.
+    /// </summary>
+    public BossEntity[] bossPrototypes;
 
     protected virtual void Start()
     {
         Logger.Log("Level " + currentWorldType + " region " + currentRegionIndex + " difficulty " + currentDiffIndex + " sub-level " + currentSubLvIndex);
         Singleton<EventController>.Instance.EventOccurred(GameEvent.GoingIngame);
         IngameController ingame = SceneSingletonRequireExisting<IngameController>.Instance;
-        WorldGenerator.Generate(ingame.playerTarget.GetTargetPosition().x);
+        WorldLayoutDefinitions.WorldLayout layout = ConfigurationLoader.Load<WorldLayoutDefinitions>("worldLayouts").GetLayout(currentWorldType, currentRegionIndex, currentDiffIndex, currentSubLvIndex);
+        if (layout == null)
+        {
+            Logger.Error("No sections for this level in the level table");
+        }
+        WorldGenerator.sections = layout != null ? layout.sections : new WorldGenerator.Section[0];
         ingame.StartRun();
+        WorldGenerator.Generate(ingame.playerTarget.GetTargetPosition().x);
+        SpawnBoss(ingame);
+    }
+
+    /// <summary>
+    /// A PvP battle fights the opponent's boss with his defence cards; a story level its own boss
+    /// from the boss table, if it has one.
+    /// </summary>
+    protected void SpawnBoss(IngameController ingame)
+    {
+        LevelBossData data;
+        List<string> cards = new List<string>();
+        if (currentWorldType == WorldType.Endless)
+        {
+            RankingPlayerInfo opponent = Singleton<GameState>.Instance.ArenaOffice.CurrentOpponent;
+            data = opponent != null ? GameDatas.levels.GetBoss(opponent.bossId) : null;
+            if (data != null)
+            {
+                cards.AddRange(opponent.cards);
+            }
+        }
+        else
+        {
+            data = currentWorldType == WorldType.Normal ? GameDatas.levels.GetLevelBoss(currentDiffIndex, currentRegionIndex, currentSubLvIndex) : null;
+            if (data != null)
+            {
+                cards.AddRange(Array.ConvertAll(data.卡牌, card => card.id));
+            }
+        }
+        if (data == null)
+        {
+            return;
+        }
+        BossEntity prototype = Array.Find(bossPrototypes, b => b.name == data.BossId);
+        if (prototype == null)
+        {
+            Logger.Error("No boss " + data.BossId);
+            return;
+        }
+        BossEntity boss = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(prototype, ingame.playerTarget.GetTargetPosition() + Vector3.left * prototype.distanceAhead, false);
+        boss.MaxHealth = data.血量;
+        boss.Respawn();
+        cards.InsertRange(0, Array.ConvertAll(data.技能, skill => skill.id));
+        foreach (string id in cards)
+        {
+            Booster booster = Array.Find(ingame.boosterPrototypes, b => b.BoosterId == id);
+            if (booster == null)
+            {
+                Logger.Warning("No booster for the boss's card " + id);
+                continue;
+            }
+            booster = Instantiate(booster);
+            booster.transform.parent = ingame.bossBoosters;
+            booster.gameObject.SetActive(true);
+            booster.WakeUp(boss.gameObject);
+            booster.Activate();
+        }
     }
 }

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Lays the level out ahead of the player target, toward -x, from simple sections: a stretch of
-/// ground with pickups above it and maybe an enemy on it, then a gap with its gap fill. What falls
-/// far behind is taken away. The fever area is gapless ground full of pickups, closed by the fever
-/// end.
+/// Lays the level out ahead of the player target, toward -x, from the level table's sections: a
+/// stretch of ground with pickups above it and the section's enemies spread along it, then a gap
+/// with its gap fill. What falls far behind is taken away. The fever area is gapless ground full of
+/// pickups, closed by the fever end.
 /// </summary>
 public class WorldGenerator : MonoBehaviour
 {
@@ -16,7 +16,14 @@ public class WorldGenerator : MonoBehaviour
         public float groundLength = 20f;
         public float gapLength = 4f;
         public int pickups = 3;
-        public bool enemy;
+        /// <summary>
+        /// The pickup prototype's name; the first one when empty.
+        /// </summary>
+        public string pickup;
+        /// <summary>
+        /// Enemy prototypes by name, spread evenly along the ground.
+        /// </summary>
+        public string[] enemies = new string[0];
     }
 
     /// <summary>
@@ -24,8 +31,13 @@ public class WorldGenerator : MonoBehaviour
     /// </summary>
     public Transform groundPrototype;
     public GapFill gapFillPrototype;
-    public Respawnable pickupPrototype;
-    public Respawnable enemyPrototype;
+    public Respawnable[] pickupPrototypes;
+    /// <summary>
+    /// Entities, and cannons, which the cannon builder wakes; each is placed at its spot on the
+    /// ground plus its own position.
+    /// </summary>
+    public Component[] enemyPrototypes;
+    public AttackAction cannonBuilder;
     public FeverEndPart feverEndPrototype;
     public Section[] sections;
     public Section feverSection;
@@ -126,14 +138,33 @@ public class WorldGenerator : MonoBehaviour
     {
         float start = frontX;
         LayGround(section.groundLength);
+        Respawnable pickup = string.IsNullOrEmpty(section.pickup) ? pickupPrototypes[0] : Array.Find(pickupPrototypes, p => p.name == section.pickup);
         for (int i = 1; i <= section.pickups; i++)
         {
             float x = start - section.groundLength * i / (section.pickups + 1);
-            Spawn(pickupPrototype, new Vector3(x, groundHeight + pickupHeight, 0f));
+            Spawn(pickup, new Vector3(x, groundHeight + pickupHeight, 0f));
         }
-        if (section.enemy)
+        string[] enemies = section.enemies;
+        for (int i = 0; i < enemies.Length; i++)
         {
-            Spawn(enemyPrototype, new Vector3(start - section.groundLength * 0.5f, groundHeight, 0f));
+            Component prototype = Array.Find(enemyPrototypes, p => p.name == enemies[i]);
+            if (prototype == null)
+            {
+                Logger.Warning("No enemy prototype " + enemies[i]);
+                continue;
+            }
+            Vector3 position = new Vector3(start - section.groundLength * (i + 1) / (enemies.Length + 1), groundHeight, 0f) + prototype.transform.localPosition;
+            Cannon cannon = prototype as Cannon;
+            if (cannon != null)
+            {
+                cannon = ObjectPool.Get(cannon);
+                Place(cannon, position);
+                cannon.WakeUp(cannonBuilder);
+            }
+            else
+            {
+                Spawn((Respawnable)prototype, position);
+            }
         }
         if (section.gapLength <= 0f || inFever)
         {

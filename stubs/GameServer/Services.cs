@@ -833,7 +833,8 @@ namespace Weldarix.Server
             return PvpInfo(s);
         }
 
-        /// <summary>A battle against one of the players PvpInfo offers (up to 20 ranks above); the hearts are taken.</summary>
+        /// <summary>A battle against one of the players PvpInfo offers (up to 20 ranks above), whose boss and cards the reply
+        /// names; the hearts are taken.</summary>
         private JsonObject PvpBattleStart(PlayerState s, JsonObject r)
         {
             int rank = Number(r, "opponentId") - PvpUserBase;
@@ -842,6 +843,7 @@ namespace Weldarix.Server
             SpendHearts(s, tables.Config("HeartCost_PVP"));
             JsonObject reply = StartRun(s, s.SelectedLevel[1] + 1);
             s.PvpOpponent = Number(r, "opponentId");
+            reply["opponent"] = LadderPlayer(s, rank);
             return reply;
         }
 
