@@ -4,9 +4,9 @@ using UnityEngine;
 
 static partial class RunningScene
 {
-    /// <summary>The world's parts: ground, gap fill, the fever end, the pickups (diamond, the weapon that hits the boss),
-    /// the enemies the sections name (walker, spikes, crate, house, trampoline, monkey, cannon, greedy lion, turtle) and
-    /// the bosses (boss_1 brings the hail).</summary>
+    /// <summary>The world's parts: ground, gap fill, the fever end, the pickups (diamond; the weapon that hits the boss and
+    /// the pickup that lets a boss breaker add to its damage), the enemies the sections name (walker, spikes, crate, house,
+    /// trampoline, monkey, cannon, greedy lion, turtle) and the bosses (boss_1 brings the hail).</summary>
     static void World(GameInitializer initializer)
     {
         WorldGenerator world = initializer.WorldGenerator;
@@ -18,7 +18,10 @@ static partial class RunningScene
         weapon.ingameCollectables = IngameCollectables.BossHitWeapon;
         weapon.damagePer = 0.1f;
         Blank.Fill(weapon);
-        world.pickupPrototypes = new Respawnable[] { diamond, weapon };
+        CollectableResource addDamage = Box("AddDamage", "Default", true).AddComponent<CollectableResource>();
+        addDamage.ingameCollectables = IngameCollectables.AddDamageCollectable;
+        Blank.Fill(addDamage);
+        world.pickupPrototypes = new Respawnable[] { diamond, weapon, addDamage };
         world.feverEndPrototype = Box("FeverEnd", "Default", true).AddComponent<FeverEndPart>();
 
         MovingActiveBattleEntity walker = Enemy<MovingActiveBattleEntity>("Walker", ActiveBattleEntity.EntityType.StompableMelee, 1, 10, GameEvent.StompableKilled);

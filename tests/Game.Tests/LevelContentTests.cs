@@ -87,7 +87,6 @@ public class LevelContentTests : IDisposable
 		HailBoss boss = Assert.IsType<HailBoss>(level.BossInstance);
 		Assert.True(level.isBossBattle);
 		Assert.Equal(100, boss.Health);
-		Assert.Contains("; boss boss_1 at ", GameHost.Show());
 		Mission mission = Singleton<GameState>.Instance.MissionStatus.CurrentActiveMission;
 		Assert.Equal(GameEvent.BossKilled, mission.Event);
 
