@@ -30,6 +30,8 @@ public static class GameHost
         Environment.SetEnvironmentVariable("http_proxy", Server.ProxyUrl);
         Environment.SetEnvironmentVariable("HTTP_PROXY", Server.ProxyUrl);
         TestLoop.Reset();
+        // A fresh launch: no menu shortcut is left over from an earlier boot's run.
+        GameController.CurrentShotcut = GameController.MainMenuShotcut.None;
         QuitRequested = false;
         TestLoop.RegisterScene(MenuScenes.BootSceneName, MenuScenes.BuildBoot);
         TestLoop.RegisterScene(GameController.MenuSceneName, MenuScenes.BuildMenu);

@@ -136,7 +136,7 @@ public class LevelContentTests : IDisposable
 	public void PvpBattleFightsTheBossTheServerNamesForTheOpponent()
 	{
 		// Every tutorial done and the map cleared, so the ladder is open.
-		Server.MetaEvents = new[] { "TutorialSequencePlayCutsceneInLevels", "TutorialSequenceStartFirstLevel", "TutorialSequenceGetFirstCard",
+		Server.MetaEvents = new[] { "IngameTutorialSequence", "TutorialSequencePlayCutsceneInLevels", "TutorialSequenceStartFirstLevel", "TutorialSequenceGetFirstCard",
 			"TutorialSequenceChooseFirstLevel", "TutorialSequenceEquipFirstCard", "TutorialSequenceStartSecondLevel", "TutorialSequenceMissionPanel",
 			"TutorialSequenceLevelChoose", "TutorialSequenceIndoorCutscene", "TutorialSequenceStartThirdLevel", "TutorialSequenceUnlockPvP",
 			"TutorialSequenceRename", "TutorialSequenceSetDefense", "TutorialSequenceFirstPvPBattle", "TutorialSequencePvPShop" }.ToDictionary(t => t, t => 1);
