@@ -113,6 +113,8 @@ public static class GameHost
                 return args.Length == 0 ? "usage: tap Class.Method [args]" : Tap(args[0], args.Skip(1).ToArray());
             case "click":
                 return args.Length == 0 ? "usage: click Name" : Click(string.Join(" ", args));
+            case "type":
+                return args.Length == 0 ? "usage: type Name text" : TypeText(args[0], string.Join(" ", args.Skip(1)));
             case "frames":
                 Frames(args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 1);
                 return "";
@@ -132,7 +134,7 @@ public static class GameHost
                 QuitRequested = true;
                 return "";
             default:
-                return "unknown command: " + command + " (tap, click, frames, wait, back, press, release, show, quit)";
+                return "unknown command: " + command + " (tap, click, type, frames, wait, back, press, release, show, quit)";
         }
     }
 
@@ -146,21 +148,17 @@ public static class GameHost
             return "no such class: " + handler;
         }
         string name = handler.Substring(dot + 1);
-        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .Where(m => m.Name == name && Fits(m, args.Length))
             .OrderBy(m => m.GetParameters().Length == args.Length ? 0 : 1).FirstOrDefault();
         if (method == null)
         {
             return "no method " + name + " on " + type.Name + " taking " + args.Length + " argument(s)";
         }
-        object target = null;
-        if (!method.IsStatic)
+        object target = UnityEngine.Object.FindObjectsOfType<Component>().FirstOrDefault(c => type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled));
+        if (target == null)
         {
-            target = UnityEngine.Object.FindObjectsOfType<Component>().FirstOrDefault(c => type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled));
-            if (target == null)
-            {
-                return "no active " + type.Name;
-            }
+            return "no active " + type.Name;
         }
         object[] values;
         try
@@ -233,6 +231,24 @@ public static class GameHost
             return "button " + name + " is not interactable";
         }
         button.onClick.Invoke();
+        TestLoop.Step();
+        return "";
+    }
+
+    /// <summary>Types the text into the active InputField of that object name (the topmost when several), as the player
+    /// types it, then runs a frame.</summary>
+    public static string TypeText(string name, string text)
+    {
+        InputField field = UnityEngine.Object.FindObjectsOfType<InputField>().LastOrDefault(f => f.name == name);
+        if (field == null)
+        {
+            return "no active input field " + name;
+        }
+        if (!field.interactable || !field.enabled)
+        {
+            return "input field " + name + " is not interactable";
+        }
+        field.text = text;
         TestLoop.Step();
         return "";
     }
@@ -370,6 +386,10 @@ public static class GameHost
         if (button != null && button.enabled)
         {
             lines.Add("button " + go.name + (button.interactable ? "" : " (not interactable)"));
+        }
+        if (go.GetComponent<InputField>() != null)
+        {
+            lines.Add("input " + go.name);
         }
         foreach (GameObject child in Children(go))
         {

@@ -195,6 +195,10 @@ static class MenuScenes
         RetryPanel retry = Blank.Add<RetryPanel>("RetryPanel", ui.canvas2);
         retry.gameObject.SetActive(false);
         Blank.Fill(ui);
+        Blank.Add<FacebookTest>("FacebookTest", ui.canvas2);
+        SocialPanel social = Blank.Add<SocialPanel>("SocialPanel", ui.canvas2);
+        Blank.Get<GameObject>(social, "bindConfirmPanel").SetActive(false);
+        Blank.Get<GameObject>(social, "ScreenSharePanel").SetActive(false);
 
         GameObject back = Blank.Root("BackButtonManager", false);
         back.AddComponent<BackButtonManager>();
@@ -226,7 +230,8 @@ static class MenuScenes
         SigninPanel signin = screen as SigninPanel;
         if (signin != null)
         {
-            signin.currentEntries = new SigninEntry[7];
+            // One cell for each day of the sign-in table.
+            signin.currentEntries = new SigninEntry[System.Linq.Enumerable.Count(GameDatas.signinGifts.GetSigninRewards())];
             for (int i = 0; i < signin.currentEntries.Length; i++)
             {
                 signin.currentEntries[i] = Blank.Add<SigninEntry>("day" + (i + 1), screen.transform);
@@ -243,6 +248,13 @@ static class MenuScenes
                 Blank.Object("label", button.transform, typeof(Text));
                 levels.sixLevelBtnGameObject[i] = button.transform;
             }
+            // The map chests' dialog, shown by a chest's tap.
+            levels.rewardsView = Blank.Object("GetRewardsView", screen.transform).AddComponent<GetRewardsView>();
+            levels.rewardsView.chooselevel = levels;
+            levels.rewardsView.rewardEntity = Blank.Object("rewardEntity", Blank.Templates);
+            Blank.Child(levels.rewardsView.rewardEntity.transform, "amount", typeof(Text));
+            Blank.Fill(levels.rewardsView);
+            levels.rewardsView.gameObject.SetActive(false);
         }
         UI_CheckpointsReady ready = screen as UI_CheckpointsReady;
         if (ready != null)
@@ -324,6 +336,11 @@ static class MenuScenes
         {
             Blank.Child(((ShowCards)screen).onceTimeObj.transform, "label", typeof(Text));
             Blank.Child(((ShowCards)screen).onceTimeObj.transform, "count", typeof(Text));
+            // A row of three cards across the screen's middle, each cell the size of a card's touch area.
+            GridLayoutGroup content = ((ShowCards)screen).content;
+            content.cellSize = new Vector2(2f, 3f);
+            content.spacing = new Vector2(1f, 0f);
+            ((RectTransform)content.transform).sizeDelta = new Vector2(8f, 3f);
         }
         else if (screen is UI_MainMenu)
         {
@@ -355,6 +372,12 @@ static class MenuScenes
                 Blank.Child(button, "board/bg", typeof(Image));
                 Blank.Child(button, "board/label", typeof(Text));
             }
+        }
+        else if (screen is UI_CdkeyPanel || screen is RenameView || screen is SetSecretView)
+        {
+            // The text the player types into: the field's text component, where the panel reads it.
+            Text typed = Blank.Get<Text>(screen, screen is UI_CdkeyPanel ? "keyText" : screen is RenameView ? "nameInput" : "secretText");
+            typed.gameObject.AddComponent<InputField>().textComponent = typed;
         }
         else if (screen is SettingView)
         {
@@ -416,6 +439,11 @@ static class MenuScenes
         menu.PvPUnlockAnimation = "un pvplock";
         Blank.Add<UI_MatchEntry>("matchEntry", menu.transform);
         Blank.Add<UI_AddBar>("AddBar", menu.transform);
+        // The special-gift and month-card buttons are those of the gift list, which both scripts show and hide.
+        UnityEngine.Object.DestroyImmediate(menu.specialGiftBtn);
+        UnityEngine.Object.DestroyImmediate(menu.monthCardBtn);
+        menu.specialGiftBtn = menu.gifyBtnsSprite.specialGiftBtn.gameObject;
+        menu.monthCardBtn = menu.gifyBtnsSprite.monthCardBtn.gameObject;
         GameObject bar = Blank.Object("TopBar", menu.transform);
         UI_SetTopBar topBar = bar.AddComponent<UI_SetTopBar>();
         topBar.numbers = Blank.Digits();

@@ -15,6 +15,15 @@ static partial class RunningScene
         GameObject canvas = Blank.Root("Canvas", true);
         canvas.AddComponent<CanvasScaler>();
         Blank.Add<UI_InGame>("UI_InGame", canvas.transform);
+        // The pause panel (shown by the pause button) with the in-level gem shop's button.
+        GemShopPanel shop = Blank.Object("GemShop", canvas.transform).AddComponent<GemShopPanel>();
+        shop.ItemEntity = Blank.Prefab<GemShopEntity>("ItemEntity");
+        Blank.Fill(shop);
+        shop.ItemList.gameObject.AddComponent<GridLayoutGroup>();
+        shop.gameObject.SetActive(false);
+        GameObject pause = canvas.GetComponentInChildren<UI_InGame>(true).pausePanel;
+        pause.SetActive(false);
+        Blank.Object("gemShopButton", pause.transform, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(shop.SetInfo_InGame);
         ResurrectDialog resurrect = Blank.Add<ResurrectDialog>("ResurrectDialog", canvas.transform);
         resurrect.gameObject.SetActive(false);
         MissionCompletedListener mission = Blank.Add<MissionCompletedListener>("MissionCompletedListener", canvas.transform);

@@ -38,6 +38,7 @@ public class CardUI : MonoBehaviour
     {
         cardId = id;
         inScene = scene;
+        weldarixOrBoss = true;
         this.isShowUpgradeInfo = isShowUpgradeInfo;
         CardDefinition def = CardDefinitions.GetDefinitionForCardId(id);
         cardImage.sprite = def.GetCardFace();

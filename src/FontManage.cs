@@ -66,8 +66,15 @@ public static class FontManage
 		}
 	}
 
+	/// <summary>
+	/// A language with no texts is played in English.
+	/// </summary>
 	private static void Apply(string language)
 	{
+		if (!LanguageManager.Instance.IsLanguageSupported(language))
+		{
+			language = "en";
+		}
 		activeLanguage = language;
 		LanguageManager.Instance.ChangeLanguage(language);
 		descFont = Resources.Load<Font>("Fonts/" + language + "/desc");

@@ -162,6 +162,7 @@ public class GameController
         }
         LoadSettings(json.GetObject("settings"));
         LoadDataFromJson(json);
+        serverHandler.InitStore();
         Singleton<CustomSequenceManager>.Instance.Initialize(MetaEventsHandler);
         HaveShownNotice = false;
         SceneManager.LoadScene(MenuSceneName);
@@ -386,36 +387,5 @@ public class GameController
             return;
         }
         panel.Show(error, request, callback);
-    }
-
-    /// <summary>
-    /// The device has no push service here; the player's choice is kept in PlayerPrefs.
-    /// </summary>
-    private class LocalNotifications : NotificationHandler
-    {
-        private const string EnabledPref = "NotificationsEnabled";
-
-        public string DeviceToken { get { return string.Empty; } }
-
-        public bool IsEnabledInGame
-        {
-            get { return PlayerPrefs.GetInt(EnabledPref, 1) == 1; }
-        }
-
-        public void Init()
-        {
-        }
-
-        public void EnableRemoteNotifications()
-        {
-            PlayerPrefs.SetInt(EnabledPref, 1);
-            PlayerPrefs.Save();
-        }
-
-        public void DisableAllNotifications()
-        {
-            PlayerPrefs.SetInt(EnabledPref, 0);
-            PlayerPrefs.Save();
-        }
     }
 }

@@ -47,10 +47,10 @@ public class GameDailyGifts
 	}
 
 	/// <summary>
-	/// Returns null for an unknown ID.
+	/// A copy of the ID's rewards; empty for an unknown ID or none (no gift claimed yet).
 	/// </summary>
 	public List<ResourceContent> GetADsRewards(string id)
 	{
-		return adsDict.ContainsKey(id) ? adsDict[id] : null;
+		return id != null && adsDict.ContainsKey(id) ? new List<ResourceContent>(adsDict[id]) : new List<ResourceContent>();
 	}
 }

@@ -101,13 +101,29 @@ public class GameState
     /// </summary>
     public void UseActiveConsumables()
     {
-        foreach (ConsumableType type in ConsumableManager.GetAllActiveConsumables())
+        var used = new Queue<ConsumableType>(ConsumableManager.GetAllActiveConsumables());
+        foreach (ConsumableType type in used)
         {
             ConsumablesStorage.ModifyConsumableCount(type, -1);
             Singleton<EventController>.Instance.EventOccurred(GameEvent.ConsumableUsed);
-            Singleton<GameController>.Instance.ServerHandler.DoRequest(new GenericRequest("consumable/use", "type", type.ToString()),
-                json => NetworkRequestHandler.CheckResponseThenLoadGameState(json, true));
         }
+        SendConsumablesUsed(used);
+    }
+
+    /// <summary>
+    /// One consumable/use at a time: the next goes once the server has answered the one before.
+    /// </summary>
+    private void SendConsumablesUsed(Queue<ConsumableType> used)
+    {
+        if (used.Count == 0)
+        {
+            return;
+        }
+        Singleton<GameController>.Instance.ServerHandler.DoRequest(new GenericRequest("consumable/use", "type", used.Dequeue().ToString()), json =>
+        {
+            NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            SendConsumablesUsed(used);
+        });
     }
 
     public void LoadDataFromJson(JSONObject state)

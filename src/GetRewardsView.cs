@@ -22,8 +22,8 @@ public class GetRewardsView : MonoBehaviour
         this.boxIndex = boxIndex;
         this.boxId = boxId;
         this.allowOpen = allowOpen;
-        InitView();
         gameObject.SetActive(true);
+        InitView();
     }
 
     private void InitView()

@@ -320,7 +320,7 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
             sendBalance = true;
             SceneSingletonRequireExisting<Loading>.Instance.IsReadyToLoadScene = false;
             Singleton<GameState>.Instance.pveHandler.End(ok => SceneSingletonRequireExisting<Loading>.Instance.IsReadyToLoadScene = true,
-                Singleton<GameState>.Instance.MissionStatus.CurrentActiveMission.GetCompletedMissionPart());
+                Singleton<GameState>.Instance.MissionStatus.CurrentActiveMission.GetCompletedMissionPart(), (int)Distance);
         }
         StartCoroutine(ReturnToMenu(sendBalance));
     }

@@ -80,15 +80,28 @@ public class PveHandler
 
     /// <summary>
     /// Ends the selected level with the stars its mission reached; the server keeps the best and unlocks the next level.
+    /// The run's distance and event counts go with it, as the endless end sends them, for the tasks.
     /// </summary>
-    public void End(Action<bool> callback, int stars)
+    public void End(Action<bool> callback, int stars, int distance)
     {
+        EventCollectorInGame collected = EventCollectorInGame.Instance;
+        var cardEffect = new JSONObject();
+        foreach (KeyValuePair<string, int> card in collected.GetCardActived())
+        {
+            cardEffect.Add(card.Key, (JSONValue)(double)card.Value);
+        }
         var request = new GenericRequest("pve/level/end", new List<Pair<string, JSONValue>>
         {
             Pair.Of("difficulty", (JSONValue)SelectLevel[0]),
             Pair.Of("region", (JSONValue)SelectLevel[1]),
             Pair.Of("sub", (JSONValue)SelectLevel[2]),
             Pair.Of("stars", (JSONValue)stars),
+            Pair.Of("distance", (JSONValue)distance),
+            Pair.Of("fever", (JSONValue)(SceneSingleton<FeverController>.DoesInstanceExist ? SceneSingleton<FeverController>.Instance.IntoFeverCount : 0)),
+            Pair.Of("cardEffect", (JSONValue)cardEffect),
+            Pair.Of("stompableKilled", (JSONValue)collected.GetStompableKilledCount()),
+            Pair.Of("diamonds", (JSONValue)collected.GetDiamondsCollectCount()),
+            Pair.Of("buildingBroken", (JSONValue)collected.GetBuildingDestroyedCount()),
         });
         Singleton<GameController>.Instance.ServerHandler.DoRequest(request,
             json => callback(NetworkRequestHandler.CheckResponseThenLoadGameState(json, true)), true);

@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Lists the player's bosses; choosing one makes it the PvP defence boss.
+/// Lists the player's bosses; choosing one makes it the PvP defence boss, and each one can be
+/// upgraded with its fragments.
 /// </summary>
 public class SelectBoss : MonoBehaviour
 {
@@ -10,6 +11,11 @@ public class SelectBoss : MonoBehaviour
     public Button bossEntryPrefab;
 
     void OnEnable()
+    {
+        Refresh();
+    }
+
+    private void Refresh()
     {
         for (int i = bossList.childCount - 1; i >= 0; i--)
         {
@@ -36,6 +42,20 @@ public class SelectBoss : MonoBehaviour
                 SceneSingleton<UIManage>.Instance.HideSelectBossView();
             }
         }, bossId);
+    }
+
+    /// <summary>
+    /// Upgrades the boss at that place of the list; the server takes its fragments.
+    /// </summary>
+    public void OnUpgradeClicked(int index)
+    {
+        new CardUpLvHandle().UpBossLevel((success, bossId, level) =>
+        {
+            if (success)
+            {
+                Refresh();
+            }
+        }, Singleton<GameState>.Instance.bossManage.GetAllBoss()[index].bossId, 0, 0);
     }
 
     public void Close()

@@ -46,10 +46,7 @@ public class ServerHandler
             callback(false, null, type);
             return;
         }
-        if (store == null)
-        {
-            store = new StoreListener();
-        }
+        InitStore();
         store.Buy(purchase.googleIapId, product =>
         {
             if (product == null)
@@ -71,6 +68,17 @@ public class ServerHandler
                 callback(ok, ok ? Utility.LoadResourceContents(json.GetArray("rewards")) : null, type);
             }, true);
         });
+    }
+
+    /// <summary>
+    /// Connects to the store once, at login, so the in-app products show their prices.
+    /// </summary>
+    public void InitStore()
+    {
+        if (store == null)
+        {
+            store = new StoreListener();
+        }
     }
 
     public void SetCustomIds(Dictionary<string, int> metaEvents, Action callback)
@@ -128,7 +136,8 @@ public class ServerHandler
     }
 
     /// <summary>
-    /// The store connection, made on the first purchase with every in-app product of the tables.
+    /// The store connection with every in-app product of the tables; once it is up, each product's
+    /// price as the store shows it.
     /// </summary>
     private class StoreListener : IStoreListener
     {
@@ -172,6 +181,15 @@ public class ServerHandler
         public void OnInitialized(IStoreController storeController, IExtensionProvider extensions)
         {
             controller = storeController;
+            foreach (PurchaseType type in Enum.GetValues(typeof(PurchaseType)))
+            {
+                IapPurchaseData data = GameDatas.purchases.GetIapPurchaseForType(type);
+                Product product = data == null ? null : controller.products.WithID(data.googleIapId);
+                if (product != null)
+                {
+                    data.PriceString = product.metadata.localizedPriceString;
+                }
+            }
             if (pendingCallback != null)
             {
                 controller.InitiatePurchase(pendingProduct);

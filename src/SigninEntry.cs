@@ -84,9 +84,8 @@ public class SigninEntry : MonoBehaviour {
 	}
 	private bool isCardReward(ResourceType type)
 	{
-		// Card types are treated as flags contained in RANDOM_CARD, so any type sharing a bit with
-		// it counts as a card.
-		return (type & ResourceType.RANDOM_CARD) != 0;
+		// Every card type carries the card group's bit.
+		return ((int)type & (int)ResourceTypeGroup.CardsType) != 0;
 	}
 	
 	public void SetState(bool claimed, bool canClaim = false)

@@ -10,9 +10,15 @@ public class TaskManager
 {
     public GameDataTasks Definitions { get; private set; }
 
+    /// <summary>
+    /// Today's daily tasks, as the last task list named them.
+    /// </summary>
+    public List<Task> DailyTasks { get; private set; }
+
     public TaskManager()
     {
         Definitions = new GameDataTasks();
+        DailyTasks = new List<Task>();
     }
 
     /// <summary>
@@ -29,12 +35,14 @@ public class TaskManager
                 {
                     Definitions.SetMainTaskProgress(entry.Obj.GetString("id"), (int)entry.Obj.GetNumber("progress"), entry.Obj.GetNumber("claimed") != 0);
                 }
+                DailyTasks.Clear();
                 foreach (JSONValue entry in json.GetArray("dailyTasks"))
                 {
                     Task task = Definitions.GetDailyTask(entry.Obj.GetString("id"));
                     if (task != null)
                     {
                         task.SetPorgress((int)entry.Obj.GetNumber("progress"), entry.Obj.GetNumber("claimed") != 0);
+                        DailyTasks.Add(task);
                     }
                 }
             }

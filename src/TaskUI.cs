@@ -5,7 +5,7 @@ using Weldarix.JSON;
 
 /// <summary>
 /// The quest panel: the main tasks the player can see now (their prerequisite claimed, not claimed
-/// themselves). A completed task is claimed from its entry.
+/// themselves), then today's daily tasks not claimed yet. A completed task is claimed from its entry.
 /// </summary>
 public class TaskUI : MonoBehaviour
 {
@@ -33,17 +33,28 @@ public class TaskUI : MonoBehaviour
         foreach (Task task in tasks.GetAllMainTasks())
         {
             Task required = string.IsNullOrEmpty(task.requiredMainTask) ? null : tasks.GetMainTask(task.requiredMainTask);
-            if (task.claimed || (required != null && !required.claimed))
+            if (!task.claimed && (required == null || required.claimed))
             {
-                continue;
+                AddEntity(task);
             }
-            TaskEntity entity = Instantiate(taskEntityPrefab);
-            entity.transform.SetParent(taskList);
-            Utility.ResetRectTransform(entity.gameObject);
-            entity.gameObject.SetActive(true);
-            entity.SetTask(this, task);
-            entities.Add(entity);
         }
+        foreach (Task task in Singleton<GameState>.Instance.TaskManager.DailyTasks)
+        {
+            if (!task.claimed)
+            {
+                AddEntity(task);
+            }
+        }
+    }
+
+    private void AddEntity(Task task)
+    {
+        TaskEntity entity = Instantiate(taskEntityPrefab);
+        entity.transform.SetParent(taskList);
+        Utility.ResetRectTransform(entity.gameObject);
+        entity.gameObject.SetActive(true);
+        entity.SetTask(this, task);
+        entities.Add(entity);
     }
 
     public TaskEntity GetTaskEntity(string taskId)

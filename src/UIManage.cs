@@ -577,7 +577,7 @@ public class UIManage : SceneSingleton<UIManage>
             else
             {
                 SceneSingleton<WeldarixAnalytics>.Instance.CommonEvent("mainmenu_gift_succeed");
-                ShowAward(Singleton<GameState>.Instance.dailyGiftHandle.rewardData, null);
+                ShowAward(Singleton<GameState>.Instance.dailyGiftHandle.rewardData, needShowDailyGiftView ? NeedShowDailyGiftView : (System.Action)null);
             }
         }
         else

@@ -118,6 +118,17 @@ namespace Weldarix.Server
         };
         public HashSet<string> SingleUseCdKeys = new HashSet<string> { "GIFT2024" };
 
+        /// <summary>
+        /// The server's events with their date windows (from the start, until before the end); those open at the time of a
+        /// reply are sent. Children's day (with its gem offers) around the first of June, the ad rewards all year.
+        /// </summary>
+        public Dictionary<string, Tuple<DateTime, DateTime>> Events = new Dictionary<string, Tuple<DateTime, DateTime>>
+        {
+            { "childrensDay", Tuple.Create(new DateTime(DateTime.Now.Year, 5, 25), new DateTime(DateTime.Now.Year, 6, 8)) },
+            { "childrensDayGem", Tuple.Create(new DateTime(DateTime.Now.Year, 5, 25), new DateTime(DateTime.Now.Year, 6, 8)) },
+            { "adReward", Tuple.Create(new DateTime(DateTime.Now.Year, 1, 1), new DateTime(DateTime.Now.Year + 1, 1, 1)) },
+        };
+
         /// <summary>The game's current notice, shown from the main menu; empty for none.</summary>
         public string Notice = "The spring championship starts this week!";
 
@@ -180,6 +191,9 @@ namespace Weldarix.Server
             foreach (var pair in Wallet)
                 wallet[pair.Key] = pair.Value;
             DateTime today = now.Date;
+            var events = new JsonArray();
+            foreach (var pair in Events.Where(e => e.Value.Item1 <= now && now < e.Value.Item2))
+                events.Add(new JsonObject { ["key"] = pair.Key, ["start"] = Time(pair.Value.Item1), ["end"] = Time(pair.Value.Item2) });
             var state = new JsonObject
             {
                 ["user"] = new JsonObject { ["id"] = UserId, ["name"] = Name, ["avatar"] = Avatar, ["renameCount"] = RenameCount },
@@ -218,13 +232,13 @@ namespace Weldarix.Server
                     ["coinTime"] = Time(CoinDealTime), ["gem1Time"] = Time(Gem1DealTime), ["gem2Time"] = Time(Gem2DealTime),
                 },
                 ["items"] = new JsonArray(Items.Select(i => (JsonNode)Reward(i.Key.Split(':')[0], i.Key.Split(':')[1], i.Value)).ToArray()),
-                ["events"] = new JsonArray(),
+                ["events"] = events,
                 ["offers"] = new JsonObject
                 {
                     ["cardGift1"] = Flag(!BoughtOffers.Contains("cardOffer1")),
                     ["specialGift"] = Flag(!BoughtOffers.Contains("offerBundle1")),
                     ["coinsGift"] = Flag(!BoughtOffers.Contains("coinOffer")),
-                    ["childrenDayGift"] = 0,
+                    ["childrenDayGift"] = Flag(!BoughtOffers.Contains("offerBundle2") && events.Any(e => e["key"].ToString() == "childrensDay")),
                     ["crossPromoAppId"] = GameTables.Str(tables.Rows("moreGames", "more").FirstOrDefault(), "App_Id"),
                 },
             };

@@ -139,7 +139,13 @@ namespace Weldarix.Server
             s.DeviceId = Text(r, "deviceId");
             if (s.AccessToken == "")
                 s.AccessToken = Guid.NewGuid().ToString("N");
-            return new JsonObject { ["accessToken"] = s.AccessToken, ["serverTime"] = PlayerState.Time(now), ["gameState"] = StateJson(s, true) };
+            // The task settings from the server's task table, which the game takes over its own.
+            var settings = new JsonObject
+            {
+                ["mainTasks"] = new JsonArray(tables.Tasks(false).ToArray()),
+                ["dailyTasks"] = new JsonArray(tables.Tasks(true).ToArray()),
+            };
+            return new JsonObject { ["accessToken"] = s.AccessToken, ["serverTime"] = PlayerState.Time(now), ["settings"] = settings, ["gameState"] = StateJson(s, true) };
         }
 
         /// <summary>The menu's first-run tutorials (their meta event ids); the PvP ones, from stage 1-6 on, are still ahead.</summary>
@@ -615,7 +621,23 @@ namespace Weldarix.Server
             int cleared = s.LastSucceedStage[0] * 10000 + s.LastSucceedStage[1] * 100 + s.LastSucceedStage[2];
             if (stars > 0 && levels.FirstOrDefault(m => stage(m) > cleared) == level)
                 s.LastSucceedStage = new[] { difficulty + 1, region + 1, sub + 1 };
+            CountRun(s, r);
             return new JsonObject();
+        }
+
+        /// <summary>What a story run reports toward the tasks, counted as the endless end counts it.</summary>
+        private void CountRun(PlayerState s, JsonObject r)
+        {
+            Count(s, "distance_count", Number(r, "distance"), null);
+            Count(s, "soldier_kill_count", Number(r, "stompableKilled"), null);
+            Count(s, "building_destroy_count", Number(r, "buildingBroken"), null);
+            Count(s, "diamonds_count", Number(r, "diamonds"), null);
+            Count(s, "fever_count", Number(r, "fever"), null);
+            foreach (var effect in (r["cardEffect"] as JsonObject) ?? new JsonObject())
+            {
+                Count(s, "card_effect_count", GameTables.Number(effect.Value, 0), null);
+                Count(s, "card_effect_count", GameTables.Number(effect.Value, 0), effect.Key);
+            }
         }
 
         /// <summary>Star chests: chest 1-3 of the normal levels, 4-6 of the hard ones, each needing more stars.</summary>
@@ -635,7 +657,8 @@ namespace Weldarix.Server
             return new JsonObject { ["rewards"] = Grant(s, rewards) };
         }
 
-        /// <summary>Map chests, named Map{region}_{difficulty}_Box{n} (1-based), kept as bits as the game keeps them.</summary>
+        /// <summary>Map chests, named Map{region}_{difficulty}_Box{n} (1-based), kept as bits as the game keeps them; box n opens
+        /// once n * 3 of the region's levels of that difficulty are cleared.</summary>
         private JsonObject MissionChest(PlayerState s, JsonObject r)
         {
             string name = Text(r, "purchaseName");
@@ -647,6 +670,9 @@ namespace Weldarix.Server
             long bit = 1L << (boxId & 63);
             if ((s.MissionChests & bit) != 0)
                 throw new Refusal("openMapChestFailed", "claimed already");
+            int cleared = s.LastSucceedStage[0] * 10000 + s.LastSucceedStage[1] * 100 + s.LastSucceedStage[2];
+            if (Enumerable.Range(1, tables.RegionLevelCount(region - 1)).Count(sub => difficulty * 10000 + region * 100 + sub <= cleared) < box * 3)
+                throw new Refusal("openMapChestFailed", "levels not cleared");
             List<JsonObject> rewards = tables.ChestRewards(boxId);
             if (rewards.Count == 0)
                 throw new Refusal("openMapChestFailed", "unknown chest");

@@ -1,5 +1,6 @@
 // Stand-in for SmartLocalization's LanguageManager: looks keys up in src/Resources/Localization/<language>.json,
-// a flat {"key":"text"} object; English until ChangeLanguage picks another language.
+// a flat {"key":"text"} object; English until ChangeLanguage picks another language. The supported languages are
+// those that have a file.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -28,9 +29,19 @@ namespace SmartLocalization
             }
         }
 
+        public bool IsLanguageSupported(string languageCode)
+        {
+            return File.Exists(LanguageFile(languageCode));
+        }
+
+        static string LanguageFile(string languageCode)
+        {
+            return Path.Combine(Resources.RootPath, "Localization", languageCode + ".json");
+        }
+
         public void ChangeLanguage(string languageCode)
         {
-            string path = Path.Combine(Resources.RootPath, "Localization", languageCode + ".json");
+            string path = LanguageFile(languageCode);
             if (!File.Exists(path))
             {
                 Debug.LogError("LanguageManager: no language file " + path);

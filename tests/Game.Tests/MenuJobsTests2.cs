@@ -88,7 +88,7 @@ public class MenuServicesTests : IDisposable
 		Assert.Contains("[UI_ShowAwardView]", shown);
 		Assert.DoesNotContain("First Victory", shown);
 		Assert.Contains("nameText: \"Collector\"", shown);
-		Assert.Contains("main_1", Server.TasksClaimed);
+		Assert.Contains("1-1", Server.TasksClaimed);
 		Assert.Equal(coins + 200, Client.Wallet.GetBalanceForCurrency(Wallet.Currency.COINS));
 
 		GameHost.Tap("UI_ShowAwardView.CloseView");

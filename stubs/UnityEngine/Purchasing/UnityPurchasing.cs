@@ -1,6 +1,6 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): the store initialises with the products it is given, and every
-// purchase comes back unpaid (OnPurchaseFailed, PaymentDeclined) unless a test has put the product id in
-// UnityPurchasing.TestPaidProductIds; then ProcessPurchase gets the product with a receipt.
+// Stand-in for Unity IAP (UnityEngine.Purchasing): the store initialises with the products it is given, each with the
+// price of its own product list, and every purchase comes back unpaid (OnPurchaseFailed, PaymentDeclined) unless a test
+// has put the product id in UnityPurchasing.TestPaidProductIds; then ProcessPurchase gets the product with a receipt.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
@@ -74,6 +74,11 @@ namespace UnityEngine.Purchasing
         public ProductType type { get; private set; }
     }
 
+    public class ProductMetadata
+    {
+        public string localizedPriceString { get; internal set; } = "";
+    }
+
     public class Product
     {
         internal Product(ProductDefinition definition)
@@ -82,6 +87,7 @@ namespace UnityEngine.Purchasing
         }
 
         public ProductDefinition definition { get; private set; }
+        public ProductMetadata metadata { get; private set; } = new ProductMetadata();
         public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
 
@@ -105,8 +111,25 @@ namespace UnityEngine.Purchasing
     {
     }
 
+    public class ProductCollection
+    {
+        readonly List<Product> products;
+
+        internal ProductCollection(List<Product> products)
+        {
+            this.products = products;
+        }
+
+        public Product WithID(string id)
+        {
+            return products.Find(p => p.definition.id == id);
+        }
+    }
+
     public interface IStoreController
     {
+        ProductCollection products { get; }
+
         void InitiatePurchase(string productId);
     }
 
@@ -122,6 +145,14 @@ namespace UnityEngine.Purchasing
     {
         /// <summary>Test hook: product ids whose purchases the store answers as paid.</summary>
         public static readonly HashSet<string> TestPaidProductIds = new HashSet<string>();
+
+        /// <summary>The store's product list: the products it sells, with their prices in the player's currency.</summary>
+        static readonly Dictionary<string, string> Prices = new Dictionary<string, string>
+        {
+            { "gem_small", "$0.99" }, { "gem_medium", "$4.99" }, { "month_card", "$4.99" }, { "strength_package", "$0.99" },
+            { "strength_bundle", "$1.99" }, { "card_bundle", "$2.99" }, { "gem_coin_bundle", "$2.99" }, { "offer_card1", "$1.99" },
+            { "offer_card2", "$3.99" }, { "offer_coin", "$0.99" }, { "offer_bundle1", "$0.99" }, { "offer_bundle2", "$1.99" },
+        };
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
@@ -139,7 +170,14 @@ namespace UnityEngine.Purchasing
             {
                 this.listener = listener;
                 this.products = products;
+                foreach (Product product in products)
+                {
+                    string price;
+                    product.metadata.localizedPriceString = Prices.TryGetValue(product.definition.id, out price) ? price : "";
+                }
             }
+
+            ProductCollection IStoreController.products { get { return new ProductCollection(products); } }
 
             public void InitiatePurchase(string productId)
             {

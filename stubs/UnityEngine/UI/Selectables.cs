@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.UI's Selectable, Button and ScrollRect: the host delivers pointer events by calling the handlers.
+// Stand-in for UnityEngine.UI's Selectable, Button, InputField and ScrollRect: the host delivers pointer events by calling the
+// handlers, and types into an InputField by setting its text.
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 
@@ -47,6 +48,18 @@ namespace UnityEngine.UI
                 return;
             }
             onClick.Invoke();
+        }
+    }
+
+    /// <summary>A field the player types into: what is typed shows in its text component, where the game reads it.</summary>
+    public class InputField : Selectable
+    {
+        public Text textComponent { get; set; }
+
+        public string text
+        {
+            get { return textComponent.text; }
+            set { textComponent.text = value; }
         }
     }
 
