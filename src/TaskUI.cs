@@ -33,10 +33,11 @@ public class TaskUI : MonoBehaviour
         foreach (Task task in tasks.GetAllMainTasks())
         {
             Task required = string.IsNullOrEmpty(task.requiredMainTask) ? null : tasks.GetMainTask(task.requiredMainTask);
-            if (!task.claimed && (required == null || required.claimed))
+            if (task.claimed || (required != null && !required.claimed))
             {
-                AddEntity(task);
+                continue;
             }
+            AddEntity(task);
         }
         foreach (Task task in Singleton<GameState>.Instance.TaskManager.DailyTasks)
         {

@@ -3,9 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The story map of one region: up to six level buttons, the endless entry, the star chest and the
-/// map chests. A level opens once the one before it is cleared; the buttons slide up each time the
-/// map is set.
+/// The story map of one region: up to six level buttons, the endless entry and the star chest.
+/// A level opens once the one before it is cleared; the buttons slide up each time the map is set.
 /// </summary>
 public class UI_ChooseLevel : AnimationViewBase
 {
@@ -64,17 +63,12 @@ public class UI_ChooseLevel : AnimationViewBase
     /// </summary>
     private bool IsLevelUnlocked(int regionIndex, int subIndex)
     {
-        int cleared = ClearedStage();
+        GameController.LastSucceedStage stage = Singleton<GameController>.Instance.lastSucceedStage;
+        int cleared = stage.difficulty * 10000 + stage.regionIndex * 100 + stage.subIndex;
         int previous = subIndex > 0
             ? StageId(regionIndex, subIndex - 1)
             : StageId(regionIndex - 1, GameDatas.levels.GetRegionLevelCount(regionIndex - 1) - 1);
         return (regionIndex == 0 && subIndex == 0) || cleared >= previous;
-    }
-
-    private int ClearedStage()
-    {
-        GameController.LastSucceedStage stage = Singleton<GameController>.Instance.lastSucceedStage;
-        return stage.difficulty * 10000 + stage.regionIndex * 100 + stage.subIndex;
     }
 
     private int StageId(int regionIndex, int subIndex)
@@ -119,12 +113,13 @@ public class UI_ChooseLevel : AnimationViewBase
     public void OnMapBoxClicked(int index)
     {
         CompleteBoxManager.CompleteBox box = Singleton<GameState>.Instance.MissionChests.GetCompleteBoxs(region, difficulty)[index];
-        int cleared = 0;
+        GameController.LastSucceedStage stage = Singleton<GameController>.Instance.lastSucceedStage;
+        int levelsCleared = 0;
         for (int i = 0; i < GameDatas.levels.GetRegionLevelCount(region); i++)
         {
-            cleared += ClearedStage() >= StageId(region, i) ? 1 : 0;
+            levelsCleared += stage.difficulty * 10000 + stage.regionIndex * 100 + stage.subIndex >= StageId(region, i) ? 1 : 0;
         }
-        rewardsView.Init(index, box.BoxId, !box.IsOpen && cleared >= (index + 1) * 3);
+        rewardsView.Init(index, box.BoxId, !box.IsOpen && levelsCleared >= (index + 1) * 3);
     }
 
     public void OnRegionClicked(int step)

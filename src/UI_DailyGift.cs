@@ -25,6 +25,7 @@ public class UI_DailyGift : MonoBehaviour
 
     private void SetAddDailyGift()
     {
+        ListToDeport(adGiftList);
         addgifts.Clear();
         // Replaces the list reference, so the Clear above only affects the previous list.
         addgifts = GameDatas.dailyGifts.GetADsRewards(Singleton<GameState>.Instance.dailyGiftHandle.adGiftID);

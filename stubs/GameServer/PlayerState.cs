@@ -82,7 +82,7 @@ namespace Weldarix.Server
         public List<Mail> Mails = new List<Mail>
         {
             new Mail { Id = 1, Type = "Rests", Title = "Welcome", Content = "A gift for your first run.", Rewards = new JsonArray(Reward("GEMS", "", 20)) },
-            new Mail { Id = 2, Type = "Rank", Title = "Ladder reward", Content = "Your reward for last season's rank.", Rewards = new JsonArray(Reward("POINTS", "", 100), Reward("COINS", "", 300)) },
+            new Mail { Id = 2, Type = "Rank", Title = "Ladder reward", Content = "Your reward for last season's rank.", Rewards = new JsonArray(Reward("POINTS", "", 100), Reward("COINS", "", 300), Reward("BOSS_FRAGS", "boss_1", 10)) },
         };
         /// <summary>What the player has done, by task type (or "type:target"): all time, and today for the daily tasks.</summary>
         public Dictionary<string, int> Counters = new Dictionary<string, int>();

@@ -46,6 +46,7 @@ public class MenuJobsTests : IDisposable
 	public void GemShopPurchaseGivesNothingUnpaidAndTheGemsWhenPaid()
 	{
 		Assert.Equal("", GameHost.Tap("UIManage.OpenGemShop"));
+		Assert.Contains("priceText: \"$0.99\"", GameHost.Show());
 		TapOn<GemShopEntity>(e => e.amountText.text == "60", e => e.Buy());
 		Assert.Equal(100, Balance(Wallet.Currency.GEMS));
 		Assert.Equal(100, Server.Wallet["GEMS"]);
@@ -86,7 +87,7 @@ public class MenuJobsTests : IDisposable
 	{
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.OpenSettingView"));
 		Assert.Equal("", GameHost.Tap("SettingView.OnCdkeyClicked"));
-		GameObject.Find("keyText").GetComponent<Text>().text = "WELCOME";
+		Assert.Equal("", GameHost.Execute("type keyText WELCOME"));
 		Assert.Equal("", GameHost.Tap("UI_CdkeyPanel.OnClaimClicked"));
 		GameHost.Wait(1);
 		Assert.Equal(150, Balance(Wallet.Currency.GEMS));
@@ -95,7 +96,7 @@ public class MenuJobsTests : IDisposable
 		Assert.Equal("", GameHost.Tap("UI_ShowAwardView.CloseView"));
 
 		Assert.Equal("", GameHost.Tap("SettingView.OnCdkeyClicked"));
-		GameObject.Find("keyText").GetComponent<Text>().text = "WELCOME";
+		Assert.Equal("", GameHost.Execute("type keyText WELCOME"));
 		Assert.Equal("", GameHost.Tap("UI_CdkeyPanel.OnClaimClicked"));
 		GameHost.Wait(1);
 		Assert.Contains("You have already claimed this gift.", GameHost.Show());
@@ -219,7 +220,7 @@ public class MenuJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void EndlessRankShowsThePlayersBestRun()
+	public void EndlessRankShowsThePlayersBestRunAndItsEntryHisDetail()
 	{
 		Server.EndlessRuns.Add(Tuple.Create(1, 4321, DateTime.Now));
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.PveBtnOnClick"));
@@ -233,6 +234,13 @@ public class MenuJobsTests : IDisposable
 		Assert.Contains("entryPrefab(Clone): \"1. Player1001  4321\"", screen);
 		Assert.Contains("myRankText: \"1. Player1001  4321\"", screen);
 		Assert.Equal(4321, Singleton<GameState>.Instance.classicHandler.userRankEntry.score);
+
+		Assert.Equal("", GameHost.Tap("UI_EndlessRank.OnEntryClicked", "0"));
+		GameHost.Wait(1);
+		UI_DetailInfo detail = UnityEngine.Object.FindObjectOfType<UI_DetailInfo>();
+		Assert.Equal("Player1001", detail.nameText.text);
+		Assert.Equal(new[] { "101", "104", "105" }, detail.cards.Where(c => c.gameObject.activeSelf).Select(c => c.CardId));
+		Assert.False(detail.fightButton.activeSelf);
 	}
 
 	[Fact]

@@ -156,14 +156,13 @@ public class MenuServicesTests : IDisposable
 	{
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.OpenSettingView"));
 		Assert.Equal("", GameHost.Tap("SettingView.OnRenameClicked"));
-		RenameView rename = UnityEngine.Object.FindObjectOfType<RenameView>();
-		Assert.Equal("Player1001", rename.nameInput.text);
-		rename.nameInput.text = "  ";
+		Assert.Equal("Player1001", UnityEngine.Object.FindObjectOfType<RenameView>().nameInput.text);
+		Assert.Equal("", GameHost.Execute("type nameInput  "));
 		Assert.Equal("", GameHost.Tap("RenameView.OnConfirmClicked"));
 		Assert.Contains("descText: \"Please enter a name.\"", GameHost.Show());
 		Assert.Equal("Player1001", Server.Name);
 
-		rename.nameInput.text = "Hero";
+		Assert.Equal("", GameHost.Execute("type nameInput Hero"));
 		Assert.Equal("", GameHost.Tap("RenameView.OnConfirmClicked"));
 		GameHost.Wait(1);
 		Assert.Equal("Hero", Server.Name);
@@ -182,12 +181,11 @@ public class MenuServicesTests : IDisposable
 		Assert.Same(SceneSingleton<UI_SpritesManager>.Instance.GetUserAvatarPhoto(Server.Avatar), UnityEngine.Object.FindObjectOfType<SettingView>().playerAvatarImage.sprite);
 
 		Assert.Equal("", GameHost.Tap("SettingView.OnSetSecretClicked"));
-		Text secret = UnityEngine.Object.FindObjectOfType<SetSecretView>().GetComponentsInChildren<Text>().Single(t => t.name == "secretText");
-		secret.text = "abc";
+		Assert.Equal("", GameHost.Execute("type secretText abc"));
 		Assert.Equal("", GameHost.Tap("SetSecretView.OnSetClicked"));
 		Assert.Contains("resultText: \"The password is not valid.\"", GameHost.Show());
 		Assert.Equal("", Server.Secret);
-		secret.text = "Secret42";
+		Assert.Equal("", GameHost.Execute("type secretText Secret42"));
 		Assert.Equal("", GameHost.Tap("SetSecretView.OnSetClicked"));
 		GameHost.Wait(1);
 		Assert.Equal("Secret42", Server.Secret);
@@ -197,8 +195,6 @@ public class MenuServicesTests : IDisposable
 	[Fact]
 	public void FacebookAnswersNotSignedInAndAGiftRequestWaitsAnHourPerFriend()
 	{
-		new GameObject("FacebookTest").AddComponent<FacebookTest>();
-		GameHost.Frames(1);
 		Assert.Equal("", GameHost.Tap("FacebookTest.OnLogInClicked"));
 		Assert.Null(UnityEngine.Object.FindObjectOfType<FacebookTest>().tokenString);
 		Assert.Contains("Log in Failed", log.ToString());
@@ -299,7 +295,7 @@ public class MenuServicesTests : IDisposable
 		{
 			if (UnityEngine.Object.FindObjectOfType<RenameView>() != null)
 			{
-				UnityEngine.Object.FindObjectOfType<RenameView>().nameInput.text = "Hero";
+				Assert.Equal("", GameHost.Execute("type nameInput Hero"));
 			}
 			Assert.Equal("", GameHost.Tap(TutorialTap()));
 			GameHost.Wait(1);
