@@ -11,6 +11,7 @@ public class UI_ChooseLevel : AnimationViewBase
     public Text regionText;
     public Transform[] sixLevelBtnGameObject;
     public GameObject starBoxAnimation;
+    public GetRewardsView rewardsView;
 
     public event Action LevelButtonViewMoveUpCompleteListener;
 
@@ -103,6 +104,22 @@ public class UI_ChooseLevel : AnimationViewBase
     public void OnStarBoxClicked()
     {
         SceneSingleton<UIManage>.Instance.ShowLevelStarBox(region, difficulty);
+    }
+
+    /// <summary>
+    /// The region's map chest index (0..2) of this difficulty: it opens once it is not open yet and
+    /// (index + 1) * 3 of the region's levels are cleared.
+    /// </summary>
+    public void OnMapBoxClicked(int index)
+    {
+        CompleteBoxManager.CompleteBox box = Singleton<GameState>.Instance.MissionChests.GetCompleteBoxs(region, difficulty)[index];
+        GameController.LastSucceedStage stage = Singleton<GameController>.Instance.lastSucceedStage;
+        int levelsCleared = 0;
+        for (int i = 0; i < GameDatas.levels.GetRegionLevelCount(region); i++)
+        {
+            levelsCleared += stage.difficulty * 10000 + stage.regionIndex * 100 + stage.subIndex >= StageId(region, i) ? 1 : 0;
+        }
+        rewardsView.Init(index, box.BoxId, !box.IsOpen && levelsCleared >= (index + 1) * 3);
     }
 
     public void OnRegionClicked(int step)
