@@ -136,9 +136,17 @@ public static class GameHost
         }
     }
 
-    /// <summary>The tap on a button wired to Class.Method: calls it on the active instance, then runs a frame.</summary>
+    /// <summary>The tap on a button wired to Class.Method: calls it on the active instance (with Class[Member=value], the
+    /// one whose member shows that value, as one card tile of several), then runs a frame.</summary>
     public static string Tap(string handler, params string[] args)
     {
+        string[] which = null;
+        int open = handler.IndexOf('['), close = handler.IndexOf(']');
+        if (open > 0 && close > open)
+        {
+            which = handler.Substring(open + 1, close - open - 1).Split('=');
+            handler = handler.Remove(open, close - open + 1);
+        }
         int dot = handler.LastIndexOf('.');
         Type type = dot > 0 ? FindGameType(handler.Substring(0, dot)) : null;
         if (type == null)
@@ -156,7 +164,8 @@ public static class GameHost
         object target = null;
         if (!method.IsStatic)
         {
-            target = UnityEngine.Object.FindObjectsOfType<Component>().FirstOrDefault(c => type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled));
+            target = UnityEngine.Object.FindObjectsOfType<Component>().FirstOrDefault(c => type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)
+                && (which == null || Convert.ToString(type.GetProperty(which[0])?.GetValue(c) ?? type.GetField(which[0])?.GetValue(c), CultureInfo.InvariantCulture) == which[1]));
             if (target == null)
             {
                 return "no active " + type.Name;

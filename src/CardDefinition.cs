@@ -40,6 +40,21 @@ public class CardDefinition
 	public CardSide Side;
 	public CardSlot Slot;
 	public CardType Type;
+	/// <summary>
+	/// The four attributes of the card's booster at level 1, and what each level above adds.
+	/// </summary>
+	public float[] Attributes = new float[4];
+	public float[] AttributesPerLevel = new float[4];
+
+	public float[] GetAttributes(int level)
+	{
+		float[] values = new float[4];
+		for (int i = 0; i < values.Length; i++)
+		{
+			values[i] = Attributes[i] + AttributesPerLevel[i] * (Mathf.Max(level, 1) - 1);
+		}
+		return values;
+	}
 
 	public Sprite GetCardFace()
 	{

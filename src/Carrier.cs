@@ -71,7 +71,8 @@ public class Carrier : MonoBehaviour
     }
 
     /// <summary>
-    /// Lets the hero go; the carrier flies off first unless immediate.
+    /// Lets the hero go; the carrier flies off first unless immediate. A hero who died while carried
+    /// finishes dying.
     /// </summary>
     public void Deactivate(bool immediate = false)
     {
@@ -80,6 +81,7 @@ public class Carrier : MonoBehaviour
         {
             carrying = false;
             player.MakeCharacterCarried(false);
+            player.DoEndBoostSequence(player.endBoostFromCarrier);
         }
         if (immediate || !gameObject.activeInHierarchy)
         {

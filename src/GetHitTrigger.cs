@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Fires when its character, the hero or the boss, loses health, with the character as the first
-/// item.
+/// item; with onDeath, only for the hit that starts his dying.
 /// </summary>
 public class GetHitTrigger : SkillTrigger
 {
@@ -13,6 +13,7 @@ public class GetHitTrigger : SkillTrigger
     }
 
     public Character character;
+    public bool onDeath;
 
     protected BattleEntity target;
     protected int lastHealth;
@@ -36,7 +37,7 @@ public class GetHitTrigger : SkillTrigger
             return;
         }
         int health = target.Health;
-        if (health < lastHealth)
+        if (health < lastHealth && (!onDeath || target.VitalityStatus == BattleEntity.EntityVitalityStatus.Zombie))
         {
             Fire(target);
         }

@@ -118,7 +118,7 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
             // The hero's own boosters have no id; a card's booster comes with the card equipped.
             if (string.IsNullOrEmpty(prototype.BoosterId) || cards.Exists(card => card.ID == prototype.BoosterId))
             {
-                AttachBooster(prototype, true);
+                AttachBooster(prototype);
             }
         }
         foreach (AttachModifiersAtHeroSpawn modifier in AttachModifiersAtHeroSpawn.Attached)
@@ -129,19 +129,24 @@ public class IngameController : SceneSingletonRequireExisting<IngameController>
                 Logger.Warning("No booster for consumable " + modifier.boosterId);
                 continue;
             }
-            AttachBooster(prototype, modifier.activate);
+            AttachBooster(prototype);
         }
     }
 
-    protected void AttachBooster(Booster prototype, bool activate)
+    /// <summary>
+    /// A card's booster takes the attributes of the card's level, raised by the card boost.
+    /// </summary>
+    protected void AttachBooster(Booster prototype)
     {
         Booster booster = Instantiate(prototype);
+        CardDefinition card = GameDatas.cards.GetCardDefinition(booster.BoosterId);
+        if (card != null)
+        {
+            booster.attributes = card.GetAttributes(Singleton<GameState>.Instance.cardManage.GetCardLevel(card.ID) + CardsLevelModifier.ExtraLevels);
+        }
         booster.gameObject.SetActive(true);
         booster.WakeUp(Player.gameObject);
-        if (activate)
-        {
-            booster.Activate();
-        }
+        booster.Activate();
         BoosterInstances.Add(booster);
     }
 

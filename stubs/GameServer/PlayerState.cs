@@ -81,7 +81,8 @@ namespace Weldarix.Server
         public HashSet<string> UsedCdKeys = new HashSet<string>();
         public List<Mail> Mails = new List<Mail>
         {
-            new Mail { Id = 1, Type = "Rests", Title = "Welcome", Content = "A gift for your first run.", Rewards = new JsonArray(Reward("GEMS", "", 20)) },
+            new Mail { Id = 1, Type = "Rests", Title = "Welcome", Content = "A gift for your first run.", Rewards = new JsonArray(Reward("GEMS", "", 20),
+                Reward("CARDS", "106", 1), Reward("CARDS", "108", 1), Reward("CARDS", "110", 1)) },
             new Mail { Id = 2, Type = "Rank", Title = "Ladder reward", Content = "Your reward for last season's rank.", Rewards = new JsonArray(Reward("POINTS", "", 100), Reward("COINS", "", 300)) },
         };
         /// <summary>What the player has done, by task type (or "type:target"): all time, and today for the daily tasks.</summary>

@@ -49,7 +49,7 @@ public class LevelJobsTests : IDisposable
 	}
 
 	/// <summary>Runs until the condition holds (at most maxSeconds), tapping to jump just before each gap as a player would.</summary>
-	static bool RunJumpingGaps(Func<bool> until, float maxSeconds)
+	internal static bool RunJumpingGaps(Func<bool> until, float maxSeconds)
 	{
 		BoostablePlayerCharacter hero = GameHost.Level.Player;
 		float end = Time.realtimeSinceStartup + maxSeconds;
@@ -92,24 +92,6 @@ public class LevelJobsTests : IDisposable
 		Assert.False(fever.IsFeverActive);
 		Assert.Equal(120f, fever.CurrentlyNeededForFever);
 		Assert.NotNull(NextGap(level.Player.transform.position.x));
-	}
-
-	[Fact]
-	public void HornetNestCardThrowsOnItsTimerAndTheHornetsKill()
-	{
-		BoostablePlayerCharacter hero = StartLevel("102");
-		float start = Time.time;
-		Booster nest = Assert.IsType<CanBeTriggeredThrowWeaponBooster>(GameHost.Level.BoosterInstances.Single(b => b.BoosterId == "102"));
-		Assert.Same(hero.transform, nest.transform.parent);
-		Assert.True(nest.isActive);
-		var killers = new List<BattleEntity>();
-		GameHost.Level.ActiveBattleEntityDiedListeners += (enemy, reason, from) => killers.Add(from);
-
-		// The card's timer trigger fires after 5 s and the skill throws its hornets; they seek out the enemies ahead.
-		Assert.True(RunJumpingGaps(() => UnityEngine.Object.FindObjectOfType<DirectHitWeapon>() != null, 6));
-		Assert.InRange(Time.time - start, 4.9f, 5.2f);
-		Assert.True(RunJumpingGaps(() => killers.Count > 0, 4));
-		Assert.IsType<DirectHitWeapon>(killers[0]);
 	}
 
 	[Fact]
