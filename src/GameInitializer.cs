@@ -43,14 +43,14 @@ public class GameInitializer : SceneSingleton<GameInitializer>
     protected void SpawnBoss(IngameController ingame)
     {
         LevelBossData data;
-        List<string> cards = new List<string>();
+        List<IDandLV> cards = new List<IDandLV>();
         if (currentWorldType == WorldType.Endless)
         {
             RankingPlayerInfo opponent = Singleton<GameState>.Instance.ArenaOffice.CurrentOpponent;
             data = opponent != null ? GameDatas.levels.GetBoss(opponent.bossId) : null;
             if (data != null)
             {
-                cards.AddRange(opponent.cards);
+                cards.AddRange(opponent.cards.ConvertAll(id => new IDandLV { id = id, level = 1 }));
             }
         }
         else
@@ -58,7 +58,7 @@ public class GameInitializer : SceneSingleton<GameInitializer>
             data = currentWorldType == WorldType.Normal ? GameDatas.levels.GetLevelBoss(currentDiffIndex, currentRegionIndex, currentSubLvIndex) : null;
             if (data != null)
             {
-                cards.AddRange(Array.ConvertAll(data.卡牌, card => card.id));
+                cards.AddRange(data.卡牌);
             }
         }
         if (data == null)
@@ -74,16 +74,17 @@ public class GameInitializer : SceneSingleton<GameInitializer>
         BossEntity boss = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(prototype, ingame.playerTarget.GetTargetPosition() + Vector3.left * prototype.distanceAhead, false);
         boss.MaxHealth = data.血量;
         boss.Respawn();
-        cards.InsertRange(0, Array.ConvertAll(data.技能, skill => skill.id));
-        foreach (string id in cards)
+        cards.InsertRange(0, data.技能);
+        foreach (IDandLV card in cards)
         {
-            Booster booster = Array.Find(ingame.boosterPrototypes, b => b.BoosterId == id);
+            Booster booster = Array.Find(ingame.boosterPrototypes, b => b.BoosterId == card.id);
             if (booster == null)
             {
-                Logger.Warning("No booster for the boss's card " + id);
+                Logger.Warning("No booster for the boss's card " + card.id);
                 continue;
             }
             booster = Instantiate(booster);
+            booster.attributes = GameDatas.cards.GetCardDefinition(card.id).GetAttributes(card.level);
             booster.transform.parent = ingame.bossBoosters;
             booster.gameObject.SetActive(true);
             booster.WakeUp(boss.gameObject);

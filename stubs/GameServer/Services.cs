@@ -973,7 +973,7 @@ namespace Weldarix.Server
                 return new JsonObject
                 {
                     ["userId"] = s.UserId, ["name"] = s.Name, ["rank"] = rank, ["avatar"] = s.Avatar, ["country"] = "UN",
-                    ["cards"] = new JsonArray(s.EquippedCards.Select(id => (JsonNode)id).ToArray()), ["bossId"] = s.EquippedBoss,
+                    ["cards"] = new JsonArray(s.EquippedBossCards.Select(id => (JsonNode)id).ToArray()), ["bossId"] = s.EquippedBoss,
                 };
             }
             if (rank < 1)
@@ -981,14 +981,16 @@ namespace Weldarix.Server
             var rng = new Random(rank);
             List<string> cards = tables.CardPool("RANDOM_CARD");
             List<string> bosses = tables.Bosses();
-            // One card for each slot the player equips (pet, item, mount).
+            string avatar = cards.Count > 0 ? cards[rng.Next(cards.Count)] : "";
+            // His defence: one boss card for each slot (pet, item, mount).
             var picked = new JsonArray();
-            foreach (List<string> slot in cards.GroupBy(tables.CardSlot).Where(g => g.Key != "Exp").Select(g => g.ToList()))
+            List<string> bossCards = tables.Rows("cards", "cards").Where(c => GameTables.Str(c, "Side") == "Boss").Select(c => GameTables.Str(c, "ID")).ToList();
+            foreach (List<string> slot in bossCards.GroupBy(tables.CardSlot).Select(g => g.ToList()))
                 picked.Add(slot[rng.Next(slot.Count)]);
             return new JsonObject
             {
                 ["userId"] = PvpUserBase + rank, ["name"] = "Player" + (PvpUserBase + rank), ["rank"] = rank,
-                ["avatar"] = picked.Count > 0 ? picked[0].ToString() : "", ["country"] = "UN",
+                ["avatar"] = avatar, ["country"] = "UN",
                 ["cards"] = picked, ["bossId"] = bosses.Count > 0 ? bosses[rng.Next(bosses.Count)] : "",
             };
         }
