@@ -633,7 +633,7 @@ namespace Weldarix.Server
             return new JsonObject();
         }
 
-        /// <summary>What a story run reports toward the tasks, counted as the endless end counts it.</summary>
+        /// <summary>What a run reports toward the tasks.</summary>
         private void CountRun(PlayerState s, JsonObject r)
         {
             Count(s, "distance_count", Number(r, "distance"), null);
@@ -806,16 +806,7 @@ namespace Weldarix.Server
             }
             s.MatchRun = null;
             s.PvpOpponent = 0;
-            Count(s, "distance_count", distance, null);
-            Count(s, "soldier_kill_count", Number(r, "stompableKilled"), null);
-            Count(s, "building_destroy_count", Number(r, "buildingBroken"), null);
-            Count(s, "diamonds_count", Number(r, "diamonds"), null);
-            Count(s, "fever_count", Number(r, "fever"), null);
-            foreach (var effect in (r["cardEffect"] as JsonObject) ?? new JsonObject())
-            {
-                Count(s, "card_effect_count", GameTables.Number(effect.Value, 0), null);
-                Count(s, "card_effect_count", GameTables.Number(effect.Value, 0), effect.Key);
-            }
+            CountRun(s, r);
             s.LastRunCoins = coins;
             s.LastRunDoubled = false;
             var reply = new JsonObject { ["score"] = score, ["coins"] = coins, ["rewards"] = given };
