@@ -90,7 +90,7 @@ static partial class RunningScene
         if (!int.TryParse(name, out index))
         {
             Type type = GameType(name);
-            return type != null ? ((Component)owner).GetComponent(type) : Field(owner, name).GetValue(owner);
+            return type != null ? ((Component)owner).GetComponent(type) : Blank.Field(owner, name).GetValue(owner);
         }
         IList list = (IList)owner;
         while (list.Count <= index)
@@ -102,7 +102,7 @@ static partial class RunningScene
 
     static void Set(object owner, string name, string text)
     {
-        FieldInfo field = Field(owner, name);
+        FieldInfo field = Blank.Field(owner, name);
         Type type = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
         string[] words = text.Split(' ');
         Array values = Array.CreateInstance(type, words.Length);
@@ -117,7 +117,7 @@ static partial class RunningScene
     /// the owner's field (as the only element of an array field).</summary>
     static Component Part(Booster booster, object owner, string name, string[] classes)
     {
-        FieldInfo field = Field(owner, name);
+        FieldInfo field = Blank.Field(owner, name);
         bool template = classes[0] == "prefab";
         Component holder = owner as Component;
         GameObject go = Blank.Object(name, template ? Blank.Templates : (holder != null ? holder : booster).transform);
@@ -138,19 +138,6 @@ static partial class RunningScene
             field.SetValue(owner, part);
         }
         return part;
-    }
-
-    static FieldInfo Field(object owner, string name)
-    {
-        for (Type t = owner.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                return f;
-            }
-        }
-        throw new MissingFieldException(owner.GetType().Name, name);
     }
 
     static Type GameType(string name)

@@ -107,21 +107,19 @@ static partial class RunningScene
         {
             return;
         }
-        Step(level, IngameTutorialSequence.step.DoubleJump, -15f);
-        Step(level, IngameTutorialSequence.step.Finish, -30f);
-        GameObject done = Blank.Object("TutorialDone", level, typeof(BoxCollider), typeof(TutorialDone));
-        done.GetComponent<BoxCollider>().isTrigger = true;
-        done.GetComponent<BoxCollider>().size = new Vector3(1f, 20f, 1f);
-        done.transform.position = new Vector3(-100f, 0f, 0f);
+        Trigger(level, "TutorialStepDoubleJump", -15f).AddComponent<TutorialStep>().Step = IngameTutorialSequence.step.DoubleJump;
+        Trigger(level, "TutorialStepFinish", -30f).AddComponent<TutorialStep>().Step = IngameTutorialSequence.step.Finish;
+        Trigger(level, "TutorialDone", -100f).AddComponent<TutorialDone>();
     }
 
-    static void Step(Transform level, IngameTutorialSequence.step step, float x)
+    /// <summary>A tall trigger box across the track at x, which the hero runs through.</summary>
+    static GameObject Trigger(Transform level, string name, float x)
     {
-        GameObject trigger = Blank.Object("TutorialStep" + step, level, typeof(BoxCollider));
+        GameObject trigger = Blank.Object(name, level, typeof(BoxCollider));
         trigger.GetComponent<BoxCollider>().isTrigger = true;
         trigger.GetComponent<BoxCollider>().size = new Vector3(1f, 20f, 1f);
         trigger.transform.position = new Vector3(x, 0f, 0f);
-        trigger.AddComponent<TutorialStep>().Step = step;
+        return trigger;
     }
 
     /// <summary>A unit box with its collider on the given layer.</summary>

@@ -626,11 +626,17 @@ namespace Weldarix.Server
             string key = difficulty + "_" + region + "_" + sub;
             s.LevelStars.TryGetValue(key, out best);
             s.LevelStars[key] = Math.Max(best, stars);
-            int cleared = s.LastSucceedStage[0] * 10000 + s.LastSucceedStage[1] * 100 + s.LastSucceedStage[2];
+            int cleared = ClearedStage(s);
             if (stars > 0 && levels.FirstOrDefault(m => stage(m) > cleared) == level)
                 s.LastSucceedStage = new[] { difficulty + 1, region + 1, sub + 1 };
             CountRun(s, r);
             return new JsonObject();
+        }
+
+        /// <summary>The last cleared stage, as difficulty*10000 + region*100 + sub (1-based).</summary>
+        private static int ClearedStage(PlayerState s)
+        {
+            return s.LastSucceedStage[0] * 10000 + s.LastSucceedStage[1] * 100 + s.LastSucceedStage[2];
         }
 
         /// <summary>What a run reports toward the tasks.</summary>
@@ -678,7 +684,7 @@ namespace Weldarix.Server
             long bit = 1L << (boxId & 63);
             if ((s.MissionChests & bit) != 0)
                 throw new Refusal("openMapChestFailed", "claimed already");
-            int cleared = s.LastSucceedStage[0] * 10000 + s.LastSucceedStage[1] * 100 + s.LastSucceedStage[2];
+            int cleared = ClearedStage(s);
             if (Enumerable.Range(1, tables.RegionLevelCount(region - 1)).Count(sub => difficulty * 10000 + region * 100 + sub <= cleared) < box * 3)
                 throw new Refusal("openMapChestFailed", "levels not cleared");
             List<JsonObject> rewards = tables.ChestRewards(boxId);
@@ -732,12 +738,10 @@ namespace Weldarix.Server
                 return;
             foreach (string type in s.MatchRuns.Select(run => run.Item1).Distinct())
             {
-                // The one player here is the first of each match he played; a rank's rewards are the rows of the
-                // first rank band (排名 is a band's last rank) that holds it.
+                // The one player here is the first of each match he played (排名 is a rank band's last rank).
                 int rank = 1;
                 List<JsonObject> rows = tables.Rows("matches", "排名奖励").Where(m => GameTables.Str(m, "类型") == type).ToList();
-                int band = rows.Select(m => GameTables.Int(m, "排名")).Where(last => last >= rank).DefaultIfEmpty(0).Min();
-                var rewards = new JsonArray(rows.Where(m => GameTables.Int(m, "排名") == band).Select(m => (JsonNode)GameTables.Content(m, "奖励类型", "奖励ID", "奖励数量")).ToArray());
+                var rewards = new JsonArray(BandRows(rows, "排名", rank).Select(m => (JsonNode)GameTables.Content(m, "奖励类型", "奖励ID", "奖励数量")).ToArray());
                 JsonObject match = tables.Rows("matches", "比赛定义").FirstOrDefault(m => GameTables.Str(m, "类型") == type);
                 rewards.Add(PlayerState.Reward("CHAMPIONSHIPS", "", GameTables.Int(match, "奖杯数量")));
                 s.Mails.Add(new PlayerState.Mail
@@ -813,6 +817,13 @@ namespace Weldarix.Server
             if (won != null)
                 reply["win"] = won;
             return reply;
+        }
+
+        /// <summary>The rows of the first rank band that holds the rank: a band's rows name its last rank in lastRankField.</summary>
+        private static IEnumerable<JsonObject> BandRows(List<JsonObject> rows, string lastRankField, int rank)
+        {
+            int band = rows.Select(row => GameTables.Int(row, lastRankField)).Where(last => last >= rank).DefaultIfEmpty(0).Min();
+            return rows.Where(row => GameTables.Int(row, lastRankField) == band);
         }
 
         private static int Score(int distance, int destruction, double scoreExtra)
@@ -931,9 +942,7 @@ namespace Weldarix.Server
             if (win)
             {
                 s.ArenaRank = rank;
-                List<JsonObject> rows = tables.Rows("rankRewards", "排名奖励");
-                int band = rows.Select(row => GameTables.Int(row, "最大排名")).Where(last => last >= rank).DefaultIfEmpty(0).Min();
-                rewards.AddRange(rows.Where(row => GameTables.Int(row, "最大排名") == band && GameTables.Str(row, "奖励类型") == "POINTS")
+                rewards.AddRange(BandRows(tables.Rows("rankRewards", "排名奖励"), "最大排名", rank).Where(row => GameTables.Str(row, "奖励类型") == "POINTS")
                     .Select(row => GameTables.Content(row, "奖励类型", "奖励ID", "奖励数量")));
             }
             s.ArenaRecords.Insert(0, new JsonObject
