@@ -167,6 +167,7 @@ public class GameController
         if (!metaEventsHandler.DoesMetaEventExist(typeof(IngameTutorialSequence).ToString()))
         {
             CurrentGameMode = GameMode.Exercise;
+            GameInitializer.currentWorldType = WorldType.Tutorial;
             GoToRunningScene(false);
             return;
         }

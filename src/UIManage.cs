@@ -1267,8 +1267,8 @@ public class UIManage : SceneSingleton<UIManage>
         {
             showAwardView = NewGameObject(showAwarPrefab, canvas2);
         }
-        showAwardView.GetComponent<UI_ShowAwardView>().SetView(award, callback);
         Show(showAwardView, Properties.window, HideAward);
+        showAwardView.GetComponent<UI_ShowAwardView>().SetView(award, callback);
     }
     public void HideAward()
     {

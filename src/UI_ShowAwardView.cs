@@ -37,7 +37,7 @@ public class UI_ShowAwardView : SceneSingleton<UI_ShowAwardView>
     public void SetView(List<ResourceContent> attachmentData, Action callback)
 	{
 		this.attachmentData = attachmentData;
-		Transform[] array = this.showAttachmentObj.GetComponentsInChildren<Transform>(true);
+		Transform[] array = this.showAttachmentObj.GetComponentsInChildren<Transform>();
 		// Starts from 1 to keep showAttachmentObj itself and remove only the previous reward
 		// items.
 		for (int i = 1; i < array.Length; i++)
@@ -66,7 +66,7 @@ public class UI_ShowAwardView : SceneSingleton<UI_ShowAwardView>
             Utility.ResetRectTransform(gameObject);
             // The item prefab needs at least two images: c[0] is the icon or card background, c[1]
             // the card face, hidden for every other type.
-            Image[] c = gameObject.GetComponentsInChildren<Image>(true);
+            Image[] c = gameObject.GetComponentsInChildren<Image>();
 			string text = "X" + this.attachmentData[i].amount;
 			switch (this.attachmentData[i].type)
 			{
@@ -115,7 +115,7 @@ public class UI_ShowAwardView : SceneSingleton<UI_ShowAwardView>
                 this.jdCardTipText.SetActive(true);
                 break;
 			}
-			gameObject.GetComponentInChildren<Text>(true).text = text;
+			gameObject.GetComponentInChildren<Text>().text = text;
 		}
 	}
 

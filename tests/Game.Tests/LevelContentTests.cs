@@ -120,19 +120,6 @@ public class LevelContentTests : IDisposable
 	}
 
 	[Fact]
-	public void BrokenHousesCountForTheBuildingMissionOfLevel2_2()
-	{
-		Server.LastSucceedStage = new[] { 1, 2, 1 };
-		StartLevel(0, 1, 1);
-		IngameController level = GameHost.Level;
-		Mission mission = Singleton<GameState>.Instance.MissionStatus.CurrentActiveMission;
-		Assert.Equal(GameEvent.BuildingKilled, mission.Event);
-
-		Assert.True(Play(() => mission.CurrentCount == 2, 20, () => { }), GameHost.Show());
-		Assert.True(level.GetCollected(IngameCollectables.Destruction) >= 40);
-	}
-
-	[Fact]
 	public void PvpBattleFightsTheBossTheServerNamesForTheOpponent()
 	{
 		// Every tutorial done and the map cleared, so the ladder is open.

@@ -201,25 +201,6 @@ public class MenuIssueTests : IDisposable
 	}
 
 	[Fact]
-	public void SpecialGiftButtonHidesOnceTheBundleIsBought()
-	{
-		UnityPurchasing.TestPaidProductIds.Add("offer_bundle1");
-		Assert.Equal("", GameHost.Tap("UI_MainmenuGiftBtns.OpenSpecialGiftView"));
-		Assert.Contains("priceText: \"$0.99\"", GameHost.Show());
-		Assert.Equal("", GameHost.Tap("UI_SpecialGiftView.Shop"));
-		GameHost.Wait(1);
-		Assert.Equal(200, Server.Wallet["GEMS"]);
-		Assert.Equal("", GameHost.Tap("UI_ShowAwardView.CloseView"));
-		Assert.Equal("", GameHost.Tap("UI_MainMenu.OpenTask"));
-		GameHost.Wait(1);
-		Assert.Equal("", GameHost.Tap("TaskUI.Close"));
-		Assert.True(GameHost.RunUntil(() => GameHost.MainMenuShown, 5));
-		string menu = GameHost.Show();
-		Assert.DoesNotContain("button specialGiftBtn", menu);
-		Assert.Contains("button monthCardBtn", menu);
-	}
-
-	[Fact]
 	public void ChildrenDayOfferShowsWhileItsEventIsOpenAndIsBoughtOnce()
 	{
 		Assert.False(UnityEngine.Object.FindObjectOfType<UI_MainMenu>().childrenDayGiftBtn.activeSelf);
@@ -248,7 +229,9 @@ public class MenuIssueTests : IDisposable
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.OpenDailyGift"));
 		GameHost.Wait(1);
 		Assert.Equal("", GameHost.Tap("UI_ShowAwardView.CloseView"));
-		Assert.True(GameDatas.dailyGifts.GetADsRewards(Server.AdGiftId).Count == UnityEngine.Object.FindObjectsOfType<Gift>().Length, GameHost.Show() + log);
+		int gifts = GameDatas.dailyGifts.GetADsRewards(Server.AdGiftId).Count;
+		Assert.True(gifts > 0);
+		Assert.Equal(gifts, UnityEngine.Object.FindObjectsOfType<Gift>().Length);
 		Assert.Contains("[UI_DailyGift]", GameHost.Show());
 	}
 

@@ -39,28 +39,25 @@ public class PvpTests : IDisposable
 	}
 
 	/// <summary>
-	/// Begins the run of the checkpoint screen: the hero falls at once (distance 0) or is resurrected at each fall
-	/// until he has run that far; then the player gives up and closes the balance.
+	/// Begins the run of the checkpoint screen: the hero falls at once (distance 0), or jumps the gaps and is
+	/// resurrected for gems at each fall until he has run that far; then the player gives up and closes the balance.
 	/// </summary>
 	static void Play(float distance)
 	{
 		Assert.Equal("", GameHost.Tap("UI_CheckpointsReady.BeginGame"));
 		Assert.True(GameHost.RunUntil(() => GameHost.Level != null && GameHost.Level.Player != null, 10), string.Join("\n", TestLoop.Errors) + GameHost.Show());
 		BoostablePlayerCharacter hero = GameHost.Level.Player;
-		hero.freeResurrectCount = 100;
 		if (distance == 0)
 		{
 			hero.TakeDamage(hero.Health, null, BattleEntity.DamageSourceType.EnemyDefault);
 		}
-		while (true)
+		while (LevelJobsTests.RunJumpingGaps(() => ResurrectOffered() || GameHost.Level.Distance >= distance, 120) && GameHost.Level.Distance < distance)
 		{
-			Assert.True(GameHost.RunUntil(ResurrectOffered, 120));
-			if (GameHost.Level.Distance >= distance)
-			{
-				break;
-			}
 			Assert.Equal("", GameHost.Tap("ResurrectDialog.ResurrectButtonClicked"));
+			GameHost.Wait(1);
+			Assert.Equal(BattleEntity.EntityVitalityStatus.Alive, hero.VitalityStatus);
 		}
+		Assert.True(GameHost.RunUntil(ResurrectOffered, 120));
 		Assert.Equal("", GameHost.Tap("ResurrectDialog.GiveUp"));
 		Assert.True(GameHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_GameBalance>() != null, 10));
 		Assert.Equal("", GameHost.Tap("UI_GameBalance.Close"));
