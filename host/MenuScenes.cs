@@ -345,10 +345,17 @@ static class MenuScenes
         else if (screen is UI_MainMenu)
         {
             Blank.Part(screen, "openMoreGameBtn", typeof(Image), typeof(Button));
+            // The children's-day countdown is on its gift button, and hides with it.
+            ((UI_MainMenu)screen).childrenDayCountdownText.transform.SetParent(((UI_MainMenu)screen).childrenDayGiftBtn.transform, false);
         }
         else if (screen is UI_CheckpointsReady)
         {
             ((UI_CheckpointsReady)screen).beginBtnObj.tag = "checkPoint_Begin";
+        }
+        else if (screen is SelectBoss)
+        {
+            // Each boss entry's own upgrade button.
+            Blank.Child(((SelectBoss)screen).bossEntryPrefab.transform, "upgradeButton", typeof(Image), typeof(Button));
         }
         else if (screen is CardMsgView)
         {

@@ -15,6 +15,7 @@ public class PveHandler
 
     private readonly Dictionary<int, int> stars = new Dictionary<int, int>();
     private readonly HashSet<int> claimedChests = new HashSet<int>();
+    private string serverSelected;
 
     public PveHandler()
     {
@@ -125,13 +126,15 @@ public class PveHandler
     }
 
     /// <summary>
-    /// Reads the "pve" part: selected, levels (stars) and starChests; missing parts are kept.
+    /// Reads the "pve" part: selected, levels (stars) and starChests; missing parts are kept. The server's selected
+    /// level (the one last started) is taken only when it changed there, so a reply keeps a level chosen since.
     /// </summary>
     public void LoadFromJson(JSONObject pve)
     {
         JSONArray selected = pve.GetArray("selected");
-        if (selected != null && selected.Length == 3)
+        if (selected != null && selected.Length == 3 && selected.ToString() != serverSelected)
         {
+            serverSelected = selected.ToString();
             SetSelectLevel((int)selected[0].Number, (int)selected[1].Number, (int)selected[2].Number);
         }
         JSONArray levels = pve.GetArray("levels");

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Lists the player's bosses; choosing one makes it the PvP defence boss, and each one can be
-/// upgraded with its fragments.
+/// upgraded with its fragments by its entry's upgradeButton.
 /// </summary>
 public class SelectBoss : MonoBehaviour
 {
@@ -21,14 +21,17 @@ public class SelectBoss : MonoBehaviour
         {
             Destroy(bossList.GetChild(i).gameObject);
         }
+        int index = 0;
         foreach (var boss in Singleton<GameState>.Instance.bossManage.GetAllBoss())
         {
             string bossId = boss.bossId;
+            int at = index++;
             Button entry = Instantiate(bossEntryPrefab);
             entry.transform.SetParent(bossList);
             Utility.ResetRectTransform(entry.gameObject);
             entry.GetComponentInChildren<Text>().text = ("Boss." + bossId).Translate() + " Lv." + boss.bossLv;
             entry.onClick.AddListener(() => OnBossSelected(bossId));
+            entry.transform.Find("upgradeButton").GetComponent<Button>().onClick.AddListener(() => OnUpgradeClicked(at));
             entry.gameObject.SetActive(true);
         }
     }

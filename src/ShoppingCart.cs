@@ -30,7 +30,20 @@ public class ShoppingCart
     /// </summary>
     public void BuyItemByGem(int gems, Action<bool> callback)
     {
-        Singleton<GameController>.Instance.ServerHandler.DoRequest(new GenericRequest("shop/gems", "gems", gems),
+        Pay("gems", gems, callback);
+    }
+
+    /// <summary>
+    /// Spends coins on something the client grants itself, such as a hero's next level.
+    /// </summary>
+    public void BuyItemByCoin(int coins, Action<bool> callback)
+    {
+        Pay("coins", coins, callback);
+    }
+
+    private void Pay(string currency, int amount, Action<bool> callback)
+    {
+        Singleton<GameController>.Instance.ServerHandler.DoRequest(new GenericRequest("shop/gems", currency, amount),
             json => callback(NetworkRequestHandler.CheckResponseThenLoadGameState(json, true)), true);
     }
 

@@ -57,17 +57,23 @@ public class UI_GameBalance : MonoBehaviour
     }
 
     /// <summary>
-    /// After a battle the ladder opens on its result, among the players near the new rank.
+    /// After a battle the ladder opens on its result, among the players near the new rank; it opens over the
+    /// balance, so the main menu is not up when the ladder opens (the PvP tutorials then skip its PvP button).
     /// </summary>
     public void Close()
     {
-        SceneSingleton<UIManage>.Instance.HideGameBalance();
         ArenaHandler arena = Singleton<GameState>.Instance.ArenaOffice;
         if (arena.LastBattleWon.HasValue)
         {
             bool win = arena.LastBattleWon.Value;
             arena.LastBattleWon = null;
-            arena.RequestPVPInfos(ok => SceneSingleton<UIManage>.Instance.OpenLadderAfterPVPGameBalance(win));
+            arena.RequestPVPInfos(ok =>
+            {
+                SceneSingleton<UIManage>.Instance.OpenLadderAfterPVPGameBalance(win);
+                SceneSingleton<UIManage>.Instance.HideGameBalance();
+            });
+            return;
         }
+        SceneSingleton<UIManage>.Instance.HideGameBalance();
     }
 }

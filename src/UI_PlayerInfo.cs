@@ -95,6 +95,17 @@ public class UI_PlayerInfo : MonoBehaviour
 
     public void UpLevel()
     {
+        Singleton<GameState>.Instance.ShoppingCart.BuyItemByCoin(nowLevelCost, LevelCallback);
+    }
+
+    private void LevelCallback(bool success)
+    {
+        if (!success)
+        {
+            checkError();
+            return;
+        }
+        Singleton<GameState>.Instance.OwnedCharacters.UplevelCharacter(nowCharacterID, 1);
         ReFreshInfo();
         Level.text = "lv." + level + "/" + totalMaxLevel;
         SetSkill();

@@ -18,7 +18,7 @@ public class UI_UpGradePlayer : MonoBehaviour {
     private int id;
 
     /// <summary>
-    /// Raised from UpGrade when the grade-up is allowed; the panel closes right after.
+    /// Raised from UpGrade once the grade-up is allowed and paid; the panel closes right after.
     /// </summary>
     public delegate void finishUp();
 
@@ -81,10 +81,17 @@ public class UI_UpGradePlayer : MonoBehaviour {
         nowGrade = Singleton<GameState>.Instance.OwnedCharacters.GetCharacterGrade(id);
         var upgrade = GameDatas.configs.IsAbleToGradeUp(nowlevel, nowGrade, Singleton<GameController>.Instance.SelectedCharacter.maxGrade);
         if (upgrade) {
-            if (finishUpGradeListener != null) {
-                finishUpGradeListener();
-            }
-            Close();
+            Singleton<GameState>.Instance.ShoppingCart.BuyItemByGem(nowGradeCost, success => {
+                if (!success) {
+                    SceneSingleton<UIManage>.Instance.promptBoxScript.OffLine();
+                    return;
+                }
+                Singleton<GameState>.Instance.OwnedCharacters.UpgradeCharacter(id);
+                if (finishUpGradeListener != null) {
+                    finishUpGradeListener();
+                }
+                Close();
+            });
         }
         else {
             var message = Translatable.GetTranslationWithParameter("Prompt.CharCantUpGrade", maxlevel + "", false);

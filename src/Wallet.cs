@@ -58,7 +58,7 @@ public class Wallet
         UIManage ui = SceneSingleton<UIManage>.Instance;
         if (currency == Currency.COINS && offerCoinsGift)
         {
-            ui.OpenCoinsGiftView(onAffordable, cost, coinCost, gemCost);
+            ui.OpenCoinsGiftView(onAffordable, cost - GetBalanceForCurrency(currency), coinCost, gemCost);
             return;
         }
         Action openGemShop = null;

@@ -62,7 +62,7 @@ namespace Weldarix.Server
                 { "shop/buy", ShopBuy },
                 { "pvp/shop/buy", ShopBuy },
                 { "match/shop/buy", ShopBuy },
-                { "shop/gems", (s, r) => { Spend(s, new JsonObject { ["GEMS"] = Number(r, "gems") }); return new JsonObject(); } },
+                { "shop/gems", (s, r) => { Spend(s, new JsonObject { ["GEMS"] = Number(r, "gems"), ["COINS"] = Number(r, "coins") }); return new JsonObject(); } },
                 { "pvp/info", (s, r) => PvpInfo(s) },
                 { "pvp/refresh", PvpRefresh },
                 { "pvp/ranking", PvpRanking },
@@ -74,7 +74,7 @@ namespace Weldarix.Server
                 { "pve/chest", PveChest },
                 { "match/enter", MatchEnter },
                 { "match/start", MatchStart },
-                { "match/ranking", MatchRanking },
+                { "match/ranking", (s, r) => MatchRanking(s, Text(r, "type")) },
                 { "pvp/battle/start", PvpBattleStart },
                 { "mail/list", MailList },
                 { "mail/claim", MailClaim },
@@ -722,9 +722,9 @@ namespace Weldarix.Server
         }
 
         /// <summary>The ranking of the match in progress, of the runs of its type.</summary>
-        private JsonObject MatchRanking(PlayerState s, JsonObject r)
+        private static JsonObject MatchRanking(PlayerState s, string type)
         {
-            return Ranking(s, s.MatchRuns.Where(run => run.Item1 == Text(r, "type")).Select(run => run.Item2).ToList());
+            return Ranking(s, s.MatchRuns.Where(run => run.Item1 == type).Select(run => run.Item2).ToList());
         }
 
         /// <summary>
@@ -738,8 +738,8 @@ namespace Weldarix.Server
                 return;
             foreach (string type in s.MatchRuns.Select(run => run.Item1).Distinct())
             {
-                // The one player here is the first of each match he played (排名 is a rank band's last rank).
-                int rank = 1;
+                // The rank that the match's ranking shows (排名 is a rank band's last rank).
+                int rank = Number(MatchRanking(s, type), "rank");
                 List<JsonObject> rows = tables.Rows("matches", "排名奖励").Where(m => GameTables.Str(m, "类型") == type).ToList();
                 var rewards = new JsonArray(BandRows(rows, "排名", rank).Select(m => (JsonNode)GameTables.Content(m, "奖励类型", "奖励ID", "奖励数量")).ToArray());
                 JsonObject match = tables.Rows("matches", "比赛定义").FirstOrDefault(m => GameTables.Str(m, "类型") == type);

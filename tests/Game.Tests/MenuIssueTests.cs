@@ -112,14 +112,14 @@ public class MenuIssueTests : IDisposable
 	{
 		Server.Bosses["boss_1"].Frags = 12;
 		Assert.Equal("", GameHost.Tap("UIManage.ShowSelectBossView"));
-		Assert.Equal("", GameHost.Tap("SelectBoss.OnUpgradeClicked", "0"));
+		Assert.Equal("", GameHost.Click("upgradeButton"));
 		GameHost.Wait(1);
 		Assert.Equal(2, Server.Bosses["boss_1"].Level);
 		Assert.Equal(2, Server.Bosses["boss_1"].Frags);
 		Assert.Equal(2, Singleton<GameState>.Instance.bossManage.GetAllBoss()[0].bossLv);
 		Assert.Contains("Lv.2\"", GameHost.Show());
 
-		Assert.Equal("", GameHost.Tap("SelectBoss.OnUpgradeClicked", "0"));
+		Assert.Equal("", GameHost.Click("upgradeButton"));
 		GameHost.Wait(1);
 		Assert.Equal(2, Server.Bosses["boss_1"].Level);
 		Assert.Contains("Not enough boss fragments", GameHost.Show());
@@ -286,5 +286,16 @@ public class MenuIssueTests : IDisposable
 		Assert.Equal(0, Server.Items["CONSUMABLES:" + ConsumableType.damageBoostConsumable]);
 		Assert.Equal(0, Server.Items["CONSUMABLES:" + ConsumableType.shieldBoostConsumable]);
 		Assert.DoesNotContain("request counter error", log.ToString());
+	}
+
+	[Fact]
+	public void CoinsGiftOfferedForATicketShowsTheMissingCoins()
+	{
+		Server.Wallet["COINS"] = 100;
+		LogInAgain();
+		Assert.Equal("", GameHost.Tap("UI_MainMenu.OnMatchClicked"));
+		GameHost.Wait(1);
+		TapOn<UI_MatchEntity>(e => e.ticketPrice.text.EndsWith(" 500"), e => e.OnStartClicked());
+		Assert.Contains("needCoinsText: \"400\"", GameHost.Show());
 	}
 }

@@ -170,12 +170,15 @@ public class MenuJobsTests : IDisposable
 		Assert.Equal("", GameHost.Tap("UI_ChooseCards.Close"));
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.PveBtnOnClick"));
 		GameHost.Wait(2);
-		Assert.Equal("", GameHost.Tap("UI_ChooseLevel.OnLevelClicked", "0"));
+		Assert.Equal("", GameHost.Tap("UI_ChooseLevel.OnLevelClicked", "1"));
 		TapOn<CardUI>(c => c.CardId == "103", c => c.ShowCardMsg());
 		Assert.Equal("", GameHost.Tap("CardMsgView.OnEquipClicked"));
 		GameHost.Wait(1);
 		Assert.Equal(new[] { "103", "104", "105" }, Server.EquippedCards.OrderBy(id => id));
 		Assert.Equal(new[] { "103", "104", "105" }, Singleton<GameController>.Instance.SelectedCards.Select(c => c.ID).OrderBy(id => id));
+		// The equip's reply keeps the level chosen: 1-2 starts.
+		Assert.Equal("", GameHost.Tap("UI_CheckpointsReady.BeginGame"));
+		Assert.Equal(new[] { 0, 0, 1 }, Server.SelectedLevel);
 	}
 
 	[Fact]
@@ -191,6 +194,57 @@ public class MenuJobsTests : IDisposable
 		Assert.Equal(84, Server.Wallet["GEMS"]);
 		Assert.Equal(84, Balance(Wallet.Currency.GEMS));
 		Assert.Contains("[UI_UpLevelSuccess]", GameHost.Show());
+	}
+
+	[Fact]
+	public void HeroLevelUpSpendsItsCoinsAndIsRefusedWhenShort()
+	{
+		CharacterManager heroes = Singleton<GameState>.Instance.OwnedCharacters;
+		int hero = Singleton<GameState>.Instance.CurrentCharacter;
+		Assert.Equal("", GameHost.Tap("UIManage.OpenPlayerInfo"));
+		GameHost.Wait(1);
+		Assert.Equal("", GameHost.Tap("UI_PlayerInfo.UpLevelPromptBox"));
+		Assert.Contains("levelCost: \"100\"", GameHost.Show());
+		Assert.Equal("", GameHost.Tap("UI_UpLevelPlayer.UpLevel"));
+		GameHost.Wait(1);
+		Assert.Equal(2, heroes.GetCharacterLevel(hero));
+		Assert.Equal(1900, Server.Wallet["COINS"]);
+		Assert.Contains("[UI_UpLevelSuccess]", GameHost.Show());
+
+		// Level 2 costs 200 coins.
+		Server.Wallet["COINS"] = 199;
+		Assert.Equal("", GameHost.Tap("UI_PlayerInfo.UpLevelPromptBox"));
+		Assert.Equal("", GameHost.Tap("UI_UpLevelPlayer.UpLevel"));
+		GameHost.Wait(1);
+		Assert.Equal(2, heroes.GetCharacterLevel(hero));
+		Assert.Equal(199, Server.Wallet["COINS"]);
+		Assert.Contains("You are offline.", GameHost.Show());
+	}
+
+	[Fact]
+	public void HeroGradeUpAtTheLevelCapSpendsItsGemsAndIsRefusedWhenShort()
+	{
+		CharacterManager heroes = Singleton<GameState>.Instance.OwnedCharacters;
+		int hero = Singleton<GameState>.Instance.CurrentCharacter;
+		Assert.Equal("", GameHost.Tap("UIManage.OpenPlayerInfo"));
+		GameHost.Wait(1);
+		Assert.Equal("", GameHost.Tap("UI_PlayerInfo.UpMaxLevel"));
+		GameHost.Wait(1);
+		Assert.Equal("", GameHost.Tap("UI_PlayerInfo.UpGrade"));
+		Assert.Contains("upGradeCost: \"20\"", GameHost.Show());
+		Server.Wallet["GEMS"] = 19;
+		Assert.Equal("", GameHost.Tap("UI_UpGradePlayer.UpGrade"));
+		GameHost.Wait(1);
+		Assert.Equal(1, heroes.GetCharacterGrade(hero));
+		Assert.Contains("You are offline.", GameHost.Show());
+
+		Server.Wallet["GEMS"] = 20;
+		Assert.Equal("", GameHost.Tap("UI_UpGradePlayer.UpGrade"));
+		GameHost.Wait(1);
+		Assert.Equal(2, heroes.GetCharacterGrade(hero));
+		Assert.Equal(0, Server.Wallet["GEMS"]);
+		// The second skill unlocks at two stars.
+		Assert.DoesNotContain("角色升星至2星后解锁", GameHost.Show());
 	}
 
 	[Fact]
@@ -231,11 +285,11 @@ public class MenuJobsTests : IDisposable
 		GameHost.Wait(1);
 		string screen = GameHost.Show();
 		Assert.Contains("infoText: \"Best score: 4321\"", screen);
-		Assert.Contains("entryPrefab(Clone): \"1. Player1001  4321\"", screen);
+		Assert.Contains("button entryPrefab(Clone)\n    Text: \"1. Player1001  4321\"", screen);
 		Assert.Contains("myRankText: \"1. Player1001  4321\"", screen);
 		Assert.Equal(4321, Singleton<GameState>.Instance.classicHandler.userRankEntry.score);
 
-		Assert.Equal("", GameHost.Tap("UI_EndlessRank.OnEntryClicked", "0"));
+		Assert.Equal("", GameHost.Click("entryPrefab(Clone)"));
 		GameHost.Wait(1);
 		UI_DetailInfo detail = UnityEngine.Object.FindObjectOfType<UI_DetailInfo>();
 		Assert.Equal("Player1001", detail.nameText.text);

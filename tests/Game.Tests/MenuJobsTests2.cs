@@ -307,6 +307,36 @@ public class MenuServicesTests : IDisposable
 	}
 
 	[Fact]
+	public void PvPShopTutorialAfterTheFirstBattleGoesFromTheLadderToTheShop()
+	{
+		Server.MetaEvents = Tutorials.Where(t => t != "TutorialSequenceFirstPvPBattle" && t != "TutorialSequencePvPShop").ToDictionary(t => t, t => 1);
+		Server.LastSucceedStage = new[] { 1, 1, 6 };
+		Singleton<GameController>.Instance.ClientIsOutOfSync(true, true);
+		GameHost.Wait(4);
+		// The first battle's tutorial ends on the checkpoint's begin; the hero falls and the player gives up.
+		while (GameHost.RunUntil(() => GameHost.Level != null || TutorialTap() != null, 5) && GameHost.Level == null)
+		{
+			Assert.Equal("", GameHost.Tap(TutorialTap()));
+		}
+		Assert.True(GameHost.RunUntil(() => GameHost.Level.Player != null, 10));
+		GameHost.Level.Player.freeResurrectCount = 1;
+		GameHost.Level.Player.TakeDamage(GameHost.Level.Player.Health, null, BattleEntity.DamageSourceType.EnemyDefault);
+		Assert.True(GameHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<ResurrectDialog>() != null, 120), GameHost.Show());
+		Assert.Equal("", GameHost.Tap("ResurrectDialog.GiveUp"));
+		Assert.True(GameHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<UI_GameBalance>() != null, 10));
+		Assert.Equal("", GameHost.Tap("UI_GameBalance.Close"));
+
+		// The ladder opens and the shop's tutorial points at its shop button.
+		CustomSequenceManager sequences = Singleton<CustomSequenceManager>.Instance;
+		while (GameHost.RunUntil(() => !sequences.IsCustomSequenceActive("TutorialSequencePvPShop") || TutorialTap() != null, 5) && sequences.IsCustomSequenceActive("TutorialSequencePvPShop"))
+		{
+			Assert.Equal("", GameHost.Tap(TutorialTap()));
+		}
+		Assert.True(sequences.IsCustomSequenceDone("TutorialSequencePvPShop"), string.Join("\n", TestLoop.Errors) + GameHost.Show());
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<UI_Laddder_shop>());
+	}
+
+	[Fact]
 	public void EventsOfARunReachAnalyticsBackInTheMenu()
 	{
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.PveBtnOnClick"));
