@@ -215,6 +215,7 @@ public class MenuIssueTests : IDisposable
 		GameHost.Wait(1);
 		Assert.Equal(160, Server.Wallet["GEMS"]);
 		Assert.False(UnityEngine.Object.FindObjectOfType<UI_MainMenu>().childrenDayGiftBtn.activeSelf);
+		Assert.DoesNotContain("childrenDayCountdownText", GameHost.Show());
 	}
 
 	[Fact]

@@ -319,7 +319,6 @@ public class MenuServicesTests : IDisposable
 			Assert.Equal("", GameHost.Tap(TutorialTap()));
 		}
 		Assert.True(GameHost.RunUntil(() => GameHost.Level.Player != null, 10));
-		GameHost.Level.Player.freeResurrectCount = 1;
 		GameHost.Level.Player.TakeDamage(GameHost.Level.Player.Health, null, BattleEntity.DamageSourceType.EnemyDefault);
 		Assert.True(GameHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<ResurrectDialog>() != null, 120), GameHost.Show());
 		Assert.Equal("", GameHost.Tap("ResurrectDialog.GiveUp"));
