@@ -10,4 +10,10 @@ public class CanBeTriggeredSpawnerRandomHeight : CanBeTriggeredSpawner
 
 	public float minRespawnY = 4f;
 
+	protected override bool GetRespawnPosition(out Vector3 pos)
+	{
+		bool found = base.GetRespawnPosition(out pos);
+		pos.y += Random.Range(minRespawnY, maxRespawnY);
+		return found;
+	}
 }

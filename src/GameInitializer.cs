@@ -74,6 +74,8 @@ public class GameInitializer : SceneSingleton<GameInitializer>
         BossEntity boss = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(prototype, ingame.playerTarget.GetTargetPosition() + Vector3.left * prototype.distanceAhead, false);
         boss.MaxHealth = data.血量;
         boss.Respawn();
+        // His cards ride on him, as the hero's ride on the hero: what they spawn comes out where he runs.
+        ingame.bossBoosters.SetParent(boss.transform, false);
         cards.InsertRange(0, data.技能);
         foreach (IDandLV card in cards)
         {
@@ -85,7 +87,7 @@ public class GameInitializer : SceneSingleton<GameInitializer>
             }
             booster = Instantiate(booster);
             booster.attributes = GameDatas.cards.GetCardDefinition(card.id).GetAttributes(card.level);
-            booster.transform.parent = ingame.bossBoosters;
+            booster.transform.SetParent(ingame.bossBoosters, false);
             booster.gameObject.SetActive(true);
             booster.WakeUp(boss.gameObject);
             booster.Activate();

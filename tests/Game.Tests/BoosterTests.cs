@@ -7,8 +7,8 @@ using Weldarix.Server;
 using Xunit;
 
 /// <summary>
-/// The cards' boosters, companions and mounts and the consumables' boosters in the first level, started from the
-/// menu through the host (G3-G5).
+/// The cards' boosters, companions and mounts and the consumables' boosters in the first level, a boss card's on the
+/// boss's side, started from the menu through the host (G3-G5).
 /// </summary>
 public class BoosterTests : IDisposable
 {
@@ -122,6 +122,31 @@ public class BoosterTests : IDisposable
 		Assert.InRange(Time.time - start, 4.9f, 5.2f);
 		GameHost.RunUntil(() => { thrown.UnionWith(UnityEngine.Object.FindObjectsOfType<DirectHitWeapon>()); return false; }, 2);
 		Assert.Equal(5, thrown.Count);
+	}
+
+	[Fact]
+	public void TheBossOfLevel2_3SendsTheTurtleOfHisCardOutFromWhereHeRuns()
+	{
+		// Normal 2-2 cleared: 2-3 is open, and its boss holds the turtle (202) in the boss table.
+		Server.LastSucceedStage = new[] { 1, 2, 2 };
+		Assert.Equal("", GameHost.Tap("UI_MainMenu.PveBtnOnClick"));
+		GameHost.Wait(2);
+		Assert.Equal("", GameHost.Tap("UI_ChooseLevel.OnRegionClicked", "1"));
+		Assert.Equal("", GameHost.Tap("UI_ChooseLevel.OnLevelClicked", "2"));
+		Assert.Equal("", GameHost.Tap("UI_CheckpointsReady.BeginGame"));
+		Assert.True(GameHost.RunUntil(() => GameHost.Level != null && GameHost.Level.Player != null, 10));
+		BossEntity boss = GameHost.Level.BossInstance;
+		float start = Time.time;
+
+		// On its 10 s timer the turtle drops out of the boss, ahead of the hero, and runs with the boss on his side.
+		RunningTurtleCompanion turtle = null;
+		Assert.True(LevelJobsTests.RunJumpingGaps(() => (turtle = UnityEngine.Object.FindObjectOfType<RunningTurtleCompanion>()) != null, 20));
+		Assert.InRange(Time.time - start, 9.9f, 11f);
+		Assert.Equal("202", turtle.GetComponent<CompanionCardInfo>().CardId);
+		Assert.Equal(BattleEntity.Side.Enemy, turtle.sidedWith);
+		Assert.Same(boss, turtle.EntityFollowed);
+		Assert.InRange(turtle.transform.position.x - boss.transform.position.x, 9.5f, 10.5f);
+		Assert.True(turtle.transform.position.x < GameHost.Level.Player.transform.position.x);
 	}
 
 	[Fact]
