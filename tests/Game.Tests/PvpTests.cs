@@ -82,7 +82,9 @@ public class PvpTests : IDisposable
 		Assert.True(GameHost.RunUntil(() => LadderShows(500), 10), GameHost.Show());
 		Assert.Equal(500, Server.ArenaRank);
 
-		// From the ladder against the same rival, a long run wins his place and the points of the rank table.
+		// From the ladder against the same rival, a long run wins his place and the points of the rank table; the
+		// player has the gems for its resurrections.
+		Server.Wallet["GEMS"] = 500;
 		UnityEngine.Object.FindObjectOfType<UI_Ladder>().GetLastRankRival().OnEntityClicked();
 		GameHost.Wait(1);
 		Assert.Equal("", GameHost.Tap("UI_DetailInfo.OnFightClicked"));
