@@ -129,12 +129,7 @@ public class BoosterTests : IDisposable
 	{
 		// Normal 2-2 cleared: 2-3 is open, and its boss holds the turtle (202) in the boss table.
 		Server.LastSucceedStage = new[] { 1, 2, 2 };
-		Assert.Equal("", GameHost.Tap("UI_MainMenu.PveBtnOnClick"));
-		GameHost.Wait(2);
-		Assert.Equal("", GameHost.Tap("UI_ChooseLevel.OnRegionClicked", "1"));
-		Assert.Equal("", GameHost.Tap("UI_ChooseLevel.OnLevelClicked", "2"));
-		Assert.Equal("", GameHost.Tap("UI_CheckpointsReady.BeginGame"));
-		Assert.True(GameHost.RunUntil(() => GameHost.Level != null && GameHost.Level.Player != null, 10));
+		LevelContentTests.StartLevel(0, 1, 2);
 		BossEntity boss = GameHost.Level.BossInstance;
 		float start = Time.time;
 

@@ -29,7 +29,7 @@ public class LevelContentTests : IDisposable
 	}
 
 	/// <summary>Starts a story level (all zero-based) from the level choice, as the player taps it.</summary>
-	static BoostablePlayerCharacter StartLevel(int difficulty, int region, int sub)
+	internal static BoostablePlayerCharacter StartLevel(int difficulty, int region, int sub)
 	{
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.PveBtnOnClick"));
 		GameHost.Wait(2);

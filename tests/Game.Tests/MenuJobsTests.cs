@@ -182,21 +182,6 @@ public class MenuJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void HeroLevelUpToTheCapSpendsGems()
-	{
-		Assert.Equal("", GameHost.Tap("UIManage.OpenPlayerInfo"));
-		GameHost.Wait(1);
-		Assert.Equal("", GameHost.Tap("UI_PlayerInfo.UpMaxLevel"));
-		GameHost.Wait(1);
-		int hero = Singleton<GameState>.Instance.CurrentCharacter;
-		Assert.Equal(10, Singleton<GameState>.Instance.OwnedCharacters.GetCharacterLevel(hero));
-		// The coins of levels 1 to 9 (100 to 900) at 300 a gem, rounded up: 16 gems.
-		Assert.Equal(84, Server.Wallet["GEMS"]);
-		Assert.Equal(84, Balance(Wallet.Currency.GEMS));
-		Assert.Contains("[UI_UpLevelSuccess]", GameHost.Show());
-	}
-
-	[Fact]
 	public void HeroLevelUpSpendsItsCoinsAndIsRefusedWhenShort()
 	{
 		CharacterManager heroes = Singleton<GameState>.Instance.OwnedCharacters;
@@ -222,7 +207,7 @@ public class MenuJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void HeroGradeUpAtTheLevelCapSpendsItsGemsAndIsRefusedWhenShort()
+	public void HeroLevelUpToTheCapForGemsThenGradeUpForItsGemsRefusedWhenShort()
 	{
 		CharacterManager heroes = Singleton<GameState>.Instance.OwnedCharacters;
 		int hero = Singleton<GameState>.Instance.CurrentCharacter;
@@ -230,6 +215,11 @@ public class MenuJobsTests : IDisposable
 		GameHost.Wait(1);
 		Assert.Equal("", GameHost.Tap("UI_PlayerInfo.UpMaxLevel"));
 		GameHost.Wait(1);
+		Assert.Equal(10, heroes.GetCharacterLevel(hero));
+		// The coins of levels 1 to 9 (100 to 900) at 300 a gem, rounded up: 16 gems.
+		Assert.Equal(84, Server.Wallet["GEMS"]);
+		Assert.Equal(84, Balance(Wallet.Currency.GEMS));
+		Assert.Contains("[UI_UpLevelSuccess]", GameHost.Show());
 		Assert.Equal("", GameHost.Tap("UI_PlayerInfo.UpGrade"));
 		Assert.Contains("upGradeCost: \"20\"", GameHost.Show());
 		Server.Wallet["GEMS"] = 19;
