@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Weldarix.JSON;
 
 public class CharacterManager
 {
@@ -135,6 +136,7 @@ public class CharacterManager
       
       // The event carries the new level, not the increment.
       Singleton<EventController>.Instance.EventOccurred(GameEvent.CharacterLevelUp, data.Level);
+      Persist(data, immediatePersistent);
     }
     else
     {
@@ -150,10 +152,27 @@ public class CharacterManager
       CharacterData data = characters[idx];
       data.Grade++;
       characters[idx] = data;
+      Persist(data, immediatePersistent);
     }
     else
     {
       DebugUtil.Warn("do not have character [" + charId + "]");
+    }
+  }
+
+  /// <summary>
+  /// Sends the character's level and grade to the server, which answers them at the next login.
+  /// </summary>
+  private void Persist(CharacterData data, bool immediatePersistent)
+  {
+    if (immediatePersistent)
+    {
+      Singleton<GameController>.Instance.ServerHandler.DoRequest(new GenericRequest("character/set", new List<Pair<string, JSONValue>>
+      {
+        Pair.Of("id", (JSONValue)data.charId),
+        Pair.Of("level", (JSONValue)data.Level),
+        Pair.Of("grade", (JSONValue)data.Grade),
+      }), json => NetworkRequestHandler.CheckResponse(json, true), true);
     }
   }
 

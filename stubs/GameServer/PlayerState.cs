@@ -51,6 +51,8 @@ namespace Weldarix.Server
         public HashSet<string> CardsPlayed = new HashSet<string>();
         public Dictionary<string, int> MetaEvents = new Dictionary<string, int>();
         public int CurrentCharacter = 1;
+        /// <summary>Level and grade of each hero the client has raised, by id.</summary>
+        public Dictionary<int, int[]> Heroes = new Dictionary<int, int[]>();
 
         public int[] LastSucceedStage = { 0, 0, -1 };
         public int[] SelectedLevel = { 0, 0, 0 };
@@ -252,9 +254,14 @@ namespace Weldarix.Server
             };
             if (login)
             {
-                // The heroes' levels are raised on the client; the server names the heroes the player has.
-                state["characters"] = new JsonArray(tables.Rows("characters", "characters")
-                    .Select(c => (JsonNode)new JsonObject { ["id"] = GameTables.Int(c, "id"), ["level"] = 1, ["grade"] = Math.Max(1, GameTables.Int(c, "initialGrade")) }).ToArray());
+                // The heroes' levels are raised on the client, which sends them; the server names the heroes the player has.
+                state["characters"] = new JsonArray(tables.Rows("characters", "characters").Select(c =>
+                {
+                    int[] hero;
+                    if (!Heroes.TryGetValue(GameTables.Int(c, "id"), out hero))
+                        hero = new[] { 1, Math.Max(1, GameTables.Int(c, "initialGrade")) };
+                    return (JsonNode)new JsonObject { ["id"] = GameTables.Int(c, "id"), ["level"] = hero[0], ["grade"] = hero[1] };
+                }).ToArray());
                 state["metaEvents"] = metaEvents;
                 if (Notice != "")
                     state["notice"] = new JsonObject { ["id"] = 1, ["text"] = Notice };

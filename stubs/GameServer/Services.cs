@@ -33,7 +33,7 @@ namespace Weldarix.Server
         private readonly HashSet<string> withoutState = new HashSet<string>
         {
             "meta/set", "user/secret", "social/gift", "pvp/ranking", "pvp/detail", "pvp/records", "mail/list", "notice",
-            "endless/enter", "endless/tops", "endless/detail", "endless/timing/enter", "match/ranking",
+            "character/set", "endless/enter", "endless/tops", "endless/detail", "endless/timing/enter", "match/ranking",
         };
         private int requestCount;
         private DateTime now;
@@ -62,6 +62,7 @@ namespace Weldarix.Server
                 { "shop/buy", ShopBuy },
                 { "pvp/shop/buy", ShopBuy },
                 { "match/shop/buy", ShopBuy },
+                { "character/set", (s, r) => { s.Heroes[Number(r, "id")] = new[] { Number(r, "level"), Number(r, "grade") }; return new JsonObject(); } },
                 { "shop/gems", (s, r) => { Spend(s, new JsonObject { ["GEMS"] = Number(r, "gems"), ["COINS"] = Number(r, "coins") }); return new JsonObject(); } },
                 { "pvp/info", (s, r) => PvpInfo(s) },
                 { "pvp/refresh", PvpRefresh },

@@ -53,7 +53,7 @@ public class MenuIssueTests : IDisposable
 	}
 
 	/// <summary>The game logs in again, as after a language change, and the main menu comes back.</summary>
-	static void LogInAgain()
+	internal static void LogInAgain()
 	{
 		Singleton<GameController>.Instance.ClientIsOutOfSync(true, true);
 		GameHost.Wait(4);

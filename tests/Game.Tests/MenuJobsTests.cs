@@ -204,6 +204,10 @@ public class MenuJobsTests : IDisposable
 		Assert.Equal(2, heroes.GetCharacterLevel(hero));
 		Assert.Equal(199, Server.Wallet["COINS"]);
 		Assert.Contains("You are offline.", GameHost.Show());
+
+		// The server keeps the paid level for the next login.
+		MenuIssueTests.LogInAgain();
+		Assert.Equal(2, Singleton<GameState>.Instance.OwnedCharacters.GetCharacterLevel(hero));
 	}
 
 	[Fact]
@@ -234,6 +238,15 @@ public class MenuJobsTests : IDisposable
 		Assert.Equal(2, heroes.GetCharacterGrade(hero));
 		Assert.Equal(0, Server.Wallet["GEMS"]);
 		// The second skill unlocks at two stars.
+		Assert.DoesNotContain("角色升星至2星后解锁", GameHost.Show());
+
+		// The server keeps the level and grade for the next login.
+		MenuIssueTests.LogInAgain();
+		heroes = Singleton<GameState>.Instance.OwnedCharacters;
+		Assert.Equal(10, heroes.GetCharacterLevel(hero));
+		Assert.Equal(2, heroes.GetCharacterGrade(hero));
+		Assert.Equal("", GameHost.Tap("UIManage.OpenPlayerInfo"));
+		GameHost.Wait(1);
 		Assert.DoesNotContain("角色升星至2星后解锁", GameHost.Show());
 	}
 
