@@ -42,11 +42,14 @@ public class CustomMetaEventHandler
         {
             return;
         }
-        Singleton<GameController>.Instance.ServerHandler.SetCustomIds(changesToCommit, () =>
+        var sent = new Dictionary<string, int>(changesToCommit);
+        Singleton<GameController>.Instance.ServerHandler.SetCustomIds(sent, () =>
         {
-            // Pending changes are cleared only once the server call reports back; edits made in
-            // the meantime are cleared too.
-            ClearChangesToCommit();
+            // Pending changes are cleared only once the server call reports back; an edit made in
+            // the meantime stays pending.
+            foreach (KeyValuePair<string, int> pair in sent)
+                if (changesToCommit.ContainsKey(pair.Key) && changesToCommit[pair.Key] == pair.Value)
+                    changesToCommit.Remove(pair.Key);
             if (callback != null)
                 callback();
         });

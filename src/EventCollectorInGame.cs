@@ -50,9 +50,11 @@ public class EventCollectorInGame : Singleton<EventCollectorInGame>
     {
         if (e == GameEvent.CardEffect)
         {
-            // The card name comes from the event payload; events without a string payload give a
-            // null key.
+            // The card name comes from the event payload; an event without a string payload names
+            // no card and is not counted.
             var cardName = data as string;
+            if (cardName == null)
+                return;
             if (!cardActived.ContainsKey(cardName))
                 cardActived[cardName] = 0;
             cardActived[cardName]++;

@@ -11,10 +11,11 @@ public class FacebookTest : MonoBehaviour
 
     private void Start()
     {
-        // FB.Init runs once per app. An instance that starts after that returns here, never gets
-        // OnInitComplete, and so never loads tokenString.
+        // FB.Init runs once per app. An instance that starts after that loads the current token
+        // here, as it never gets OnInitComplete.
         if (FB.IsInitialized)
         {
+            LoadAccessToken(AccessToken.CurrentAccessToken);
             return;
         }
         FB.Init(OnInitComplete, OnHideUnity);
@@ -127,6 +128,7 @@ public class FacebookTest : MonoBehaviour
         tex.Apply();
 
         byte[] screenShot = tex.EncodeToPNG();
+        Destroy(tex);
 
         WWWForm wwwForm = new WWWForm();
         // The file name carries the local time, so it contains spaces and colons.
@@ -142,8 +144,8 @@ public class FacebookTest : MonoBehaviour
     void sendScreenShotAPICallback(IGraphResult result)
     {
 		JSONObject respose = JSONObject.Parse(result.RawResult);
-        Logger.Log(respose.ToString());
-        if (respose.ContainsKey("id"))
+        Logger.Log(result.RawResult);
+        if (respose != null && respose.ContainsKey("id"))
         {
             string ID = respose.GetString("id");
             GetPhotoLink(ID);
@@ -161,7 +163,7 @@ public class FacebookTest : MonoBehaviour
     void GetPhotoCallback(IGraphResult result)
     {
 		JSONObject response = JSONObject.Parse(result.RawResult);
-        Logger.Log(response.ToString());
+        Logger.Log(result.RawResult);
         if (response != null && response.ContainsKey("images"))
         {
 			JSONArray images = response.GetArray("images");
@@ -242,7 +244,7 @@ public class FacebookTest : MonoBehaviour
     private void OnReadPermissionCallback(IGraphResult result)
     {
 		JSONObject respose = JSONObject.Parse(result.RawResult);
-		if (respose.ContainsKey("data"))
+		if (respose != null && respose.ContainsKey("data"))
         {
 			JSONArray permissions = respose.GetArray("data");
             if (permissions!=null && permissions.Length > 0)

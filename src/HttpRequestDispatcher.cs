@@ -87,7 +87,7 @@ public class HttpRequestDispatcher : SceneSingleton<HttpRequestDispatcher>
                 if (json == null)
                     DebugUtil.Error("Server did not reply with a proper json object.");
 
-                if (json.ContainsKey("reqCount"))
+                if (json != null && json.ContainsKey("reqCount"))
                 {
                     var counter = (int)json.GetNumber("reqCount");
                     if (counter > RequestCounter || (counter == RequestCounter && counter == 0))

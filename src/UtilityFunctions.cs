@@ -485,9 +485,7 @@ public static class UtilityFunctions
         int count = list.Count;
         for (int i = 0; i < count; i++)
         {
-            // Picks from the full range each time rather than from i onward, so permutations are
-            // not equally likely.
-            int random = UnityEngine.Random.Range(0, count);
+            int random = UnityEngine.Random.Range(i, count);
             T temp = list[i];
             list[i] = list[random];
             list[random] = temp;

@@ -130,6 +130,19 @@ public class HttpRequestDispatcherTests : IDisposable
 	}
 
 	[Fact]
+	public void ReplyThatIsNotJsonReachesTheHandlerAsNull()
+	{
+		Listen("200 OK", Encoding.UTF8.GetBytes("{\"coins\": 15"));
+		bool answered = false;
+		SceneSingleton<HttpRequestDispatcher>.Instance.DispatchRequest(json => { answered = true; response = json; }, new GenericRequest("player/state", null));
+		for (int frames = 0; !answered && frames < 100; frames++)
+			TestLoop.Step();
+
+		Assert.True(answered);
+		Assert.Null(response);
+	}
+
+	[Fact]
 	public void RefusedConnectionIsRetriedThenGoesToTheDefaultErrorHandler()
 	{
 		var closed = new TcpListener(IPAddress.Loopback, 0);
