@@ -8,11 +8,12 @@ public class CanBeTriggeredBossWitchSpawner : CanBeTriggeredSpawnerSettleHeight 
 
     protected override Respawnable CreateRespawnable(Vector3 position)
     {
-        BossWitch result = base.CreateRespawnable(position) as BossWitch;
+        Respawnable result = base.CreateRespawnable(position);
+        BossWitch witch = result as BossWitch;
 
-        if(result != null)
+        if(witch != null)
         {
-            result.spellDurationTime = currentAttributes[1];
+            witch.spellDurationTime = currentAttributes[1];
         }
 
         return result;

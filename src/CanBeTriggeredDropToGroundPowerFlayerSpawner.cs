@@ -15,8 +15,19 @@ public class CanBeTriggeredDropToGroundPowerFlayerSpawner : CanBeTriggeredDropTo
     {
         base.WakeUp(attachedNode);
 
+        // Removing before adding keeps one handler when the spawner is woken again.
+        SceneSingletonRequireExisting<IngameController>.Instance.ResourceCollectionListeners -= ResourceCollected;
         SceneSingletonRequireExisting<IngameController>.Instance.ResourceCollectionListeners += ResourceCollected;
         
+    }
+
+    protected void OnDestroy()
+    {
+        IngameController controller = FindObjectOfType<IngameController>();
+        if (controller != null)
+        {
+            controller.ResourceCollectionListeners -= ResourceCollected;
+        }
     }
 
     protected void ResourceCollected(IngameCollectables resource, int count)

@@ -53,9 +53,8 @@ public class CanBeTriggeredPowerUpBooster : CanBeTriggeredBooster
 
 	protected void PowerupDeactived(Powerup powerup)
 	{
-		currentActivatedPowerup--;
-		// Uses <= 0 because a deactivation can arrive without a matching collection, which drives
-		// the count negative.
+		// A deactivation can arrive without a matching collection, so the count stops at zero.
+		currentActivatedPowerup = Mathf.Max(0, currentActivatedPowerup - 1);
 		if (currentActivatedPowerup <= 0)
 		{
 			effectAnimation.transform.parent = transform;

@@ -138,6 +138,7 @@ public class CanBeTriggeredSpawner : CanBeTriggeredBooster
 		// spawnPositon, so one object spawns at the newest position.
 		animationTarget.state.Event -= RespawnObject;
 		animationTarget.state.Event += RespawnObject;
+		UtilityFunctions.PlayAnimation(animationTarget, respawnAnimation);
 	}
 
 	protected virtual void RespawnObject(Spine.AnimationState state, int trackIndex, Spine.Event e)

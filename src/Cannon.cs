@@ -72,6 +72,7 @@ public class Cannon : MonoBehaviour
 	public void WakeUp(AttackAction Spawner)
 	{
 		cannonAlive = true;
+		cannonActivated = false;
 		spawner = Spawner;
 		StartCoroutine(CheckForDestruction());
 	}

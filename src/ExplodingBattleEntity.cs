@@ -100,12 +100,13 @@ public class ExplodingBattleEntity : ActiveBattleEntity
 
 	protected void SpawnParticles()
 	{
-		// Elements are not null-checked here, unlike in WakeUp.
 		if(destructionParticles == null) {
 			return;
 		}
 		foreach(ParticleSystem ps in destructionParticles) {
-			ps.Play();
+			if(ps != null) {
+				ps.Play();
+			}
 		}
 	}
 

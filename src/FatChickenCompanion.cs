@@ -79,7 +79,7 @@ public class FatChickenCompanion : RunningCompanion
 	{
 		// The offset is relative to the player target's position, so the chicken ends up
 		// riseUpHeight above it and riseUpOffsetHorizontal to the side.
-		float heightOffset = SceneSingletonRequireExisting<IngameController>.Instance.playerTarget.targetTransform.position.y - riseUpHeight;
+		float heightOffset = riseUpHeight;
 		// The rate 1/riseUpTime makes the move last riseUpTime seconds.
 		yield return StartCoroutine(UtilityFunctions.MoveToPositionIgnoringZ(base.transform, base.transform.position, SceneSingletonRequireExisting<IngameController>.Instance.playerTarget.targetTransform, 1f / riseUpTime, heightOffset * Vector3.up + riseUpOffsetHorizontal * Vector3.right));
 	}
@@ -119,8 +119,7 @@ public class FatChickenCompanion : RunningCompanion
 		SceneSingletonRequireExisting<IngameController>.Instance.mainCameraController.shakeController.Shake(spatialShakeForces, angularShakeForce.x, shakeTime, spatialShakeSpeeds, angularShakeForce.y);
 		PlayAnimation(impactAnimation, fade: false);
 		UtilityFunctions.DestroyEnemiesAroundArea(this, base.transform.position + damageOffset, damageRadius);
-		// Impact and Fall both call Cleanup, so Run is started twice after a landing.
-		Cleanup();
+		// Fall calls Cleanup after the impact, so Run starts once after a landing.
 		yield break;
 	}
 

@@ -14,7 +14,9 @@ public class FlickerGameObjects : MonoBehaviour
 	{
 		originalFlickeringTime = time;
 		gameObjectToFlicker = gameObject;
-		// Started by string name so that StopFlicker can stop it with StopCoroutine by name.
+		// Started by string name so that StopFlicker can stop it with StopCoroutine by name; a
+		// flicker still running is stopped first.
+		StopCoroutine("Flicker");
 		StartCoroutine("Flicker");
 	}
 	

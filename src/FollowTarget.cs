@@ -54,6 +54,16 @@ public class FollowTarget : MonoBehaviour {
 			player.OnPlayerCarriedListeners += ChangeAppleSpeed;
 		}
 	}
+
+	void OnDestroy()
+	{
+		if (followPlayerOnCarried) return;
+
+		IngameController controller = FindObjectOfType<IngameController>();
+		if (controller != null && controller.Player != null) {
+			controller.Player.OnPlayerCarriedListeners -= ChangeAppleSpeed;
+		}
+	}
 	
 	// Update is called once per frame
 	void Update () {

@@ -99,13 +99,14 @@ public class FollowingCharacterSpawner : Booster
 
 	public override void Deactivate()
     {
-        // Listeners added in SpawnCompanions are not removed here, so the pause and resume events
-        // still point at the removed instances.
+        // The listeners added in SpawnCompanions go with the removed instances.
         if (companionInstances.Count > 0)
         {
             foreach (OwnSideBattleEntity companionInst in companionInstances)
             {
-                Destroy(companionInst);
+                PauseBoosterListener -= companionInst.PauseEntity;
+                ResumeBoosterListener -= companionInst.ResumeEntity;
+                Destroy(companionInst.gameObject);
             }
             companionInstances.Clear();
         }

@@ -87,6 +87,10 @@ public class GliderBoost : PlayerBooster
 
     public override void Deactivate()
     {
+        if (player != null)
+        {
+            player.OnHoldingActionToggledListeners -= HoldingToggled;
+        }
         if (wings != null)
         {
             Destroy(wings.gameObject);

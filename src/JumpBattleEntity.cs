@@ -126,7 +126,7 @@ protected virtual void CollidedWithBattleEntity(BattleEntity ent, Collider coll)
         // parent.
         if (this.bouncePlayer && ent != null && 
            (ent.GetComponent<PlayerCharacter>() != null || 
-			(SceneSingletonRequireExisting<IngameController>.Instance.Player.IsMounted && ent.transform.parent.GetComponentInChildren<PlayerCharacter>() != null)))
+			(SceneSingletonRequireExisting<IngameController>.Instance.Player.IsMounted && ent.transform.parent != null && ent.transform.parent.GetComponentInChildren<PlayerCharacter>() != null)))
         {
             OwnSideRunningBattleEntity entity = ent as OwnSideRunningBattleEntity;
             if (entity == null)

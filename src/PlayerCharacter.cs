@@ -720,9 +720,7 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
         jumpsAvailable = MaxJumps;
         target.SetTemporarySpeedModifier(0f);
         RestoreOriginalOrientation();
-        // StartRunningAfterDeath starts DoubleJumpAfterResurrection as well, so this path begins
-        // two of these jump pairs.
-        StartCoroutine(DoubleJumpAfterResurrection());
+        // StartRunningAfterDeath starts DoubleJumpAfterResurrection.
         StartRunningAfterDeath();
     }
 
@@ -766,7 +764,8 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
         var force = ((IRunningMover)mover).AdditionalForce.x * Vector3.right;
         SetForce(force + Vector3.up * jumpForce);
         yield return StartCoroutine(base.Jump());
-        JumpsAvailable--;
+        // The field, not the property: a spider net's hidden jump would be taken off twice.
+        jumpsAvailable--;
         yield return new WaitForFixedUpdate(); // The physics system needs exactly one frame to update the character's position with the jump speed
     }
 
@@ -917,9 +916,10 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
                 walkingSound.setPaused(true);
             } 
             EnablePhysics(false, false);
-            CurrentState = CharacterState.Carried;
             StopAllCoroutines();
+            // Set after the reset, as a thaw there would block it before and replace it after.
             resetCharacterState();
+            CurrentState = CharacterState.Carried;
         } else {
             EnablePhysics(true, false);
             CurrentState = CharacterState.Jumping;
@@ -1104,6 +1104,8 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
 
     protected void resetCharacterState()
     {
+        ForceThaw();
+
         if (isTrappedBySpiderNet)
         {
             ReleasePlayerBySpiderNet();
@@ -1121,8 +1123,8 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
         inputDisabled = 0;
     }
     /// <summary>
-    /// Entering dizziness sets the Dizzy state and disables input each time. Leaving it only
-    /// resumes running and enables input once the counter reaches zero.
+    /// Entering dizziness sets the Dizzy state each time and disables input on the first level.
+    /// Leaving it only resumes running and enables input once the counter reaches zero.
     /// </summary>
     protected virtual void MakeCharacterDizzy(bool flag)
     {
@@ -1134,10 +1136,12 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
             {
                 CurrentState = CharacterState.Dizzy;
                 PlayAnimation(dizzyAnimation, true);
-                // Adds one input-disable level for each dizzy level, but leaving dizziness
-                // releases only one. Stacked dizziness can therefore leave input disabled until a
-                // full reset.
-                PlayerInputDisabled = true;
+                // Input is disabled once, on the first dizzy level, as leaving dizziness
+                // releases it once.
+                if (Dizzy == 1)
+                {
+                    PlayerInputDisabled = true;
+                }
             }
         }
         else

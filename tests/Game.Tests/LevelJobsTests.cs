@@ -161,4 +161,60 @@ public class LevelJobsTests : IDisposable
 		Assert.Equal(2, hero.Health);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<ActiveBattleEntity>(), e => Mathf.Abs(e.transform.position.x - hero.transform.position.x) < 2f && e.VitalityStatus == BattleEntity.EntityVitalityStatus.Alive);
 	}
+
+	[Fact]
+	public void ACannonThatFiredFiresAgainWhenTakenFromThePool()
+	{
+		BoostablePlayerCharacter hero = StartLevel();
+		WorldGenerator world = UnityEngine.Object.FindObjectOfType<WorldGenerator>();
+		Cannon prototype = (Cannon)Array.Find(world.enemyPrototypes, p => p.name == "Cannon");
+		Cannon first = null;
+		for (int shot = 0; shot < 2; shot++)
+		{
+			// Laid ahead of the hero as the level lays it; the second time the pool gives back the first.
+			Cannon cannon = ObjectPool.Get(prototype);
+			cannon.transform.position = new Vector3(hero.transform.position.x - 6f, world.groundHeight, 0f) + prototype.transform.localPosition;
+			cannon.WakeUp(world.cannonBuilder);
+			first = first ?? cannon;
+			Assert.Same(first, cannon);
+			Assert.True(RunJumpingGaps(() => hero.CurrentState == OwnSideRunningBattleEntity.CharacterState.Carried, 3), "shot " + shot);
+			Assert.True(RunJumpingGaps(() => !cannon.gameObject.activeSelf, 10));
+		}
+	}
+
+	[Fact]
+	public void FatChickenRisesAboveTheHeroAndLeavesWithItsCard()
+	{
+		StartLevel("101");
+		FatChickenCompanion chicken = UnityEngine.Object.FindObjectOfType<FatChickenCompanion>();
+		Transform target = GameHost.Level.playerTarget.targetTransform;
+		Assert.True(RunJumpingGaps(() => chicken.DoingFlightSequence, 5));
+		// Its riseUpHeight (10) above the player target, at the top of the rise.
+		float top = float.MinValue, above = 0f;
+		RunJumpingGaps(() =>
+		{
+			if (chicken.transform.position.y > top) { top = chicken.transform.position.y; above = top - target.position.y; }
+			return !chicken.DoingFlightSequence;
+		}, 8);
+		Assert.InRange(above, 9.5f, 10.5f);
+
+		// The card's booster ends: the chicken goes, whole.
+		Booster booster = GameHost.Level.BoosterInstances.Single(b => b.BoosterId == "101");
+		booster.Deactivate();
+		GameHost.Frames(1);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<FatChickenCompanionMover>());
+	}
+
+	[Fact]
+	public void AHouseWithAnEmptyParticleSlotDiesAndScores()
+	{
+		BoostablePlayerCharacter hero = StartLevel();
+		WorldGenerator world = UnityEngine.Object.FindObjectOfType<WorldGenerator>();
+		Respawnable prototype = (Respawnable)Array.Find(world.enemyPrototypes, p => p.name == "House");
+		ExplodingBattleEntity house = (ExplodingBattleEntity)SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(prototype, hero.transform.position + 20f * Vector3.left);
+		house.destructionParticles = new ParticleSystem[1];
+		house.TakeDamage(1, hero, BattleEntity.DamageSourceType.EnemyDefault);
+		Assert.True(GameHost.RunUntil(() => house.VitalityStatus == BattleEntity.EntityVitalityStatus.Dead, 3));
+		Assert.Equal(house.scoreFromDestroying, GameHost.Level.GetCollected(IngameCollectables.Destruction));
+	}
 }

@@ -118,4 +118,33 @@ public class LevelTests : IDisposable
 		GameHost.Frames(1);
 		Assert.Equal(health - 2, hero.Health);
 	}
+
+	[Fact]
+	public void TwoDizzySpellsGiveTheInputBackAndAFrozenHeroCarriedThaws()
+	{
+		BoostablePlayerCharacter hero = StartLevel("UI_ChooseLevel.OnLevelClicked", "0");
+		// Frozen in a snowman, with a follower that keeps away while he is carried gone: being carried thaws him.
+		SkeletonAnimation snowman = new GameObject("Snowman").AddComponent<SkeletonAnimation>();
+		FollowTarget follower = new GameObject("Follower").AddComponent<FollowTarget>();
+		follower.followPlayerOnCarried = false;
+		GameHost.Frames(1);
+		UnityEngine.Object.Destroy(follower.gameObject);
+		hero.StartFreezeSequence(10f, snowman);
+		GameHost.Frames(1);
+		int errors = TestLoop.Errors.Count;
+		hero.MakeCharacterCarried(true);
+		Assert.Equal(OwnSideRunningBattleEntity.CharacterState.Carried, hero.CurrentState);
+		hero.MakeCharacterCarried(false);
+		Assert.True(GameHost.RunUntil(() => snowman == null, 2));
+		Assert.Equal(errors, TestLoop.Errors.Count);
+
+		// Losing control twice within the 1.5 s of dizziness: the input comes back when both are over.
+		hero.TakeDamage(1, null, BattleEntity.DamageSourceType.LoseControl);
+		GameHost.Wait(0.3f);
+		hero.TakeDamage(1, null, BattleEntity.DamageSourceType.LoseControl);
+		GameHost.Wait(1.6f);
+		Assert.False(hero.isDizzy);
+		Assert.False(hero.PlayerInputDisabled, GameHost.Show());
+		Assert.NotEqual(OwnSideRunningBattleEntity.CharacterState.Freeze, hero.CurrentState);
+	}
 }
