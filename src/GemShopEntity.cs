@@ -29,16 +29,17 @@ public class GemShopEntity : MonoBehaviour
 
     /// <summary>
     /// Types the switch does not list still get name, icon, price and the event hint, with no
-    /// amount, bundle or description changes.
+    /// amount, bundle or description shown.
     /// </summary>
     public void InitItem(PurchaseType type)
     {
         Type = type;
         var data = GameDatas.purchases.GetIapPurchaseForType(type);
-        // No store data for this type: the card keeps its earlier contents and active state, so a
-        // reused card is not shown as this type.
+        // No store data for this type: the card is hidden, so a reused card shows no other
+        // product under this type.
         if (data == null)
         {
+            gameObject.SetActive(false);
             return;
         }
 
@@ -47,6 +48,8 @@ public class GemShopEntity : MonoBehaviour
         monthCardDay.SetActive(false);
         bundleText.gameObject.SetActive(false);
         privilegeHint.SetActive(false);
+        amountText.gameObject.SetActive(false);
+        itemDesc.gameObject.SetActive(false);
 
         switch (type)
         {

@@ -68,8 +68,8 @@ public class GetRewardsView : MonoBehaviour
         else
         {
             // When there are more children than rewards, the first children are destroyed until
-            // the counts match, and the amounts are not set in that pass. SetParent(null) drops
-            // the child from childCount at once, since Destroy only runs at frame end and the loop
+            // the counts match, then the first pass sets the amounts. SetParent(null) drops the
+            // child from childCount at once, since Destroy only runs at frame end and the loop
             // would never stop.
             while (rewardPanel.childCount > completeBoxDef.rewards.Count)
             {
@@ -77,6 +77,7 @@ public class GetRewardsView : MonoBehaviour
                 child.SetParent(null);
                 Destroy(child.gameObject);
             }
+            InitView();
         }
     }
 

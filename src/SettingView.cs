@@ -80,9 +80,8 @@ public class SettingView : MonoBehaviour
 	
 	public void RefreshButtons()
 	{
-		// Only the sound icon is refreshed here; pushEnabled is toggled but no sprite is assigned
-		// from it.
 		this.soundImage.sprite = this.soundEnabled ? this.soundEnabledSprite : this.soundDisabledSprite;
+		this.pushImage.sprite = this.pushEnabled ? this.pushEnabledSprite : this.pushDisableSPrite;
 	}
 	
 	public void OnHeadPhotoClicked()
@@ -168,6 +167,7 @@ public class SettingView : MonoBehaviour
 	{
 		this.commonObj.SetActive(true);
 		this.aboutPanel.SetActive(false);
+		this.titleText.gameObject.SetActive(true);
 	}
 	
 	public void OnSetSecretClicked()
@@ -191,6 +191,7 @@ public class SettingView : MonoBehaviour
 		commonObj.SetActive(false);
 		int index = 0;
 		int fontType = GetNowLanguageIndex();
+		NowFontType = fontType;
 		foreach (UI_FontSetItem item in FontSetList.GetComponentsInChildren<UI_FontSetItem>())
 			{
 				if(index == fontType)
@@ -222,8 +223,7 @@ public class SettingView : MonoBehaviour
 		{
 			return;
 		}
-		// NowFontType starts at 0 and is only set here, so the item deselected is the one last
-		// chosen in this view, not necessarily the active language.
+		// NowFontType is the active language's item, set by SetFont and here.
 		FontSetList.GetComponentsInChildren<UI_FontSetItem>()[NowFontType].SetSelect(false);
 		fontsetclicked.SetSelect(true);
 		NowFontType = index;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -77,13 +78,13 @@ public class TextWithTexture : Text
 
             var spriteName = match.Groups[1].Value;
             // 图片的高度，影响行的高度（为百分比）
-            var quadTextureHeight = float.Parse(match.Groups[2].Value);
+            var quadTextureHeight = float.Parse(match.Groups[2].Value.TrimEnd('%'), CultureInfo.InvariantCulture);
             // 图片的个数
-            var quadTextureWidth = int.Parse(match.Groups[3].Value);
+            var quadTextureWidth = (int)float.Parse(match.Groups[3].Value.TrimEnd('%'), CultureInfo.InvariantCulture);
             // 图片水平位置偏移
-            var offsetX = float.Parse(match.Groups[4].Value);
+            var offsetX = float.Parse(match.Groups[4].Value.TrimEnd('%'), CultureInfo.InvariantCulture);
             // 图标竖直位置偏移
-            var offsetY = float.Parse(match.Groups[5].Value);
+            var offsetY = float.Parse(match.Groups[5].Value.TrimEnd('%'), CultureInfo.InvariantCulture);
             // A zero or negative count stops the whole update, so later quads in the same text are
             // left as they were.
             if (quadTextureWidth <= 0)
@@ -233,9 +234,9 @@ public class TextWithTexture : Text
 
         for (var i = 0; i < InTextImages.Count; i++)
         {
-            // 占了多少字符的距离
+            // 占了多少字符的距离, shared by the images shown (those past the requested count are hidden)
             var currentWidth = (InTextImages[i].startRightBottomPosition.x - InTextImages[i].startPosition.x) /
-                               InTextImages[i].texture.Count;
+                               InTextImages[i].texture.FindAll(image => image.enabled).Count;
 
             // 缩放比例
             var sizeRate = currentWidth / InTextImages[i].originSize.x;

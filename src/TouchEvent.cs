@@ -102,6 +102,10 @@ public class TouchEvent : MonoBehaviour, IBeginDragHandler, IPointerDownHandler,
         {
             touchObj = hit.collider.gameObject;
         }
+        else
+        {
+            touchObj = null;
+        }
     }
 
     public GameObject GetNowTouchCard(Vector3 position)

@@ -56,6 +56,7 @@ public class TutorialSequenceGetFirstCard : CustomSequence
     protected void CardOpened()
     {
         // The analytics event is sent before the done mark is made.
+        showCards.closeViewListenerForTutorial -= CardOpened;
         SceneSingleton<WeldarixAnalytics>.Instance.CommonEvent("tutorial_get_first_card", true);
 
         mngr.MarkCustomSequenceDone(Id, Deactive);

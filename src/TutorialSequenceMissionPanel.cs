@@ -121,7 +121,10 @@ public class TutorialSequenceMissionPanel : CustomSequence
             task.ClaimSuccessListener -= AdvanceActiveCustomSequenceCoroutine;
         }
 
-        // Unlike 1-2, there is no UI wait before this lookup.
+        // As for 1-2, waits for the UI before looking up 1-3, since the list may rebuild after the
+        // second claim.
+        StartCoroutine(WaitForUISequence());
+        yield return null;
         TaskEntity thirdTaskEntity = task.GetMainTaskByTaskId("1-3");
         if (thirdTaskEntity != null)
         {

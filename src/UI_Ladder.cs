@@ -515,8 +515,8 @@ public class UI_Ladder : MonoBehaviour
         {
             return;
         }
-        // The player's own entry is the last entity in the pool.
-        UI_Ranking_Entity ranking = allRankEntities[allRankEntities.Count-1];
+        // The player's own entry is the last one shown: the pool may hold more, hidden ones.
+        UI_Ranking_Entity ranking = allRankEntities[Singleton<GameState>.Instance.ArenaOffice.NearbyPlayers.Count-1];
         ranking.name = name;
         ranking.nameText.text = name;
     }
@@ -546,10 +546,11 @@ public class UI_Ladder : MonoBehaviour
         }
 
         SceneSingletonRequireExisting<Loading>.Instance.HideLoading();
-        // On a failed request the coroutine stops without restoring input, scroll or hidden
-        // objects.
+        // On a failed request input, scroll and the hidden objects come back and the coroutine
+        // stops.
         if (requestRankState != 2)
         {
+            SetState(true);
             yield break;
         }
 

@@ -56,9 +56,9 @@ public class UI_Ladder_Record : MonoBehaviour
         VerticalLayoutGroup layoutGroup = recordPanel.GetComponent<VerticalLayoutGroup>();
         Vector2 recordSize = this.recordPanel.sizeDelta;
         // Height counts every record, not active children. Example: padding 10+10, 4 records of
-        // height 100, spacing 5 gives 20 + 15 + 400 = 435. With no records the spacing term goes
-        // negative.
-        recordSize.y = layoutGroup.padding.top + layoutGroup.padding.bottom + (records.Count - 1) * layoutGroup.spacing
+        // height 100, spacing 5 gives 20 + 15 + 400 = 435. With no records the height is the
+        // padding.
+        recordSize.y = layoutGroup.padding.top + layoutGroup.padding.bottom + Mathf.Max(0, records.Count - 1) * layoutGroup.spacing
             + records.Count * this.recordEntity.GetComponent<LayoutElement>().preferredHeight;
         this.recordPanel.sizeDelta = recordSize;
     }

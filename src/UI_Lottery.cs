@@ -168,7 +168,18 @@ public class UI_Lottery : MonoBehaviour
         }
         else
         {
-            //Opps error
+            // The server refused the deal (its prompt tells why): the draw stops and the shop is
+            // usable again.
+            StopAllCoroutines();
+            AllowResetAnimation = true;
+            UtilityFunctions.PlayAnimation(animationTarget, idleAnimationName, true, 0.0f, 1.0f, 0.0f, 1.0f);
+            foreach(var item in particles){
+                item.Play();
+            }
+            foreach(var item in btns){
+                item.SetActive(true);
+            }
+            CloseViewBtn.interactable = true;
         }
     }
 
@@ -195,7 +206,7 @@ public class UI_Lottery : MonoBehaviour
         }
         UtilityFunctions.PlayAnimation(animationTarget, idleAnimationName, true, 0.0f, 1.0f, 0.0f, 1.0f);
         if(FreeCardDeal){
-            priceTexts[1].text = GameDatas.purchases.GetNonIapPurchaseForType(GetTypeByType(1)).cost.ToString();
+            priceTexts[1].text = "X " + GameDatas.purchases.GetNonIapPurchaseForType(GetTypeByType(1)).cost;
             FreeCardDeal = false;
         }
         foreach(var item in particles){

@@ -93,6 +93,7 @@ public class UI_MainMenu : MonoBehaviour
 
 	public bool allowToClick = true;
     private bool hideParticle = false;
+    private bool openSequenceStartedOnEnable;
     private IEnumerator CloseClickObj(SkeletonGraphic obj)
     {
         while (obj.AnimationState.GetCurrent(0) != null)
@@ -138,6 +139,7 @@ public class UI_MainMenu : MonoBehaviour
         // case.
         if (this.scene.AnimationState != null)
         {
+            openSequenceStartedOnEnable = true;
             StartCoroutine(this.ShowOpenAnimationSequence());
         }
 
@@ -151,7 +153,11 @@ public class UI_MainMenu : MonoBehaviour
         CheckAdRewardState();
     }
     private void Start(){
-        StartCoroutine(this.ShowOpenAnimationSequence());
+        // Only when the first OnEnable skipped it, so the sequence runs once.
+        if (!openSequenceStartedOnEnable)
+        {
+            StartCoroutine(this.ShowOpenAnimationSequence());
+        }
         // The skin is cleared first so SetSkin applies the active language's skin from a clean
         // state.
         scene.Skeleton.skin = null;
@@ -209,15 +215,15 @@ public class UI_MainMenu : MonoBehaviour
                 childrenDayGiftBtn.SetActive(false);
                 yield break;
             }
-            // More than one day shows only the day count; from 1 day 23 h down it shows HH:MM:SS.
-            // Days are left out there, so 1 day 5 h shows as "05:00:00".
+            // More than one day shows only the day count; from 1 day 23 h down it shows HH:MM:SS
+            // with the whole hours, so 1 day 5 h shows as "29:00:00".
             if (remainingTime.Days > 1)
             {
                 remainingTimeStr = $"{remainingTime.Days} {Translatable.GetTranslation("UI.GemShop.MonthCard_day1", false)}";
             }
             else
             {
-                remainingTimeStr = $"{remainingTime.Hours.ToString("D2")}:{remainingTime.Minutes.ToString("D2")}:{remainingTime.Seconds.ToString("D2")}";
+                remainingTimeStr = $"{((int)remainingTime.TotalHours).ToString("D2")}:{remainingTime.Minutes.ToString("D2")}:{remainingTime.Seconds.ToString("D2")}";
             }
             childrenDayCountdownText.text = remainingTimeStr;
             yield return null;

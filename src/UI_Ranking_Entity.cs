@@ -16,6 +16,7 @@ public class UI_Ranking_Entity : MonoBehaviour {
 
 	private RankingInfo currentInfo;
 	private RankingPlayerInfo currentDetailInfo;
+	private int nameFontSize;
 
 	public void SetEntityInfo (RankingInfo rankInfo) {
 		this.currentInfo = rankInfo;
@@ -41,8 +42,10 @@ public class UI_Ranking_Entity : MonoBehaviour {
 		nameText.text = rankInfo.name;
 		nameText.color = color;
 		
-        if(isMe)
-            nameText.fontSize = 38;
+        // The prefab's size, kept from the first call, so a reused entry loses the player's larger name.
+        if(nameFontSize == 0)
+            nameFontSize = nameText.fontSize;
+        nameText.fontSize = isMe ? 38 : nameFontSize;
         
 	}
 

@@ -102,10 +102,9 @@ public class UI_StarBox : MonoBehaviour
                 Destroy(curItems[j].gameObject);
             }
 
-            // Stops at the first tier with no rewards, so later tiers and their button state are
-            // left as they were.
+            // A tier with no rewards is left empty; later tiers are still built.
             if (rewards == null)
-                return;
+                continue;
 
             for (int j = 0; j < rewards.Count; j++)
             {

@@ -465,7 +465,7 @@ public class UnopenedCard : BasicInputReceiver
 	/// </summary>
 	protected void RotateBackToIdentity()
 	{
-		if (!(currentRotation == Vector3.forward))
+		if (!(currentRotation == Vector3.zero))
 		{
 			currentRotation = Vector3.Lerp(currentRotation, Vector3.zero, orientationResistance * Time.deltaTime);
 		}
