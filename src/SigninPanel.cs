@@ -85,9 +85,6 @@ public class SigninPanel : MonoBehaviour {
 		if (flag)
 		{
 			SceneSingleton<UIManage>.Instance.ShowAward (rewards, null);
-			this.CheckCurrentEntriesState();
-			this.claimButton.interactable = false;
-			this.claimText.SetTranslate("Sign.Claimed", false);
 
 			// Main menu may not exist in this scene, hence the null check before updating its
 			// sign-in badge.
