@@ -192,7 +192,8 @@ public class SettingView : MonoBehaviour
 		int index = 0;
 		int fontType = GetNowLanguageIndex();
 		NowFontType = fontType;
-		foreach (UI_FontSetItem item in FontSetList.GetComponentsInChildren<UI_FontSetItem>())
+		// The list is still hidden here, so its items are taken with the inactive ones.
+		foreach (UI_FontSetItem item in FontSetList.GetComponentsInChildren<UI_FontSetItem>(true))
 			{
 				if(index == fontType)
 				{

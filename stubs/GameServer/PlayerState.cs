@@ -137,6 +137,9 @@ namespace Weldarix.Server
         /// <summary>The game's current notice, shown from the main menu; empty for none.</summary>
         public string Notice = "The spring championship starts this week!";
 
+        /// <summary>Services the server refuses (as when it is busy), for a test of the game's failure path.</summary>
+        public HashSet<string> RefusedServices = new HashSet<string>();
+
 
         public static JsonObject Reward(string type, string id, int amount)
         {

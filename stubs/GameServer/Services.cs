@@ -122,6 +122,8 @@ namespace Weldarix.Server
             {
                 if (Text(request, "version") != ProtocolVersion)
                     throw new Refusal("version", "Please update the game");
+                if (state.RefusedServices.Contains(service))
+                    throw new Refusal("busy", "Server busy");
                 reply = handler(state, request);
                 if (!withoutState.Contains(service) && !reply.ContainsKey("gameState"))
                     reply["gameState"] = StateJson(state, false);

@@ -87,7 +87,10 @@ public class MenuIssueTests : IDisposable
 		Server.LastSucceedStage = new[] { 1, 1, 3 };
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.PveBtnOnClick"));
 		GameHost.Wait(2);
+		Assert.Equal("", GameHost.Tap("UI_ChooseLevel.OnMapBoxClicked", "2"));
+		Assert.Equal("", GameHost.Tap("GetRewardsView.CloseRewardsView"));
 		Assert.Equal("", GameHost.Tap("UI_ChooseLevel.OnMapBoxClicked", "1"));
+		Assert.Contains("amount: \"X200\"", GameHost.Show());
 		Assert.Contains("button receiveBtn (not interactable)", GameHost.Show());
 		Assert.Equal("", GameHost.Tap("GetRewardsView.CloseRewardsView"));
 
@@ -201,12 +204,27 @@ public class MenuIssueTests : IDisposable
 	}
 
 	[Fact]
+	public void CardDealRefusedByTheServerLeavesTheShopUsable()
+	{
+		Server.CoinDealTime = DateTime.Now;
+		Server.CoinDeals = 0;
+		Assert.Equal("", GameHost.Tap("UI_MainMenu.OpenCardShop"));
+		Assert.Equal("", GameHost.Tap("UI_Lottery.LotteryCard", "0"));
+		GameHost.Wait(1);
+		Assert.Contains("[UI_promptBox]", GameHost.Show());
+		UI_Lottery lottery = UnityEngine.Object.FindObjectOfType<UI_Lottery>();
+		Assert.True(lottery.CloseViewBtn.interactable);
+		Assert.All(lottery.btns, button => Assert.True(button.activeSelf));
+	}
+
+	[Fact]
 	public void ChildrenDayOfferShowsWhileItsEventIsOpenAndIsBoughtOnce()
 	{
 		Assert.False(UnityEngine.Object.FindObjectOfType<UI_MainMenu>().childrenDayGiftBtn.activeSelf);
 		Server.Events["childrensDay"] = Tuple.Create(DateTime.Now.AddDays(-1), DateTime.Now.AddDays(2));
 		LogInAgain();
 		Assert.True(UnityEngine.Object.FindObjectOfType<UI_MainMenu>().childrenDayGiftBtn.activeSelf);
+		Assert.StartsWith("47:", UnityEngine.Object.FindObjectOfType<UI_MainMenu>().childrenDayCountdownText.text);
 
 		UnityPurchasing.TestPaidProductIds.Add("offer_bundle2");
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.OpenChildrenDayGiftView"));

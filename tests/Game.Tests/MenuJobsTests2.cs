@@ -139,7 +139,10 @@ public class MenuServicesTests : IDisposable
 		Assert.Equal("N", PlayerPrefs.GetString("BGMEnable"));
 
 		Assert.Equal("", GameHost.Tap("SettingView.SetFont"));
+		UI_FontSetItem[] languages = UnityEngine.Object.FindObjectsOfType<UI_FontSetItem>();
+		Assert.Equal("language2", languages.Single(item => item.isSelect).name);
 		Assert.Equal("", GameHost.Tap("SettingView.OnClickFontSelectBtn", "0"));
+		Assert.Single(languages, item => item.isSelect);
 		Assert.True(GameHost.RunUntil(() => GameHost.MainMenuShown, 10));
 		Assert.Equal("zh-CHS", FontManage.ActiveLanguage);
 		Assert.Contains("claimText: \"领取\"", GameHost.Show());
@@ -424,6 +427,8 @@ public class MenuServicesTests : IDisposable
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.OpenSettingView"));
 		Assert.Equal("", GameHost.Tap("SettingView.OnPushClicked"));
 		Assert.False(Singleton<GameController>.Instance.systemNotification.IsEnabledInGame);
+		SettingView settings = UnityEngine.Object.FindObjectOfType<SettingView>();
+		Assert.Same(settings.pushDisableSPrite, settings.pushImage.sprite);
 
 		Assert.True(GameHost.Boot());
 		Assert.False(Singleton<GameController>.Instance.systemNotification.IsEnabledInGame);

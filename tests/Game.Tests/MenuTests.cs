@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -56,5 +59,14 @@ public class MenuTests : IDisposable
 		GameHost.Server.Dispose();
 		Assert.Equal("", GameHost.Tap("UI_MainMenu.OpenTask"));
 		Assert.True(GameHost.RunUntil(() => GameHost.Show().Contains("[RetryPanel]"), 10));
+	}
+
+	[Fact]
+	public void QuadOfPercentSizeAndDecimalWidthGetsItsIcon()
+	{
+		TextWithTexture text = new GameObject("text").AddComponent<TextWithTexture>();
+		text.GetComponent<TextSpriteGallery>().spriteGallery = new List<Sprite> { new Sprite { name = "Gem" } };
+		text.text = "<quad name=Gem size=50% width=1.0 offsetX=0 offsetY=-2.5 />";
+		Assert.Equal("Gem", text.transform.GetChild(0).GetComponent<Image>().sprite.name);
 	}
 }

@@ -143,4 +143,18 @@ public class PvpTests : IDisposable
 		Assert.Equal(2, Server.Wallet["CHAMPIONSHIPS"]);
 		Assert.Contains("currentPoints: \"2\"", GameHost.Show());
 	}
+
+	[Fact]
+	public void FailedRankingRequestGivesTheLadderBackItsButtons()
+	{
+		Assert.Equal("", GameHost.Tap("UIManage.OpenLadder"));
+		GameHost.Wait(2);
+		Server.RefusedServices.Add("pvp/ranking");
+		Assert.Equal("", GameHost.Tap("UI_Ladder.OnRankClicked"));
+		GameHost.Wait(5);
+		Assert.Contains("[UI_promptBox]", GameHost.Show());
+		Assert.Equal("", GameHost.Tap("UI_Ladder.OnRecordClicked"));
+		GameHost.Wait(1);
+		Assert.Contains("[UI_Ladder_Record]", GameHost.Show());
+	}
 }
