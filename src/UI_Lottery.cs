@@ -134,7 +134,7 @@ public class UI_Lottery : MonoBehaviour
         else if (gemCost > 0)
             SoundManager<MenuSoundManager>.instance.PlaySoundOnce("event:/ui/button_gems_purchased");
 
-        // The close button stays disabled until ShowCardsViewClose turns it back on.
+        // The close button stays disabled until ShowCardsViewClose, or a refused deal, turns it back on.
         CloseViewBtn.interactable = false;
         // The animation starts beside the server call; PlayEndAnimation waits for it to finish
         // before the reveal.
