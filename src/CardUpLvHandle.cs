@@ -29,10 +29,10 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updateFailed = false;
-            updateFailed = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = false;
+            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
-            if (updateFailed)
+            if (updated)
             {
                 var cardObj = json.GetObject("card");
 
@@ -68,10 +68,10 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updateFailed = false;
-            updateFailed = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = false;
+            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
-            if (updateFailed)
+            if (updated)
             {
                 var bossObj = json.GetObject("boss");
                 var id = bossObj.GetString("bossId");
@@ -128,10 +128,10 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updateFailed = false;
-            updateFailed = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = false;
+            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
-            if (updateFailed)
+            if (updated)
             {
                 callback(true);
             }
@@ -154,10 +154,10 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updateFailed = false;
-            updateFailed = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = false;
+            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
-            if (updateFailed)
+            if (updated)
             {
                 callback(true);
             }

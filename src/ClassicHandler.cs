@@ -51,8 +51,8 @@ public class ClassicHandler
         var req = new GenericRequest("endless/level/start", parameter);
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json)=>{
-            bool startFailed = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
-            if (startFailed)
+            bool started = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            if (started)
             {
                 if (json.ContainsKey("virginCards"))
                 {
