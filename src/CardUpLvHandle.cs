@@ -17,8 +17,8 @@ public class CardUpLvHandle
                             string cardId, int coins, int gems, CardUI.InScene inScene, bool isTutorial = false)
     {
         JSONObject currencyUsed = new JSONObject();
-        currencyUsed.Add("COINS", (JSONValue)(double)coins);
-        currencyUsed.Add("GEMS", (JSONValue)(double)gems);
+        currencyUsed.Add("COINS", coins);
+        currencyUsed.Add("GEMS", gems);
 
         var req = new GenericRequest("card/upgrade",
                                       new List<Pair<string, JSONValue>>(){
@@ -58,8 +58,8 @@ public class CardUpLvHandle
                             string bossId, int coins, int gems)
     {
         JSONObject currencyUsed = new JSONObject();
-        currencyUsed.Add("COINS", (JSONValue)(double)coins);
-        currencyUsed.Add("GEMS", (JSONValue)(double)gems);
+        currencyUsed.Add("COINS", coins);
+        currencyUsed.Add("GEMS", gems);
         var req = new GenericRequest("boss/upgrade",
                                       new List<Pair<string, JSONValue>>(){
                 Pair.Of("bossId", (JSONValue)bossId), 

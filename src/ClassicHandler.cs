@@ -45,7 +45,7 @@ public class ClassicHandler
 	public void Start (int region, Action callback = null)
 	{
         var parameter = new List<Pair<string, JSONValue>>() {
-            Pair.Of("region", (JSONValue)(double)(region + 1)),
+            Pair.Of("region", (JSONValue)(region + 1)),
         };
 
         var req = new GenericRequest("endless/level/start", parameter);
@@ -83,18 +83,18 @@ public class ClassicHandler
         var runTime = GameController.Instance.LastRunTime;
 
         var paras = new List<Pair<string, JSONValue>>() {
-            Pair.Of("region", (JSONValue)(double)region),
-            Pair.Of("distance", (JSONValue)(double)distance),
-            Pair.Of("scoreExtra", (JSONValue)(double)scoreExtra),
-            Pair.Of("coinExtra", (JSONValue)(double)coinExtra),
-            Pair.Of("succeedRecord", (JSONValue)(double)runTime), // 时间
-            Pair.Of("destruction", (JSONValue)(double)destruction), // 怪物破坏的数量：
-            Pair.Of("baseDiamonds", (JSONValue)(double)diamonds), //钻石
+            Pair.Of("region", (JSONValue)region),
+            Pair.Of("distance", (JSONValue)distance),
+            Pair.Of("scoreExtra", (JSONValue)scoreExtra),
+            Pair.Of("coinExtra", (JSONValue)coinExtra),
+            Pair.Of("succeedRecord", (JSONValue)runTime), // 时间
+            Pair.Of("destruction", (JSONValue)destruction), // 怪物破坏的数量：
+            Pair.Of("baseDiamonds", (JSONValue)diamonds), //钻石
         };
 
         if (SceneSingleton<FeverController>.DoesInstanceExist)
         {
-            paras.Add(Pair.Of("fever", (JSONValue)(double)SceneSingleton<FeverController>.Instance.IntoFeverCount));
+            paras.Add(Pair.Of("fever", (JSONValue)SceneSingleton<FeverController>.Instance.IntoFeverCount));
         }
  
         var collectBuff = EventCollectorInGame.Instance;
@@ -102,7 +102,7 @@ public class ClassicHandler
         {
             var cardEffect = new JSONObject();
             foreach(var card in collectBuff.GetCardActived()){
-                cardEffect.Add(card.Key, (JSONValue)(double)card.Value);
+                cardEffect.Add(card.Key, card.Value);
             }
             paras.Add(Pair.Of("cardEffect", (JSONValue)cardEffect));
         }
@@ -112,14 +112,14 @@ public class ClassicHandler
             var buff = new JSONObject();
             foreach (var effect in collectBuff.GetCollectedBuff())
             {
-                buff.Add(effect.Key.ToString(), (JSONValue)(double)effect.Value);
+                buff.Add(effect.Key.ToString(), effect.Value);
             }
             paras.Add(Pair.Of("buff", (JSONValue)buff));
         }
 
-        paras.Add(Pair.Of("stompableKilled", (JSONValue)(double)collectBuff.GetStompableKilledCount()));
-        paras.Add(Pair.Of("diamonds", (JSONValue)(double)collectBuff.GetDiamondsCollectCount()));
-        paras.Add(Pair.Of("buildingBroken", (JSONValue)(double)collectBuff.GetBuildingDestroyedCount()));
+        paras.Add(Pair.Of("stompableKilled", (JSONValue)collectBuff.GetStompableKilledCount()));
+        paras.Add(Pair.Of("diamonds", (JSONValue)collectBuff.GetDiamondsCollectCount()));
+        paras.Add(Pair.Of("buildingBroken", (JSONValue)collectBuff.GetBuildingDestroyedCount()));
 
 		var req = new GenericRequest("endless/level/end", paras);
 		GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json)=>{
@@ -182,7 +182,7 @@ public class ClassicHandler
 
     public void EndlessEnter(Action callback, int region) {
         var req = new GenericRequest("endless/enter", new List<Pair<string, JSONValue>>() {
-            Pair.Of("region", (JSONValue)(double)region), });
+            Pair.Of("region", (JSONValue)region), });
 
         GameController.Instance.ServerHandler.DoRequest(req, delegate(JSONObject json) {
 
@@ -222,7 +222,7 @@ public class ClassicHandler
     public void EndlessTops(Action callback, int region) {
 
         var req = new GenericRequest("endless/tops", new List<Pair<string, JSONValue>>() {
-            Pair.Of("region", (JSONValue)(double)region), });
+            Pair.Of("region", (JSONValue)region), });
 
         GameController.Instance.ServerHandler.DoRequest(req, delegate(JSONObject json) {
 
@@ -243,8 +243,8 @@ public class ClassicHandler
 
     public void EndlessDetail(int userId, int region, Action<string, string, string> callback) {
         var req = new GenericRequest("endless/detail", new List<Pair<string, JSONValue>>() {
-            Pair.Of("region", (JSONValue)(double)region),
-            Pair.Of("userId", (JSONValue)(double)userId), });
+            Pair.Of("region", (JSONValue)region),
+            Pair.Of("userId", (JSONValue)userId), });
 
         GameController.Instance.ServerHandler.DoRequest(req, delegate(JSONObject json) {
 
@@ -269,7 +269,7 @@ public class ClassicHandler
 
     public void EndlessBalanceTwo(Action callback, int coinAmount) {
         var req = new GenericRequest("endless/level/double", new List<Pair<string, JSONValue>>() {
-            Pair.Of("coin", (JSONValue)(double)coinAmount), });
+            Pair.Of("coin", (JSONValue)coinAmount), });
 
         GameController.Instance.ServerHandler.DoRequest(req, delegate(JSONObject json) {
 
@@ -285,7 +285,7 @@ public class ClassicHandler
 
     public void GetEndlessTimingRank(int type, Action< bool, int, RankEntry, RankEntry[] > callback) {
 
-        var req = new GenericRequest("endless/timing/enter", "type", (JSONValue)(double)type);
+        var req = new GenericRequest("endless/timing/enter", "type", type);
         GameController.Instance.ServerHandler.DoRequest(req, delegate(JSONObject json) {
             bool ok = false;
             ok = NetworkRequestHandler.CheckResponse(json, true);

@@ -89,7 +89,7 @@ public class PveHandler
         var cardEffect = new JSONObject();
         foreach (KeyValuePair<string, int> card in collected.GetCardActived())
         {
-            cardEffect.Add(card.Key, (JSONValue)(double)card.Value);
+            cardEffect.Add(card.Key, card.Value);
         }
         var request = new GenericRequest("pve/level/end", new List<Pair<string, JSONValue>>
         {
