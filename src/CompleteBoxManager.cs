@@ -44,8 +44,7 @@ public class CompleteBoxManager
     this.difficult = difficult + 1;
 
     // Uses the zero-based values; region 1 and difficulty 2 give 9 + 6 = 15, so chests 15 to 17.
-    int difference = (region * 3 * 3) + (difficult * 3);
-    int boxId = difference;
+    int boxId = (region * 3 * 3) + (difficult * 3);
 
     List<CompleteBox> boxes = new List<CompleteBox>();
 
@@ -87,7 +86,7 @@ public class CompleteBoxManager
         SendAward();
 
         // The bit is set only after the server accepts, with the shift masked to 0..63.
-        OpenFlag |= (((Int64)(1)) << (boxId & (64 - 1)));
+        OpenFlag |= (1L << (boxId & (64 - 1)));
         callback.Invoke(0 /* ErrorCode : 없음 */);
       }
       else
@@ -99,7 +98,7 @@ public class CompleteBoxManager
           // matches the server.
           if (error.ContainsKey("code") && error.ContainsKey("message") && error.GetString("code") == "openMapChestFailed" && error.GetString("message") == "claimed already")
           {
-            OpenFlag |= (((Int64)(1)) << (boxId & (64 - 1)));
+            OpenFlag |= (1L << (boxId & (64 - 1)));
             callback.Invoke(2 /* ErrorCode : 이미 오픈된 박스 */);
             return;
           }
