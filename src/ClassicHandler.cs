@@ -165,7 +165,7 @@ public class ClassicHandler
 
 
     RankEntry[] LoadEndlessRank(JSONArray rank) {
-        RankEntry[] array = new RankEntry[rank.Length];
+        RankEntry[] entries = new RankEntry[rank.Length];
 
         for(int i = 0; i < rank.Length; i++) {
             int uid = (int)rank[i].Obj.GetNumber("userId");
@@ -173,10 +173,10 @@ public class ClassicHandler
             string name = rank[i].Obj.GetString("name");
             string county = rank[i].Obj.GetString("country");
 
-            array[i] = new RankEntry(uid, score, name, county);
+            entries[i] = new RankEntry(uid, score, name, county);
         }
 
-        return array;
+        return entries;
     }
 
 

@@ -34,7 +34,7 @@ public class DailyGiftHandle
         GenericRequest request = new GenericRequest("dailygift/claim", null);
         Singleton<GameController>.Instance.ServerHandler.DoRequest(request, (json) =>
         {
-            bool flag = NetworkRequestHandler.CheckResponseThenLoadGameState(json);
+            bool ok = NetworkRequestHandler.CheckResponseThenLoadGameState(json);
             rewardData.Clear();
             // Converts the server's relative wait into an absolute deadline: 3600 received at 100s
             // of uptime stores 3700.
@@ -93,9 +93,9 @@ public class DailyGiftHandle
             {
                 SceneSingleton<WeldarixAnalytics>.Instance.ClaimGift(false,rewardData);
             }
-            // The callback runs for every response; flag reports whether the response check
+            // The callback runs for every response; ok reports whether the response check
             // passed.
-            callback(flag, result, adGiftID != null);
+            callback(ok, result, adGiftID != null);
         });
     }
 
@@ -104,7 +104,7 @@ public class DailyGiftHandle
         GenericRequest request = new GenericRequest("dailygift/claim/ads", null);
         Singleton<GameController>.Instance.ServerHandler.DoRequest(request, (json) =>
         {
-            bool flag = NetworkRequestHandler.CheckResponseThenLoadGameState(json);
+            bool ok = NetworkRequestHandler.CheckResponseThenLoadGameState(json);
             addRewardData.Clear();
             // Unlike the normal claim, a missing rewards array is not checked with ContainsKey
             // first.
@@ -122,8 +122,8 @@ public class DailyGiftHandle
             }
             // The callback runs before analytics, so UI shown from it already sees addRewardData
             // filled.
-            callback(flag);
-            if (flag)
+            callback(ok);
+            if (ok)
             {
                 SceneSingleton<WeldarixAnalytics>.Instance.ClaimGift(true, addRewardData);
             }

@@ -46,14 +46,14 @@ public class MailHandle
             Mails.Clear();
             foreach (JSONValue entry in json.GetArray("mails"))
             {
-                JSONObject obj = entry.Obj;
+                JSONObject mail = entry.Obj;
                 Mails.Add(new Mail
                 {
-                    id = (int)obj.GetNumber("id"),
-                    type = UtilityFunctions.StringToEnum(obj.GetString("type"), MailType.Rests, true),
-                    title = obj.GetString("title"),
-                    content = obj.GetString("content"),
-                    rewards = Utility.LoadResourceContents(obj.GetArray("rewards")),
+                    id = (int)mail.GetNumber("id"),
+                    type = UtilityFunctions.StringToEnum(mail.GetString("type"), MailType.Rests, true),
+                    title = mail.GetString("title"),
+                    content = mail.GetString("content"),
+                    rewards = Utility.LoadResourceContents(mail.GetArray("rewards")),
                 });
             }
             return true;

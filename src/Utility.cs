@@ -29,13 +29,13 @@ public static class Utility
 		}
 		foreach (JSONValue entry in jsonArray)
 		{
-			JSONObject obj = entry.Obj;
+			JSONObject reward = entry.Obj;
 			ResourceType type;
-			if (!Enum.TryParse(obj.GetString("type"), true, out type))
+			if (!Enum.TryParse(reward.GetString("type"), true, out type))
 			{
 				type = ResourceType.CONSUMABLES;
 			}
-			contents.Add(new ResourceContent(type, obj.GetString("id"), (float)obj.GetNumber("amount")));
+			contents.Add(new ResourceContent(type, reward.GetString("id"), (float)reward.GetNumber("amount")));
 		}
 		return contents;
 	}
