@@ -32,6 +32,6 @@ public class GenericRequest : AbstractServiceRequest
     }
     public override string Url
     {
-        get { return string.Format("http://game-server.example:8082/weldarix2/{0}", serviceName); }
+        get { return NetworkingProperties.SERVER_URL + serviceName; }
     }
 }
