@@ -17,8 +17,8 @@ public class CardUpLvHandle
                             string cardId, int coins, int gems, CardUI.InScene inScene, bool isTutorial = false)
     {
         JSONObject currencyUsed = new JSONObject();
-        currencyUsed.Add("COINS", (JSONValue)(double)coins);
-        currencyUsed.Add("GEMS", (JSONValue)(double)gems);
+        currencyUsed.Add("COINS", coins);
+        currencyUsed.Add("GEMS", gems);
 
         var req = new GenericRequest("card/upgrade",
                                       new List<Pair<string, JSONValue>>(){
@@ -29,10 +29,10 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updateFailed = false;
-            updateFailed = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = false;
+            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
-            if (updateFailed)
+            if (updated)
             {
                 var cardObj = json.GetObject("card");
 
@@ -58,8 +58,8 @@ public class CardUpLvHandle
                             string bossId, int coins, int gems)
     {
         JSONObject currencyUsed = new JSONObject();
-        currencyUsed.Add("COINS", (JSONValue)(double)coins);
-        currencyUsed.Add("GEMS", (JSONValue)(double)gems);
+        currencyUsed.Add("COINS", coins);
+        currencyUsed.Add("GEMS", gems);
         var req = new GenericRequest("boss/upgrade",
                                       new List<Pair<string, JSONValue>>(){
                 Pair.Of("bossId", (JSONValue)bossId), 
@@ -68,10 +68,10 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updateFailed = false;
-            updateFailed = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = false;
+            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
-            if (updateFailed)
+            if (updated)
             {
                 var bossObj = json.GetObject("boss");
                 var id = bossObj.GetString("bossId");
@@ -128,10 +128,10 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updateFailed = false;
-            updateFailed = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = false;
+            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
-            if (updateFailed)
+            if (updated)
             {
                 callback(true);
             }
@@ -154,10 +154,10 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updateFailed = false;
-            updateFailed = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = false;
+            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
-            if (updateFailed)
+            if (updated)
             {
                 callback(true);
             }
