@@ -128,18 +128,18 @@ public class UIManage : SceneSingleton<UIManage>
     /// </summary>
     public new void addObj(GameObject o, Properties p)
     {
-        foreach (WindowProperties item in obj)
+        foreach (WindowProperties item in screenStack)
         {
-            if (item.obj == o)
+            if (item.screen == o)
             {
-                obj.Remove(item);
+                screenStack.Remove(item);
                 break;
             }
         }
         WindowProperties wp = new WindowProperties();
-        wp.obj = o;
+        wp.screen = o;
         wp.properties = p;
-        obj.Add(wp);
+        screenStack.Add(wp);
     }
 
     /// <summary>
@@ -150,19 +150,19 @@ public class UIManage : SceneSingleton<UIManage>
     public void removeObj(GameObject o)
     {
         WindowProperties wp = new WindowProperties();
-        for (int i = 0; i < obj.Count; i++)
+        for (int i = 0; i < screenStack.Count; i++)
         {
-            if (obj[i].obj == o)
+            if (screenStack[i].screen == o)
             {
-                wp = obj[i];
+                wp = screenStack[i];
                 break;
             }
-            else if (i == obj.Count - 1)
+            else if (i == screenStack.Count - 1)
             {
                 DebugUtil.Error("removeObj ERROR");
             }
         }
-        obj.Remove(wp);
+        screenStack.Remove(wp);
     }
 
     #region Unity life cycle
@@ -320,15 +320,15 @@ public class UIManage : SceneSingleton<UIManage>
         {
             // The panel is created and filled only when the request reports success; on failure
             // nothing is shown.
-            Singleton<GameState>.Instance.classicHandler.GetEndlessTimingRank(id, (b, a, entry, arr) =>
+            Singleton<GameState>.Instance.classicHandler.GetEndlessTimingRank(id, (success, myRank, entry, tops) =>
                 {
-                    if (b)
+                    if (success)
                     {
                         if (UtilityFunctions.IsNull(endlessTimingRankView))
                         {
                             endlessTimingRankView = NewGameObject(endlessTimingRankPrefab, transform);
                         }
-                        endlessTimingRankView.GetComponent<UI_EndlessTimingRank>().SetRankinfo(endlessRankType, a, entry, arr);
+                        endlessTimingRankView.GetComponent<UI_EndlessTimingRank>().SetRankinfo(endlessRankType, myRank, entry, tops);
                         Show(endlessTimingRankView, Properties.normal, HideEndlessTimingRank);
                     }
                 }
@@ -1400,7 +1400,7 @@ public class UIManage : SceneSingleton<UIManage>
 
     public void ClearObj()
     {
-        obj.Clear();
+        screenStack.Clear();
     }
 
     public void DoBackAnimation(RectTransform back, bool callBack = false)
@@ -1427,7 +1427,7 @@ public class UIManage : SceneSingleton<UIManage>
 
     public class WindowProperties
     {
-        public GameObject obj;
+        public GameObject screen;
         public Properties properties;
     }
 
@@ -1694,7 +1694,7 @@ public class UIManage : SceneSingleton<UIManage>
     private GameObject endlessTimingRankView;
     private GameObject setSecretView;
 
-    private List<WindowProperties> obj = new List<WindowProperties>();
+    private List<WindowProperties> screenStack = new List<WindowProperties>();
 
     #region Tutorial
     /// <summary>
@@ -1864,29 +1864,29 @@ public class UIManage : SceneSingleton<UIManage>
             MainMenuCheckIdle.clickedInMainMenu();
 
         addObj(tempObj, p);
-        int count = obj.Count;
+        int count = screenStack.Count;
         if (p == Properties.normal)
         {
             // With only one entry the shown object is the only screen in the stack, and the branch
             // below shows the main menu instead, so the first normal screen must be the main menu.
             if (count > 1)
             {
-                obj[count - 1].obj.SetActive(true);
-                obj[count - 1].obj.transform.SetAsLastSibling();
+                screenStack[count - 1].screen.SetActive(true);
+                screenStack[count - 1].screen.transform.SetAsLastSibling();
                 // Every lower active entry is hidden, using its own hide animation when it has one
                 // so the transition plays instead of a cut.
                 for (int i = count - 2; i >= 0; i--)
                 {
-                    if (obj[i].obj.activeSelf)
+                    if (screenStack[i].screen.activeSelf)
                     {
-                        AnimationViewBase tmp = obj[i].obj.GetComponent<AnimationViewBase>();
+                        AnimationViewBase tmp = screenStack[i].screen.GetComponent<AnimationViewBase>();
                         if (tmp != null)
                         {
                             tmp.HideView();
                         }
                         else
                         {
-                            obj[i].obj.SetActive(false);
+                            screenStack[i].screen.SetActive(false);
                         }
                     }
                 }
@@ -1901,12 +1901,12 @@ public class UIManage : SceneSingleton<UIManage>
         {
             // Reads the entry below the new top, so a window can only be shown once something is
             // already in the stack; with a single entry this index is -1 and throws.
-            obj[count - 1].obj.SetActive(true);
-            if (obj[count - 2].properties == Properties.window)
+            screenStack[count - 1].screen.SetActive(true);
+            if (screenStack[count - 2].properties == Properties.window)
             {
-                obj[count - 2].obj.SetActive(false);
+                screenStack[count - 2].screen.SetActive(false);
             }
-            obj[count - 1].obj.transform.SetAsLastSibling();
+            screenStack[count - 1].screen.transform.SetAsLastSibling();
         }
     }
 
@@ -1937,29 +1937,29 @@ public class UIManage : SceneSingleton<UIManage>
         }
 
         removeObj(tempObj);
-        int count = obj.Count;
+        int count = screenStack.Count;
         // A normal screen on top is simply reactivated; a window on top also reactivates the
         // nearest normal screen beneath it, so the window keeps its backdrop.
-        if (obj[count - 1].properties == Properties.normal)
+        if (screenStack[count - 1].properties == Properties.normal)
         {
-            obj[count - 1].obj.SetActive(true);
-            obj[count - 1].obj.transform.SetAsLastSibling();
+            screenStack[count - 1].screen.SetActive(true);
+            screenStack[count - 1].screen.transform.SetAsLastSibling();
         }
-        else if (obj[count - 1].properties == Properties.window)
+        else if (screenStack[count - 1].properties == Properties.window)
         {
-            obj[count - 1].obj.SetActive(true);
+            screenStack[count - 1].screen.SetActive(true);
             for (int i = count - 2; i >= 0; i--)
             {
-                if (obj[i].properties == Properties.normal)
+                if (screenStack[i].properties == Properties.normal)
                 {
-                    obj[i].obj.SetActive(true);
+                    screenStack[i].screen.SetActive(true);
                     break;
                 }
             }
         }
         // Uses the same name check as in Show, so returning to the main menu is reported the same
         // way as opening it.
-        if ("MainMenu(Clone)".Equals(obj[count - 1].obj.name))
+        if ("MainMenu(Clone)".Equals(screenStack[count - 1].screen.name))
             MainMenuCheckIdle.showedMainMenu();
     }
 
