@@ -71,17 +71,17 @@ public class UI_ChooseCards : MonoBehaviour
 				}
 			}
 		}
-		List<int> list = new List<int>();
-		list.Add(cards_Pet.Count);
-		list.Add(cards_Item.Count);
-		list.Add(cards_Mount.Count);
-		// CompareInt sorts in descending order, so list[0] is the largest slot group.
-		list.Sort(CompareInt);
+		List<int> slotCounts = new List<int>();
+		slotCounts.Add(cards_Pet.Count);
+		slotCounts.Add(cards_Item.Count);
+		slotCounts.Add(cards_Mount.Count);
+		// CompareInt sorts in descending order, so slotCounts[0] is the largest slot group.
+		slotCounts.Sort(CompareInt);
 		float x = cardsList.GetComponent<GridLayoutGroup>().spacing.x + 140f;
 		// The list is as wide as the largest group; for 10 cards and spacing 20, that is 160 * 10
 		// - 20 = 1560.
-		float num = x * (float)list[0] - cardsList.GetComponent<GridLayoutGroup>().spacing.x;
-		cardsList.GetComponent<RectTransform>().sizeDelta = new Vector2(num, cardsList.GetComponent<RectTransform>().sizeDelta.y);
+		float listWidth = x * slotCounts[0] - cardsList.GetComponent<GridLayoutGroup>().spacing.x;
+		cardsList.GetComponent<RectTransform>().sizeDelta = new Vector2(listWidth, cardsList.GetComponent<RectTransform>().sizeDelta.y);
 		cardsID.AddRange(cards_Pet);
 		cardsID.AddRange(cards_Item);
 		cardsID.AddRange(cards_Mount);
@@ -104,14 +104,14 @@ public class UI_ChooseCards : MonoBehaviour
 
 	private void SetWeldarixAndBossBtn()
 	{
-		Transform transform = weldarixButton.FindChild("board");
-		Transform transform2 = bossButton.FindChild("board");
-		transform.localScale = (isWeldarix ? new Vector3(1f, 1f, 1f) : new Vector3(0.9f, 0.9f, 0.9f));
-		transform2.localScale = ((!isWeldarix) ? new Vector3(1f, 1f, 1f) : new Vector3(0.9f, 0.9f, 0.9f));
-		transform.FindChild("bg").GetComponent<Image>().sprite = (isWeldarix ? chooseImage : unChosseImage);
-		transform2.FindChild("bg").GetComponent<Image>().sprite = ((!isWeldarix) ? chooseImage : unChosseImage);
-		transform.GetComponentInChildren<Text>().color = ((!isWeldarix) ? typeStrColors[0] : typeStrColors[1]);
-		transform2.GetComponentInChildren<Text>().color = (isWeldarix ? typeStrColors[0] : typeStrColors[1]);
+		Transform weldarixBoard = weldarixButton.FindChild("board");
+		Transform bossBoard = bossButton.FindChild("board");
+		weldarixBoard.localScale = (isWeldarix ? new Vector3(1f, 1f, 1f) : new Vector3(0.9f, 0.9f, 0.9f));
+		bossBoard.localScale = ((!isWeldarix) ? new Vector3(1f, 1f, 1f) : new Vector3(0.9f, 0.9f, 0.9f));
+		weldarixBoard.FindChild("bg").GetComponent<Image>().sprite = (isWeldarix ? chooseImage : unChosseImage);
+		bossBoard.FindChild("bg").GetComponent<Image>().sprite = ((!isWeldarix) ? chooseImage : unChosseImage);
+		weldarixBoard.GetComponentInChildren<Text>().color = ((!isWeldarix) ? typeStrColors[0] : typeStrColors[1]);
+		bossBoard.GetComponentInChildren<Text>().color = (isWeldarix ? typeStrColors[0] : typeStrColors[1]);
 		weldarixAndBossBtnParticle[(!isWeldarix) ? 1 : 0].gameObject.SetActive(true);
 		weldarixAndBossBtnParticle[(!isWeldarix) ? 0 : 1].gameObject.SetActive(false);
 	}
@@ -137,15 +137,15 @@ public class UI_ChooseCards : MonoBehaviour
 	{
 		// Assumes the children form three equal slot groups, and switches one card from each group
 		// per step, 0.05 s apart.
-		int num = cardsList.childCount / 3;
-		for (int i = 0; i < num; i++)
+		int groupSize = cardsList.childCount / 3;
+		for (int i = 0; i < groupSize; i++)
 		{
-			CardUI component = cardsList.GetChild(i).GetComponent<CardUI>();
-			component.SwitchStatus(isWeldarix);
-			component = cardsList.GetChild(i + num).GetComponent<CardUI>();
-			component.SwitchStatus(isWeldarix);
-			component = cardsList.GetChild(i + num * 2).GetComponent<CardUI>();
-			component.SwitchStatus(isWeldarix);
+			CardUI card = cardsList.GetChild(i).GetComponent<CardUI>();
+			card.SwitchStatus(isWeldarix);
+			card = cardsList.GetChild(i + groupSize).GetComponent<CardUI>();
+			card.SwitchStatus(isWeldarix);
+			card = cardsList.GetChild(i + groupSize * 2).GetComponent<CardUI>();
+			card.SwitchStatus(isWeldarix);
 			yield return new WaitForSeconds(0.05f);
 		}
 	}
@@ -164,29 +164,29 @@ public class UI_ChooseCards : MonoBehaviour
 		{
 			for (int i = 0; i < cardsID.Count; i++)
 			{
-				GameObject gameObject = Object.Instantiate(cardsPrefab);
-				gameObject.GetComponent<Transform>().SetParent(cardsList.transform);
-				gameObject.GetComponent<UIFadOutEntity>().SetFadOut(Singleton<GameState>.Instance.cardManage.GetCardLevel(cardsID[i]) > 0);
-				Utility.ResetRectTransform(gameObject);
-				CardUI component = gameObject.GetComponent<CardUI>();
-				component.SetCardUI(cardsID[i], CardUI.InScene.CardList, isShowUpgradeInfo: true);
-				allCardDict.Add(cardsID[i], component);
+				GameObject cardObject = Object.Instantiate(cardsPrefab);
+				cardObject.GetComponent<Transform>().SetParent(cardsList.transform);
+				cardObject.GetComponent<UIFadOutEntity>().SetFadOut(Singleton<GameState>.Instance.cardManage.GetCardLevel(cardsID[i]) > 0);
+				Utility.ResetRectTransform(cardObject);
+				CardUI card = cardObject.GetComponent<CardUI>();
+				card.SetCardUI(cardsID[i], CardUI.InScene.CardList, isShowUpgradeInfo: true);
+				allCardDict.Add(cardsID[i], card);
 			}
 			return;
 		}
 		for (int j = 0; j < cardsList.childCount; j++)
 		{
 			cardsList.GetChild(j).GetComponent<UIFadOutEntity>().SetFadOut(Singleton<GameState>.Instance.cardManage.GetCardLevel(cardsID[j]) > 0);
-			CardUI component2 = cardsList.GetChild(j).GetComponent<CardUI>();
-			component2.SetCardUI(cardsID[j], CardUI.InScene.CardList, isShowUpgradeInfo: true);
-			allCardDict.Add(cardsID[j], component2);
+			CardUI card = cardsList.GetChild(j).GetComponent<CardUI>();
+			card.SetCardUI(cardsID[j], CardUI.InScene.CardList, isShowUpgradeInfo: true);
+			allCardDict.Add(cardsID[j], card);
 		}
 	}
 
 	public void RefreshOneCard(int index)
 	{
-		CardUI component = cardsList.GetChild(index).GetComponent<CardUI>();
-		component.SetCardUI(cardsID[index], CardUI.InScene.CardList, isShowUpgradeInfo: true);
+		CardUI card = cardsList.GetChild(index).GetComponent<CardUI>();
+		card.SetCardUI(cardsID[index], CardUI.InScene.CardList, isShowUpgradeInfo: true);
 	}
 
 	public void Close()
