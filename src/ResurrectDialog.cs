@@ -134,10 +134,10 @@ public class ResurrectDialog : MonoBehaviour
 
     }
 
-    private void WatchAdCallback(bool flag)
+    private void WatchAdCallback(bool adWatched)
     {
         ResetResurrectTimerAndUI();
-        if (flag)
+        if (adWatched)
         {
             SimpleClose();
             onAccept(true);
@@ -222,10 +222,10 @@ public class ResurrectDialog : MonoBehaviour
     private void checkRewardState(bool forceHideAdvertisement)
     {
         var rewardAd = Singleton<AdvertisementManager>.Instance.advertisements.GetRewardAd(AdId.resurrect);
-        bool flag = !forceHideAdvertisement
+        bool showRewardAd = !forceHideAdvertisement
             && Singleton<AdvertisementManager>.Instance.CanPlay(rewardAd) && Singleton<GameState>.Instance.isAdRewardActive;
-        rewardAdPanel.SetActive(flag);
-        if (!flag)
+        rewardAdPanel.SetActive(showRewardAd);
+        if (!showRewardAd)
         {
             return;
         }
@@ -293,10 +293,10 @@ public class ResurrectDialog : MonoBehaviour
     public void OnRewardADClicked()
     {
         // Only success revives; on failure the dialog stays open with a restarted timer.
-        Singleton<AdvertisementManager>.Instance.PlayAd(AdId.resurrect, (flag, rewards) =>
+        Singleton<AdvertisementManager>.Instance.PlayAd(AdId.resurrect, (success, rewards) =>
         {
             ResetResurrectTimerAndUI();
-            if (flag)
+            if (success)
             {
                 SimpleClose();
                 onAccept(true);

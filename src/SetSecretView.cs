@@ -19,8 +19,8 @@ public class SetSecretView : MonoBehaviour
         string secret = secretText.text;
         if(CheckSecret(secret))
         {
-            Singleton<GameController>.Instance.ServerHandler.UpdateSecret(secret, (flag) => {
-                resultText.SetTranslate(flag ? "UI.Secret.Success" : "UI.Secret.Failure");
+            Singleton<GameController>.Instance.ServerHandler.UpdateSecret(secret, (success) => {
+                resultText.SetTranslate(success ? "UI.Secret.Success" : "UI.Secret.Failure");
             });
         }
         else

@@ -129,7 +129,7 @@ public class SettingView : MonoBehaviour
 		SceneSingleton<WeldarixAnalytics>.Instance.CommonEvent(GACustomEvents.CustomEventsType.setting_facebook.ToString(), false);
 	}
 
-    private void BindCallback(bool flag)
+    private void BindCallback(bool success)
     {
         this.RefreshButtons();
     }

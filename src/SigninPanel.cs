@@ -80,9 +80,9 @@ public class SigninPanel : MonoBehaviour {
 		Singleton<GameController>.Instance.ServerHandler.ClaimSigninReward(this.ClaimCallback);
 	}
 	 
-	private void ClaimCallback(bool flag, List<ResourceContent> rewards)
+	private void ClaimCallback(bool success, List<ResourceContent> rewards)
 	{
-		if (flag)
+		if (success)
 		{
 			SceneSingleton<UIManage>.Instance.ShowAward (rewards, null);
 

@@ -90,9 +90,9 @@ public class StrengthBuyView : MonoBehaviour
 		Singleton<GameController>.Instance.ADHandler.ShowRewardedAd(WatchAdCallback);
 	}
 	
-	private void WatchAdCallback(bool flag)
+	private void WatchAdCallback(bool adWatched)
 	{
-		if (flag)
+		if (adWatched)
 		{
 			// A finished ad grants the ad package through the non-IAP cart, reusing BuyCallback
 			// for display.

@@ -860,7 +860,7 @@ public class UIManage : SceneSingleton<UIManage>
         Singleton<GameState>.Instance.ArenaOffice.RequestRecords(OpenLadderRecords);
     }
 
-    public void OpenLadderRecords(bool flag)
+    public void OpenLadderRecords(bool success)
     {
         if (UtilityFunctions.IsNull(ladder_record))
         {
@@ -1004,9 +1004,9 @@ public class UIManage : SceneSingleton<UIManage>
     /// <summary>
     /// 若返回真，表示成功获取notice并弹出界面，若返回假，表示无需展示，上层gameobject须关闭
     /// </summary>
-    public void OpenNoticePanelCallback(bool flag)
+    public void OpenNoticePanelCallback(bool success)
     {
-        if (!flag) return;
+        if (!success) return;
         // No notice while a custom sequence is running.
         if (Singleton<CustomSequenceManager>.Instance.IsCustomSequenceActive()) return;
         if (UtilityFunctions.IsNull(noticePanel))

@@ -69,9 +69,9 @@ public class UI_DailyGift : MonoBehaviour
         Singleton<GameController>.Instance.ADHandler.ShowRewardedAd(WatchAdCallback);
     }
 
-    private void WatchAdCallback(bool flag)
+    private void WatchAdCallback(bool adWatched)
     {
-        if (flag)
+        if (adWatched)
         {
             Singleton<GameState>.Instance.dailyGiftHandle.GetAddDailyGift(GetAddGift);
         }

@@ -37,25 +37,25 @@ public class UI_Laddder_shop : MonoBehaviour
 
         // Alternates the high and low prefabs for newly built cards, giving a staggered row;
         // reused children keep whatever prefab they came from.
-        bool flag = true;
+        bool useHighPrefab = true;
         int i = 0;
         for (; i < purchaseTypes.Count; i++)
         {
             if (i < itemPanel.childCount)
             {
-                Transform tempTransform2 = itemPanel.GetChild(i);
-                tempTransform2.GetComponent<UI_Laddder_shopEntity>().Init(purchaseTypes[i], ShowItemDescMsg);
+                Transform child = itemPanel.GetChild(i);
+                child.GetComponent<UI_Laddder_shopEntity>().Init(purchaseTypes[i], ShowItemDescMsg);
             }
             else
             {
-                UI_Laddder_shopEntity tempEntity = Instantiate(flag ? itemPrefab_high : itemPrefab_low);
+                UI_Laddder_shopEntity tempEntity = Instantiate(useHighPrefab ? itemPrefab_high : itemPrefab_low);
                 tempEntity.transform.SetParent(itemPanel);
                 tempEntity.transform.localScale = Vector3.one;
                 tempEntity.transform.localPosition = Vector3.zero;
                 tempEntity.Init(purchaseTypes[i], ShowItemDescMsg);
             }
 
-            flag = !flag;
+            useHighPrefab = !useHighPrefab;
         }
         // Children past the item count stay in the panel but are hidden, so a shorter list leaves
         // no stale cards visible.

@@ -481,7 +481,7 @@ public class UI_Ladder : MonoBehaviour
         StartCoroutine(HideCouldAnimation());
     }
 
-    void RefreshCallback(bool flag)
+    void RefreshCallback(bool success)
     {
         SetInfo(false);
         waitForRefreshCallback = false;
@@ -562,9 +562,9 @@ public class UI_Ladder : MonoBehaviour
     /// <summary>
     /// requestRankState: 1 pending, 2 success, 3 failure.
     /// </summary>
-    void RequestRankCallback(bool flag)
+    void RequestRankCallback(bool success)
     {
-        if (flag)
+        if (success)
         {
             requestRankState = 2;
         }

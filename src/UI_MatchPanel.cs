@@ -103,8 +103,8 @@ public class UI_MatchPanel : SceneSingleton<UI_MatchPanel> {
 
 	public void OnStartClicked (MatchType type) {
 		// The ready screen opens only when the entry attempt reports success.
-		Singleton<GameState>.Instance.matchHandler.TryEnterMatch(type, (flag) => {
-			if (flag) {
+		Singleton<GameState>.Instance.matchHandler.TryEnterMatch(type, (success) => {
+			if (success) {
 				SceneSingleton<UIManage>.Instance.OpenCheckPointsReady_Match(type);
 			}
 		});

@@ -67,8 +67,8 @@ public class UI_Ranking_Entity : MonoBehaviour {
         SceneSingleton<WeldarixAnalytics>.Instance.CommonEvent("pvp_nearby_entity", false);
 	}
 
-	private void getDetailCallback (bool flag, RankingPlayerInfo playerInfo) {
-		if (flag) {
+	private void getDetailCallback (bool success, RankingPlayerInfo playerInfo) {
+		if (success) {
 			SceneSingleton<UIManage>.Instance.OpenRankingPlayerInfo(false, playerInfo);
 		}
 	}
