@@ -32,15 +32,15 @@ public class ComboUIManage : MonoBehaviour
     string numberString = number.ToString();
     for (int i = 0; i < numberString.Length; i++)
     {
-      GameObject obj = Instantiate(numberObj);
-      Image img = obj.GetComponentInChildren<Image>();
+      GameObject digit = Instantiate(numberObj);
+      Image img = digit.GetComponentInChildren<Image>();
       numberObjList.Add(img);
       // Each digit character selects its sprite, so numberSprites needs ten entries ordered 0 to
       // 9.
       img.sprite = numberSprites[int.Parse((numberString[i]).ToString())];
-      obj.transform.SetParent(comboNumberObj.transform);
-      Utility.ResetRectTransform(obj);
-      obj.SetActive(true);
+      digit.transform.SetParent(comboNumberObj.transform);
+      Utility.ResetRectTransform(digit);
+      digit.SetActive(true);
     }
 
     // 콤보 ui 텍스트 길이에 따른 위치 조절

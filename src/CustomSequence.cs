@@ -52,10 +52,10 @@ public abstract class CustomSequence : MonoBehaviour
     /// Also stores the manager, which CanActivate and Deactive use later, so this must run before
     /// them.
     /// </summary>
-    public virtual bool ShouldBeRegistered(CustomSequenceManager m)
+    public virtual bool ShouldBeRegistered(CustomSequenceManager manager)
     {
-        mngr = m;
-        if (!m.IsCustomSequenceDone(Id) || ShouldForceActive())
+        mngr = manager;
+        if (!manager.IsCustomSequenceDone(Id) || ShouldForceActive())
         {
             return true;
         }

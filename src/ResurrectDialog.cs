@@ -39,10 +39,10 @@ public class ResurrectDialog : MonoBehaviour
     /// <summary>
     /// Callbacks must be non-null: accept, decline and ad results invoke them without a check.
     /// </summary>
-    public void Show(Action<bool> a, Action d, NonIapPurchaseData cost)
+    public void Show(Action<bool> accept, Action decline, NonIapPurchaseData cost)
     {
-        onAccept = a;
-        onDecline = d;
+        onAccept = accept;
+        onDecline = decline;
         costToRevive = cost;
 
         ResetResurrectTimerAndUI();
@@ -55,8 +55,8 @@ public class ResurrectDialog : MonoBehaviour
     /// </summary>
     private void Setup(bool forceHideAdvertisement = false)
     {
-        long numH = Singleton<GameState>.Instance.Wallet.GetBalanceForCurrency(Wallet.Currency.GEMS);
-        var haveStr = string.Format("{0:N0}", numH);
+        long gemBalance = Singleton<GameState>.Instance.Wallet.GetBalanceForCurrency(Wallet.Currency.GEMS);
+        var haveStr = string.Format("{0:N0}", gemBalance);
         have.SetText(haveStr);
         cost.SetText(costToRevive.cost.ToString());
 

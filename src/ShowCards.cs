@@ -124,10 +124,10 @@ public class ShowCards : TouchEvent
 		}
 		this.onceAgain.gameObject.SetActive(this.IsCardDeal);
 		
-		Vector2 v2 = this.closeCardsView.gameObject.GetComponent<RectTransform>().anchoredPosition;	
+		Vector2 closePosition = this.closeCardsView.gameObject.GetComponent<RectTransform>().anchoredPosition;	
 		// With the again button shown, close shifts right by 150 so they sit side by side;
 		// otherwise it is centred.
-		this.closeCardsView.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2((IsCardDeal?150:0), v2.y);
+		this.closeCardsView.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2((IsCardDeal?150:0), closePosition.y);
 		this.closeCardsView.gameObject.SetActive(true);
 	}
 

@@ -23,8 +23,8 @@ public class UI_SetPlayerInfo_Skill : MonoBehaviour {
 	{
 		page1Image.gameObject.SetActive (true);
 
-		float num = Singleton<GameState>.Instance.GetCharacterSkillValue(skill, level, grade);
-		page1SkillEffectText.text = Translatable.GetTranslationWithParameter("Chars.Skill." + skill.effectId, num.ToString (), false);
+		float skillValue = Singleton<GameState>.Instance.GetCharacterSkillValue(skill, level, grade);
+		page1SkillEffectText.text = Translatable.GetTranslationWithParameter("Chars.Skill." + skill.effectId, skillValue.ToString (), false);
 		page1SkillUnLock.text = "角色升星至" + skill.unlockGrade.ToString() + "星后解锁";
 
 		page1Image.sprite = SceneSingleton<UI_SpritesManager>.Instance.GetSkillSprite (skill.spriteName);

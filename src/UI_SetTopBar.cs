@@ -128,14 +128,14 @@ public class UI_SetTopBar : MonoBehaviour {
 		}
 		for (int j = 0; j < amount.Length; j++)
 		{
-			GameObject obj = Instantiate(this.numberObj);
-			Image image = obj.GetComponentInChildren<Image>();
+			GameObject digit = Instantiate(this.numberObj);
+			Image image = digit.GetComponentInChildren<Image>();
 			// Each character must be a digit 0 to 9 and numbers must hold ten sprites in that
 			// order; a minus sign would make int.Parse throw.
 			image.sprite = this.numbers[int.Parse(amount[j].ToString())];
-			obj.transform.SetParent(_targetBar.transform);
-			Utility.ResetRectTransform(obj);
-			obj.SetActive(true);
+			digit.transform.SetParent(_targetBar.transform);
+			Utility.ResetRectTransform(digit);
+			digit.SetActive(true);
 		}
 	}
 

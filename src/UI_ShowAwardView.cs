@@ -37,12 +37,12 @@ public class UI_ShowAwardView : SceneSingleton<UI_ShowAwardView>
     public void SetView(List<ResourceContent> attachmentData, Action callback)
 	{
 		this.attachmentData = attachmentData;
-		Transform[] array = this.showAttachmentObj.GetComponentsInChildren<Transform>();
+		Transform[] children = this.showAttachmentObj.GetComponentsInChildren<Transform>();
 		// Starts from 1 to keep showAttachmentObj itself and remove only the previous reward
 		// items.
-		for (int i = 1; i < array.Length; i++)
+		for (int i = 1; i < children.Length; i++)
 		{
-			UnityEngine.Object.Destroy(array[i].gameObject);
+			UnityEngine.Object.Destroy(children[i].gameObject);
 		}
         // Hidden first and turned on again only when a JDCARD reward is in the list.
         this.jdCardTipText.SetActive(false);
