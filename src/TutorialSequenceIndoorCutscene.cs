@@ -44,8 +44,8 @@ public class TutorialSequenceIndoorCutscene : CustomSequence
     {
         // A missing prefab is not checked here, so an unknown cutscenePlayerName fails when
         // Instantiate is called.
-        CutscenePlayer curcernPlayerObj = Resources.Load<CutscenePlayer>("cutscene/" + cutscenePlayerName);
-        cutscenePlayer = GameObject.Instantiate(curcernPlayerObj) as CutscenePlayer;
+        CutscenePlayer cutscenePrefab = Resources.Load<CutscenePlayer>("cutscene/" + cutscenePlayerName);
+        cutscenePlayer = GameObject.Instantiate(cutscenePrefab);
         cutscenePlayer.transform.SetParent(SceneSingletonRequireExisting<Loading>.Instance.transform);
         cutscenePlayer.transform.SetAsLastSibling();
         Utility.ResetRectTransform(cutscenePlayer.gameObject);

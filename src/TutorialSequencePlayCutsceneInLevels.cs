@@ -35,15 +35,15 @@ public class TutorialSequencePlayCutsceneInLevels : CustomSequence
     private void TutorialCutscene()
     {
         // Load Cutscene prefab 
-        CutscenePlayer curcernPlayerObj = Resources.Load<CutscenePlayer>("cutscene/" + cutscenePlayerName);
+        CutscenePlayer cutscenePrefab = Resources.Load<CutscenePlayer>("cutscene/" + cutscenePlayerName);
         // A missing prefab just ends the sequence, and the done mark already made above stays.
-        if (curcernPlayerObj == null)
+        if (cutscenePrefab == null)
         {
             Deactive();
             return;
         }
 
-        cutscenePlayer = GameObject.Instantiate(curcernPlayerObj) as CutscenePlayer;
+        cutscenePlayer = GameObject.Instantiate(cutscenePrefab);
         cutscenePlayer.transform.SetParent(SceneSingleton<UIManage>.Instance.canvas2);
         cutscenePlayer.transform.SetAsLastSibling();
         Utility.ResetRectTransform(cutscenePlayer.gameObject);
