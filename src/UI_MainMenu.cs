@@ -104,22 +104,22 @@ public class UI_MainMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// flagPvELockIn and flagPvPLockIn are true when that mode is open, despite the names.
+    /// pveUnlocked and pvpUnlocked are true when that mode is open.
     /// </summary>
-    private bool flagPvELockIn = true;
-	private bool flagPvPLockIn = true;
+    private bool pveUnlocked = true;
+	private bool pvpUnlocked = true;
     public void animationTest(){
 		// The two ifs make at most one mode locked: if PvE is locked, PvP is forced open, and the
 		// reverse.
-		if(!flagPvELockIn){
-			flagPvPLockIn = true;
+		if(!pveUnlocked){
+			pvpUnlocked = true;
         }
-        if(!flagPvPLockIn){
-			flagPvELockIn = true;
+        if(!pvpUnlocked){
+			pveUnlocked = true;
         }
 		// Both open gives idleAnim; only PvE open gives idleAnimPvpLock; otherwise
 		// idleAnimPveLock.
-		string animationName = flagPvELockIn&&flagPvPLockIn?idleAnim:(flagPvELockIn?idleAnimPvpLock:idleAnimPveLock);
+		string animationName = pveUnlocked&&pvpUnlocked?idleAnim:(pveUnlocked?idleAnimPvpLock:idleAnimPveLock);
         UtilityFunctions.PlayAnimation(scene, animationName , true, 0.0f, 1.0f, 0.0f, 1.0f);
 	}
 
@@ -134,7 +134,7 @@ public class UI_MainMenu : MonoBehaviour
         SetRedPoint();
         // Must be set before the opening sequence starts, because it chooses between openAnim and
         // openAnimPvpLock.
-        flagPvPLockIn = Singleton<CustomSequenceManager>.Instance.IsCustomSequenceDone(typeof(TutorialSequenceUnlockPvP).ToString());
+        pvpUnlocked = Singleton<CustomSequenceManager>.Instance.IsCustomSequenceDone(typeof(TutorialSequenceUnlockPvP).ToString());
         // Skipped when the skeleton has no animation state yet; Start runs the sequence in that
         // case.
         if (this.scene.AnimationState != null)
@@ -291,7 +291,7 @@ public class UI_MainMenu : MonoBehaviour
         {
             allBtn[i].interactable = false;
         }
-        string animaClip = flagPvPLockIn?openAnim:openAnimPvpLock;
+        string animaClip = pvpUnlocked?openAnim:openAnimPvpLock;
         UtilityFunctions.PlayAnimation(scene, animaClip, false, 0, 1.0f, 0.0f, 1.0f);
         while (UtilityFunctions.IsPlayingAnimation(scene, animaClip))
         {
@@ -303,12 +303,12 @@ public class UI_MainMenu : MonoBehaviour
             allBtn[i].interactable = true;
         }
         // Same one-lock rule as animationTest: only one mode button can be turned off.
-        if (!flagPvELockIn){
-			flagPvPLockIn = true;
+        if (!pveUnlocked){
+			pvpUnlocked = true;
             pveBtn.interactable = false;
             pvpBtn.interactable = true;
-        }else if(!flagPvPLockIn){
-			flagPvELockIn = true;
+        }else if(!pvpUnlocked){
+			pveUnlocked = true;
             pveBtn.interactable = true;
             pvpBtn.interactable = false;
         }else{
@@ -316,7 +316,7 @@ public class UI_MainMenu : MonoBehaviour
             pvpBtn.interactable = true;
         }
 
-        string animationName = flagPvELockIn&&flagPvPLockIn?idleAnim:(flagPvELockIn?idleAnimPvpLock:idleAnimPveLock);
+        string animationName = pveUnlocked&&pvpUnlocked?idleAnim:(pveUnlocked?idleAnimPvpLock:idleAnimPveLock);
         UtilityFunctions.PlayAnimation(scene, animationName , true, 0.0f, 1.0f, 0.0f, 1.0f);
         StartCoroutine(this.ShowPveParticle());
         SceneAnimationOver = true;
@@ -344,7 +344,7 @@ public class UI_MainMenu : MonoBehaviour
     public void PveBtnOnClick()
     {
         // Locked mode or a click already in progress: ignore. allowToClick is never reset here.
-        if(!flagPvELockIn){
+        if(!pveUnlocked){
             return;
         }
 		if (!allowToClick)
@@ -352,13 +352,13 @@ public class UI_MainMenu : MonoBehaviour
 			return;
 		}
 		allowToClick = false;
-		Button[] componentsInChildren = base.transform.GetComponentsInChildren<Button>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Button[] buttons = base.transform.GetComponentsInChildren<Button>();
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			componentsInChildren[i].interactable = false;
+			buttons[i].interactable = false;
 		}
         // The choice of clip depends on whether the other mode is still locked.
-        StartCoroutine(this.PlaySceneAnimation(flagPvPLockIn?startAnimPve:startAnimPveButPvpLock));
+        StartCoroutine(this.PlaySceneAnimation(pvpUnlocked?startAnimPve:startAnimPveButPvpLock));
         SceneSingleton<UIManage>.Instance.OpenChooseLevel(null);
 		SceneSingleton<WeldarixAnalytics>.Instance.CommonEvent("mainmenu_pve", false);
 
@@ -366,7 +366,7 @@ public class UI_MainMenu : MonoBehaviour
 
 	public void PvpBtnOnClick()
     {
-        if(!flagPvPLockIn){
+        if(!pvpUnlocked){
             return;
         }
 		if (!allowToClick)
@@ -374,12 +374,12 @@ public class UI_MainMenu : MonoBehaviour
 			return;
 		}
 		allowToClick = false;
-		Button[] componentsInChildren = base.transform.GetComponentsInChildren<Button>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Button[] buttons = base.transform.GetComponentsInChildren<Button>();
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			componentsInChildren[i].interactable = false;
+			buttons[i].interactable = false;
 		}
-        StartCoroutine(this.PlaySceneAnimation(flagPvELockIn?startAnimPvp:startAnimPvpButPveLock));
+        StartCoroutine(this.PlaySceneAnimation(pveUnlocked?startAnimPvp:startAnimPvpButPveLock));
         SceneSingleton<UIManage>.Instance.OpenLadder(null);
 		SceneSingleton<WeldarixAnalytics>.Instance.CommonEvent("mainmenu_pvp", false);
 	}
