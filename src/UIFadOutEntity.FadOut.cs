@@ -15,17 +15,17 @@ public class UIFadOutEntity : MonoBehaviour
 
     public void SetFadOut(bool use = true)
     {
-        Image[] ins = GetComponentsInChildren<Image>(true);
-        foreach (var i in ins)
+        Image[] images = GetComponentsInChildren<Image>(true);
+        foreach (var image in images)
         {
             // Index 0 holds the fade material and index 1 the plain one, so the array needs at
             // least two entries.
-            i.material = use ? fadOutMaterial[0] : fadOutMaterial[1];
+            image.material = use ? fadOutMaterial[0] : fadOutMaterial[1];
         }
         Text[] texts = GetComponentsInChildren<Text>(true);
-        foreach (var i in texts)
+        foreach (var text in texts)
         {
-            i.material = use ? fadOutMaterial[0] : fadOutMaterial[1];
+            text.material = use ? fadOutMaterial[0] : fadOutMaterial[1];
         }
     }
 }

@@ -204,8 +204,8 @@ public class UnopenedCard : BasicInputReceiver
 				t = 1f;
 				inSlowMo = false;
 			}
-			float curr2 = UtilityFunctions.TweenExponentialIn(t);
-			Time.timeScale = curr2 + (1f - curr2) * minTimeScale;
+			float curr = UtilityFunctions.TweenExponentialIn(t);
+			Time.timeScale = curr + (1f - curr) * minTimeScale;
 			t += (Time.realtimeSinceStartup - last) * add;
 			last = Time.realtimeSinceStartup;
 			yield return null;
@@ -257,24 +257,24 @@ public class UnopenedCard : BasicInputReceiver
 	/// </summary>
 	protected void ShakeCard(Ray ray)
 	{
-		Vector2 zero = Vector2.zero;
+		Vector2 tilt = Vector2.zero;
 		Plane plane = new Plane(Vector3.forward, base.transform.position);
 		float enter = 0f;
 		plane.Raycast(ray, out enter);
-		Vector3 v = ray.origin + ray.direction * enter - base.transform.position;
+		Vector3 hitOffset = ray.origin + ray.direction * enter - base.transform.position;
 		// The hit offset is divided by the bounds extents, so a tap on the top edge gives x = 1,
 		// which tilts around the x axis.
-		zero.x = v.y / explicitBounds.extents.y;
-		zero.y = (0f - v.x) / explicitBounds.extents.x;
+		tilt.x = hitOffset.y / explicitBounds.extents.y;
+		tilt.y = (0f - hitOffset.x) / explicitBounds.extents.x;
 		// A tap at the exact centre would give no direction, so a random direction is used
 		// instead.
-		if (Mathf.Approximately(zero.x, 0f) && Mathf.Approximately(zero.y, 0f))
+		if (Mathf.Approximately(tilt.x, 0f) && Mathf.Approximately(tilt.y, 0f))
 		{
-			zero.x = Random.Range(-1f, 1f);
-			zero.y = Random.Range(-1f, 1f);
+			tilt.x = Random.Range(-1f, 1f);
+			tilt.y = Random.Range(-1f, 1f);
 		}
-		zero.Normalize();
-		currentRotationForces += new Vector3(zero.x * cardShakeForce, zero.y * cardShakeForce, 0f);
+		tilt.Normalize();
+		currentRotationForces += new Vector3(tilt.x * cardShakeForce, tilt.y * cardShakeForce, 0f);
 	}
 
 	protected override void Update()
