@@ -263,7 +263,7 @@ public class UIManage : SceneSingleton<UIManage>
         Singleton<GameState>.Instance.ActivityHandle.GetActivityState(OpenActivityCallback);
     }
 
-    private void OpenActivityCallback(bool msg)
+    private void OpenActivityCallback(bool success)
     {
         if (activityPage == null)
         {
@@ -388,10 +388,10 @@ public class UIManage : SceneSingleton<UIManage>
         Singleton<GameState>.Instance.TaskManager.GetMainTask(OpenTaskViewCallback);
     }
 
-    private void OpenTaskViewCallback(bool msg)
+    private void OpenTaskViewCallback(bool success)
     {
         // A failed task request opens nothing.
-        if (!msg) return;
+        if (!success) return;
         if (UtilityFunctions.IsNull(TaskPanel))
         {
             TaskPanel = NewGameObject(TaskPrefab, transform);

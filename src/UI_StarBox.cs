@@ -54,10 +54,10 @@ public class UI_StarBox : MonoBehaviour
         Singleton<GameState>.Instance.pveHandler.Chest(GetAwardCallback, awardId, nowScene + 1);
     }
 
-    private void GetAwardCallback(bool msg, List<ResourceContent> rewards)
+    private void GetAwardCallback(bool success, List<ResourceContent> rewards)
     {
         // On failure nothing is refreshed, so the buttons keep their previous state.
-        if (msg)
+        if (success)
         {
             UIManage.Instance.ShowAward(rewards, null);
             var amount = GameDatas.levels.GetRegionLevelCount(nowScene);
