@@ -72,7 +72,7 @@ public class UI_Laddder_shopEntity : MonoBehaviour
         }, 0, 0, false);
     }
 
-    void BuyCallback(bool success, List<ResourceContent> contents)
+    void BuyCallback(bool flag, List<ResourceContent> contents)
     {
         // The shop is found by search rather than held, so the balance refresh happens even if the
         // card outlives or sits apart from its shop.
@@ -83,7 +83,7 @@ public class UI_Laddder_shopEntity : MonoBehaviour
         }
         // The balance is refreshed before the success check, so a failed purchase still resyncs
         // the shown count.
-        if (!success)
+        if (!flag)
         {
             return;
         }
