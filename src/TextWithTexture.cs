@@ -33,10 +33,10 @@ public class TextWithTexture : Text
         {
             if (spriteGallery == null)
             {
-                var sprite = GetComponent<TextSpriteGallery>();
-                if (sprite != null)
+                var gallery = GetComponent<TextSpriteGallery>();
+                if (gallery != null)
                 {
-                    spriteGallery = sprite.spriteGallery;
+                    spriteGallery = gallery.spriteGallery;
                 }
             }
 

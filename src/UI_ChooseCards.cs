@@ -45,28 +45,28 @@ public class UI_ChooseCards : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		foreach (KeyValuePair<string, CardDefinition> cardDefinitionDict in GameDatas.cards.CardDefinitionDict)
+		foreach (KeyValuePair<string, CardDefinition> entry in GameDatas.cards.CardDefinitionDict)
 		{
-			if (cardDefinitionDict.Value.Side == CardDefinition.CardSide.Enemy || cardDefinitionDict.Value.Side == CardDefinition.CardSide.Player)
+			if (entry.Value.Side == CardDefinition.CardSide.Enemy || entry.Value.Side == CardDefinition.CardSide.Player)
 			{
-				allCardsID.Add(cardDefinitionDict.Value.ID);
+				allCardsID.Add(entry.Value.ID);
 			}
 		}
-		foreach (string item in allCardsID)
+		foreach (string cardId in allCardsID)
 		{
-			CardDefinition definitionForCardId = CardDefinitions.GetDefinitionForCardId(item);
+			CardDefinition definitionForCardId = CardDefinitions.GetDefinitionForCardId(cardId);
 			if (!(definitionForCardId == null))
 			{
 				switch (definitionForCardId.Slot)
 				{
 				case CardDefinition.CardSlot.Pet:
-					cards_Pet.Add(item);
+					cards_Pet.Add(cardId);
 					break;
 				case CardDefinition.CardSlot.Item:
-					cards_Item.Add(item);
+					cards_Item.Add(cardId);
 					break;
 				case CardDefinition.CardSlot.Mount:
-					cards_Mount.Add(item);
+					cards_Mount.Add(cardId);
 					break;
 				}
 			}
