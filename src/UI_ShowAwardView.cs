@@ -60,13 +60,13 @@ public class UI_ShowAwardView : SceneSingleton<UI_ShowAwardView>
 		}
 		for (int i = 0; i < this.attachmentData.Count; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.showAttachmentItem);
-            gameObject.transform.SetParent(this.showAttachmentObj.transform);
-            gameObject.SetActive(true);
-            Utility.ResetRectTransform(gameObject);
-            // The item prefab needs at least two images: c[0] is the icon or card background, c[1]
-            // the card face, hidden for every other type.
-            Image[] c = gameObject.GetComponentsInChildren<Image>();
+			GameObject itemObject = UnityEngine.Object.Instantiate<GameObject>(this.showAttachmentItem);
+            itemObject.transform.SetParent(this.showAttachmentObj.transform);
+            itemObject.SetActive(true);
+            Utility.ResetRectTransform(itemObject);
+            // The item prefab needs at least two images: images[0] is the icon or card background,
+            // images[1] the card face, hidden for every other type.
+            Image[] images = itemObject.GetComponentsInChildren<Image>();
 			string text = "X" + this.attachmentData[i].amount;
 			switch (this.attachmentData[i].type)
 			{
@@ -77,45 +77,45 @@ public class UI_ShowAwardView : SceneSingleton<UI_ShowAwardView>
 			case ResourceType.CHAMPIONSHIPS:
 				// Plain resources get a fixed 80 by 80 icon, while lollipops use the sprite's
 				// native size.
-				c[0].GetComponent<RectTransform>().sizeDelta = this.resourceSize;
-				c[0].sprite = SceneSingleton<UI_SpritesManager>.Instance.GetResourceSprite(this.attachmentData[i].type);
-				c[1].gameObject.SetActive(false);
+				images[0].GetComponent<RectTransform>().sizeDelta = this.resourceSize;
+				images[0].sprite = SceneSingleton<UI_SpritesManager>.Instance.GetResourceSprite(this.attachmentData[i].type);
+				images[1].gameObject.SetActive(false);
 				break;
 			case ResourceType.CARDS:
 			{
 				CardDefinition definitionForCardId = CardDefinitions.GetDefinitionForCardId(this.attachmentData[i].id);
-				c[0].sprite = SceneSingleton<UI_SpritesManager>.Instance.GetBKSprite(definitionForCardId.Type, true, true);
-				c[1].sprite = definitionForCardId.GetCardFace();
-				c[1].gameObject.SetActive(true);
+				images[0].sprite = SceneSingleton<UI_SpritesManager>.Instance.GetBKSprite(definitionForCardId.Type, true, true);
+				images[1].sprite = definitionForCardId.GetCardFace();
+				images[1].gameObject.SetActive(true);
 				break;
 			}
 			case ResourceType.CONSUMABLES:
 			{
 				ConsumableDefinition consumableDefinition = GameDatas.consumables.GetConsumableDefinition(this.attachmentData[i].id);
-				c[0].sprite = consumableDefinition.默认图标;
-				c[1].gameObject.SetActive(false);
+				images[0].sprite = consumableDefinition.默认图标;
+				images[1].gameObject.SetActive(false);
 				break;
 			}
 			case ResourceType.BOSS_FRAGS:
-				c[0].sprite = SceneSingleton<UI_SpritesManager>.Instance.GetBossFragSprite(this.attachmentData[i].id);
-				c[1].gameObject.SetActive(false);
+				images[0].sprite = SceneSingleton<UI_SpritesManager>.Instance.GetBossFragSprite(this.attachmentData[i].id);
+				images[1].gameObject.SetActive(false);
 				break;
 			case ResourceType.LOLIPOPS:
-				c[0].sprite = SceneSingleton<UI_SpritesManager>.Instance.GetResourceSprite(this.attachmentData[i].type);
-				c[0].SetNativeSize();
-				c[1].gameObject.SetActive(false);
+				images[0].sprite = SceneSingleton<UI_SpritesManager>.Instance.GetResourceSprite(this.attachmentData[i].type);
+				images[0].SetNativeSize();
+				images[1].gameObject.SetActive(false);
 				break;
 			case ResourceType.JDCARD:
-				c[0].GetComponent<RectTransform>().sizeDelta = this.resourceSize;
-				c[0].sprite = SceneSingleton<UI_SpritesManager>.Instance.GetResourceSprite(this.attachmentData[i].type);
-				c[1].gameObject.SetActive(false);
+				images[0].GetComponent<RectTransform>().sizeDelta = this.resourceSize;
+				images[0].sprite = SceneSingleton<UI_SpritesManager>.Instance.GetResourceSprite(this.attachmentData[i].type);
+				images[1].gameObject.SetActive(false);
 				// JDCARD shows the amount followed by a currency word instead of the "X" prefix,
 				// e.g. "5" plus that word instead of "X5".
 				text = this.attachmentData[i].amount + Translatable.GetTranslation("UI.Common.Currency", false);
                 this.jdCardTipText.SetActive(true);
                 break;
 			}
-			gameObject.GetComponentInChildren<Text>().text = text;
+			itemObject.GetComponentInChildren<Text>().text = text;
 		}
 	}
 
