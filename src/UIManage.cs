@@ -577,10 +577,10 @@ public class UIManage : SceneSingleton<UIManage>
                 int seconds = Singleton<GameState>.Instance.dailyGiftHandle.GetWaitSeconds();
                 // Formats seconds as hh:mm:ss, e.g. 3725 gives "01:02:05". Hours are not wrapped
                 // at 24, so 90000 gives "25:00:00".
-                string t = (seconds / 3600).ToString("D2") + ":" + (seconds / 60 % 60).ToString("D2") + ":" + (seconds % 60).ToString("D2");
+                string waitTime = (seconds / 3600).ToString("D2") + ":" + (seconds / 60 % 60).ToString("D2") + ":" + (seconds % 60).ToString("D2");
                 string ok = "UI.Common.OK".Translate();
                 string notice = "UI.Common.Notice".Translate();
-                promptBoxScript.Show(notice, Translatable.GetTranslationWithParameter("UI.Daily.Prompt." + result, t, false), ok, null);
+                promptBoxScript.Show(notice, Translatable.GetTranslationWithParameter("UI.Daily.Prompt." + result, waitTime, false), ok, null);
                 SceneSingleton<WeldarixAnalytics>.Instance.CommonEvent("mainmenu_gift_fail");
             }
             else

@@ -45,7 +45,7 @@ public class UI_Lottery_SetCard : MonoBehaviour
         qualityBK.sprite = SceneSingleton<UI_SpritesManager>.Instance.GetBKSprite(cardDef.Type, true, true);
        
         //add Light only epic
-        bool boolIsEpic = cardDef.Type == CardDefinition.CardType.Epic;
-        Light.SetActive(boolIsEpic);
+        bool isEpic = cardDef.Type == CardDefinition.CardType.Epic;
+        Light.SetActive(isEpic);
     }
 }

@@ -22,14 +22,14 @@ public class UI_MatchPanel : SceneSingleton<UI_MatchPanel> {
 		var defs = GameDatas.matches.GetAllMatchDef();
 		bool matchEnabled = Singleton<GameState>.Instance.matchHandler.IsMatchEnabled;
 		foreach(var def in defs){
-			var enty = Instantiate<UI_MatchEntity>(entityPrefab);
-			enty.transform.SetParent(entityPanel);
-			enty.gameObject.ResetRectTransform();
-			enty.Init(getEntityBG(def.type), def);
+			var entity = Instantiate<UI_MatchEntity>(entityPrefab);
+			entity.transform.SetParent(entityPanel);
+			entity.gameObject.ResetRectTransform();
+			entity.Init(getEntityBG(def.type), def);
 			// Cards are built once in Start; OnEnable refreshes their button state on every
 			// reopen, since matches open and close over time.
-			enty.SetButtonState(matchEnabled);
-			entities.Add(enty);
+			entity.SetButtonState(matchEnabled);
+			entities.Add(entity);
 		}
 	}
 
@@ -69,16 +69,16 @@ public class UI_MatchPanel : SceneSingleton<UI_MatchPanel> {
 		int activeCount = 0;
 		int rankStart = 0;
 		foreach (var rankReward in def.rankRewards) {
-			UI_MatchRewardEntity enty;
+			UI_MatchRewardEntity entity;
 			if (activeCount < rewardEntities.Count) {
-				enty = rewardEntities[activeCount];
+				entity = rewardEntities[activeCount];
 			} else {
-				enty = Instantiate<UI_MatchRewardEntity>(matchRewardPrefab);
-				enty.transform.SetParent(matchRewardEntitiesPanel);
-				enty.gameObject.ResetRectTransform();
-				rewardEntities.Add(enty);
+				entity = Instantiate<UI_MatchRewardEntity>(matchRewardPrefab);
+				entity.transform.SetParent(matchRewardEntitiesPanel);
+				entity.gameObject.ResetRectTransform();
+				rewardEntities.Add(entity);
 			}
-			enty.Init(rankStart, rankReward.Key, rankReward.Value);
+			entity.Init(rankStart, rankReward.Key, rankReward.Value);
 			activeCount++;
 			// Keys are treated as the last rank of each band, so keys 1, 3, 10 give bands 1, 2-3
 			// and 4-10; this relies on rankRewards enumerating in ascending key order.

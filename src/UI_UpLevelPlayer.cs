@@ -19,25 +19,25 @@ public class UI_UpLevelPlayer : MonoBehaviour {
         nowlevel = Singleton<GameState>.Instance.OwnedCharacters.GetCharacterLevel(id);
         nowLevel.text = "LV." + nowlevel;
         nextLevel.text = "LV." + (nowlevel + 1);
-        var skillNUm = CharacterDefinitions.GetCharacterDefinition(id).skills;
-        var length = skillNUm.Length;
+        var skills = CharacterDefinitions.GetCharacterDefinition(id).skills;
+        var length = skills.Length;
         int i;
         // i ends at the first locked skill, so only the unlocked leading skills are listed; skills
         // are assumed to unlock in array order.
         for (i = 0; i < length; i++) {
-            if (skillNUm[i].IsLocked(nowGrade)) {
+            if (skills[i].IsLocked(nowGrade)) {
                 break;
             }
         }
         int j;
         for (j = 0; j < i; j++) {
             skillEffect[j].gameObject.SetActive(true);
-            var effect = Translatable.GetTranslation("Chars.Skill." + skillNUm[j].effectId, false);
+            var effect = Translatable.GetTranslation("Chars.Skill." + skills[j].effectId, false);
             // The placeholder and percent sign are removed because the values are shown separately
             // on the next text.
             effect = effect.Replace("<amount>%", string.Empty);
             skillEffect[j].text = effect;
-            skillEffectUp[j].text = Singleton<GameState>.Instance.GetCharacterSkillValue(skillNUm[j], nowlevel, nowGrade) + "%" + "→" + Singleton<GameState>.Instance.GetCharacterSkillValue(skillNUm[j], nowlevel + 1, nowGrade) + "%";
+            skillEffectUp[j].text = Singleton<GameState>.Instance.GetCharacterSkillValue(skills[j], nowlevel, nowGrade) + "%" + "→" + Singleton<GameState>.Instance.GetCharacterSkillValue(skills[j], nowlevel + 1, nowGrade) + "%";
         }
         // Exactly three skill rows are assumed; skillEffect needs at least three entries.
         for (; j < 3; j++) {
