@@ -39,10 +39,10 @@ public class ResurrectDialog : MonoBehaviour
     /// <summary>
     /// Callbacks must be non-null: accept, decline and ad results invoke them without a check.
     /// </summary>
-    public void Show(Action<bool> a, Action d, NonIapPurchaseData cost)
+    public void Show(Action<bool> accept, Action decline, NonIapPurchaseData cost)
     {
-        onAccept = a;
-        onDecline = d;
+        onAccept = accept;
+        onDecline = decline;
         costToRevive = cost;
 
         ResetResurrectTimerAndUI();
@@ -55,8 +55,8 @@ public class ResurrectDialog : MonoBehaviour
     /// </summary>
     private void Setup(bool forceHideAdvertisement = false)
     {
-        long numH = Singleton<GameState>.Instance.Wallet.GetBalanceForCurrency(Wallet.Currency.GEMS);
-        var haveStr = string.Format("{0:N0}", numH);
+        long gemBalance = Singleton<GameState>.Instance.Wallet.GetBalanceForCurrency(Wallet.Currency.GEMS);
+        var haveStr = string.Format("{0:N0}", gemBalance);
         have.SetText(haveStr);
         cost.SetText(costToRevive.cost.ToString());
 
@@ -134,10 +134,10 @@ public class ResurrectDialog : MonoBehaviour
 
     }
 
-    private void WatchAdCallback(bool flag)
+    private void WatchAdCallback(bool adWatched)
     {
         ResetResurrectTimerAndUI();
-        if (flag)
+        if (adWatched)
         {
             SimpleClose();
             onAccept(true);
@@ -222,10 +222,10 @@ public class ResurrectDialog : MonoBehaviour
     private void checkRewardState(bool forceHideAdvertisement)
     {
         var rewardAd = Singleton<AdvertisementManager>.Instance.advertisements.GetRewardAd(AdId.resurrect);
-        bool flag = !forceHideAdvertisement
+        bool showRewardAd = !forceHideAdvertisement
             && Singleton<AdvertisementManager>.Instance.CanPlay(rewardAd) && Singleton<GameState>.Instance.isAdRewardActive;
-        rewardAdPanel.SetActive(flag);
-        if (!flag)
+        rewardAdPanel.SetActive(showRewardAd);
+        if (!showRewardAd)
         {
             return;
         }
@@ -293,10 +293,10 @@ public class ResurrectDialog : MonoBehaviour
     public void OnRewardADClicked()
     {
         // Only success revives; on failure the dialog stays open with a restarted timer.
-        Singleton<AdvertisementManager>.Instance.PlayAd(AdId.resurrect, (flag, rewards) =>
+        Singleton<AdvertisementManager>.Instance.PlayAd(AdId.resurrect, (success, rewards) =>
         {
             ResetResurrectTimerAndUI();
-            if (flag)
+            if (success)
             {
                 SimpleClose();
                 onAccept(true);
