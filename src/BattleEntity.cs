@@ -18,9 +18,6 @@ public class BattleEntity : Respawnable
         LoseControl
     }
 
-    /// <summary>
-    /// Alive is 0; some callers compare the status with 0.
-    /// </summary>
     public enum EntityVitalityStatus
     {
         Alive,

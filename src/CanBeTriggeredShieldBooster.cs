@@ -47,8 +47,8 @@ public abstract class CanBeTriggeredShieldBooster : CanBeTriggeredFollowerSpawne
 
 	public override void StartSkill(params object[] items)
 	{
-		// Kills do not count while a shield is up or while the player's vitality status is not 0.
-		if (shieldActive || player.VitalityStatus != 0)
+		// Kills do not count while a shield is up or while the player is not alive.
+		if (shieldActive || player.VitalityStatus != BattleEntity.EntityVitalityStatus.Alive)
 		{
 			return;
 		}

@@ -179,8 +179,8 @@ public class Cannon : MonoBehaviour
 
 	protected IEnumerator ShootSequence(PlayerCharacter player)
 	{
-		// A hero already being carried, or not in vitality status 0, is not taken.
-		if (player.IsReservedForCarrying || player.VitalityStatus != 0)
+		// A hero already being carried, or not alive, is not taken.
+		if (player.IsReservedForCarrying || player.VitalityStatus != BattleEntity.EntityVitalityStatus.Alive)
 		{
 			yield break;
 		}

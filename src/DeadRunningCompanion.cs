@@ -45,8 +45,8 @@ public class DeadRunningCompanion : RunningCompanion
 
 	public override void StartDyingSequence(BattleEntity.DamageSourceType reason, BattleEntity source)
 	{
-		// Only a companion in vitality status 0 starts dying, so a second call does nothing.
-		if (VitalityStatus != 0)
+		// Only a living companion starts dying, so a second call does nothing.
+		if (VitalityStatus != BattleEntity.EntityVitalityStatus.Alive)
 		{
 			return;
 		}
