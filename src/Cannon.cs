@@ -92,7 +92,7 @@ public class Cannon : MonoBehaviour
 				break;
 			}
 			float rel = player.transform.position.x - base.transform.position.x;
-			if (rel < 0f - killDistance && !cannonActivated)
+			if (rel < -killDistance && !cannonActivated)
 			{
 				DestroyCannon();
 			}
@@ -211,7 +211,7 @@ public class Cannon : MonoBehaviour
 		yield return spawner.StartCoroutine(FlightSequence(player, target));
 		player.MakeCharacterCarried(false);
 		player.IsReservedForCarrying = false;
-		target.AddTemporarySpeedModifier(0f - speedAddition);
+		target.AddTemporarySpeedModifier(-speedAddition);
 		spawner.StartCoroutine(player.Land());
 		if (playerFellTooLow)
 		{

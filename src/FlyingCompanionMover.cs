@@ -20,7 +20,7 @@ public class FlyingCompanionMover : CompanionMover
 		base.StartMoving();
 		// The starting height is random within ±variance, for example 10 ± 4 gives somewhere in 6
 		// to 14.
-		currentHeightTarget = baseHeightTarget + Random.Range(0f - baseHeightTargetVariance, baseHeightTargetVariance);
+		currentHeightTarget = baseHeightTarget + Random.Range(-baseHeightTargetVariance, baseHeightTargetVariance);
 		currentHeightPhase = 1f;
 	}
 
@@ -33,7 +33,7 @@ public class FlyingCompanionMover : CompanionMover
 		if (Mathf.Abs(currentHeightTarget - baseHeightTarget) >= baseHeightTargetVariance)
 		{
 			currentHeightTarget = Mathf.Clamp(currentHeightTarget, baseHeightTarget - baseHeightTargetVariance, baseHeightTarget + baseHeightTargetVariance);
-			currentHeightPhase = 0f - currentHeightPhase;
+			currentHeightPhase = -currentHeightPhase;
 		}
 	}
 

@@ -20,8 +20,8 @@ public class GapSaverMover : FlyingCompanionMover
 
 	private void SetRandomPosition()
 	{
-		offSettedPosition.x = Random.Range(0f - offsetRandomVarianceX, offsetRandomVarianceX);
-		offSettedPosition.y = Random.Range(0f - offsetRandomVarianceY, offsetRandomVarianceY);
+		offSettedPosition.x = Random.Range(-offsetRandomVarianceX, offsetRandomVarianceX);
+		offSettedPosition.y = Random.Range(-offsetRandomVarianceY, offsetRandomVarianceY);
 	}
 
 	protected override float GetForceX()
