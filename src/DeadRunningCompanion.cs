@@ -24,12 +24,10 @@ public class DeadRunningCompanion : RunningCompanion
 		ResumeEntity();
 		if (companionAction != null)
 		{
-			CompanionAction obj = companionAction;
 			// Removing before adding prevents a duplicate handler when StartRunning is called
 			// again.
-			obj.AfterActionAnimationCleanupHandler = (Action)Delegate.Remove(obj.AfterActionAnimationCleanupHandler, new Action(AfterThrow));
-			CompanionAction obj2 = companionAction;
-			obj2.AfterActionAnimationCleanupHandler = (Action)Delegate.Combine(obj2.AfterActionAnimationCleanupHandler, new Action(AfterThrow));
+			companionAction.AfterActionAnimationCleanupHandler -= AfterThrow;
+			companionAction.AfterActionAnimationCleanupHandler += AfterThrow;
 		}
 	}
 

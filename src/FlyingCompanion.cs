@@ -41,10 +41,8 @@ public class FlyingCompanion : OwnSideBattleEntity, IBoosterAttributeReceiver, I
 		StartCoroutine(Fly());
 		if (companionAction != null)
 		{
-			CompanionAction obj = companionAction;
-			obj.AfterActionAnimationCleanupHandler = (Action)Delegate.Remove(obj.AfterActionAnimationCleanupHandler, new Action(AfterActionAnimationCleanup));
-			CompanionAction obj2 = companionAction;
-			obj2.AfterActionAnimationCleanupHandler = (Action)Delegate.Combine(obj2.AfterActionAnimationCleanupHandler, new Action(AfterActionAnimationCleanup));
+			companionAction.AfterActionAnimationCleanupHandler -= AfterActionAnimationCleanup;
+			companionAction.AfterActionAnimationCleanupHandler += AfterActionAnimationCleanup;
 			// The cleanup handler is registered before Activate, so that a completion firing
 			// straight away is not missed.
 			companionAction.Activate(this);
