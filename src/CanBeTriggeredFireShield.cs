@@ -102,7 +102,7 @@ public class CanBeTriggeredFireShield : CanBeTriggeredShieldBooster {
     /// </summary>
     protected void SpawnFireBall()
     {
-        FlyingWeapon flyingWeapon = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(resourceToSpawn, player.transform.position) as FlyingWeapon;
+        FlyingWeapon flyingWeapon = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(resourceToSpawn, player.transform.position);
         flyingWeapon.transform.position = player.transform.position;
         flyingWeapon.damage = (int)currentAttributes[3];
         // Fires leftward at bulletSpeed, with damage taken from currentAttributes[3].

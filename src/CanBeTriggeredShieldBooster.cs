@@ -75,7 +75,7 @@ public abstract class CanBeTriggeredShieldBooster : CanBeTriggeredFollowerSpawne
 	protected void UpdateScale()
 	{
 		// For example, with 2 of 5 kills num is 0.4, so the scale is 0.6*0.5 + 0.4*10 = 4.3.
-		float num = (float)currentKills / (float)destructionToActivate;
+		float num = (float)currentKills / destructionToActivate;
 		if (num > 1f)
 		{
 			num = 1f;

@@ -32,7 +32,7 @@ public class ComboController : MonoBehaviour
     {
       ComboSkillItem item = skillItems[i];
       // Each skill is cloned so per-controller state does not touch the shared asset.
-      item.instantiateSkill = (BaseComboSkill)Instantiate(item.skill);
+      item.instantiateSkill = Instantiate(item.skill);
       item.instantiateSkill.controller = this;
     }
   }

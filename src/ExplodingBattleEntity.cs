@@ -117,7 +117,7 @@ public class ExplodingBattleEntity : ActiveBattleEntity
 			// and maxAngle around -Z. With the defaults 0 and 90 it spreads from left to up-left.
 			Vector3 forceDir = Quaternion.AngleAxis(minAngle + (maxAngle - minAngle)*Random.Range(0f, 1f), -Vector3.forward) * Vector3.left;
 			Vector3 spawnPos = transform.position;
-			ExplosionPart spawnedPart = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity<ExplosionPart>(part, spawnPos, true) as ExplosionPart;
+			ExplosionPart spawnedPart = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity<ExplosionPart>(part, spawnPos, true);
 			Rigidbody partRigidbody = spawnedPart.GetComponent<Rigidbody>();
 			partRigidbody.AddForce(forceDir*force, ForceMode.Impulse);
 			partRigidbody.AddTorque(0f, 0f, Random.Range(-maxTorqueOnSpawn, maxTorqueOnSpawn));

@@ -52,7 +52,7 @@ public class FollowingCharacterSpawner : Booster
 			// index; with offset (10,5,0) and (2,2,0), the third one lands at hero + (14,9,0). The
 			// offsetMultiplier parameter is not read here.
 			OwnSideBattleEntity companionInst = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(
-				companion, targetTransform.position + offs + offsetForMultipleCompanionsLoadout * i, true) as OwnSideBattleEntity;
+				companion, targetTransform.position + offs + offsetForMultipleCompanionsLoadout * i, true);
 			companionInst.transform.position = targetTransform.position + offs + offsetForMultipleCompanionsLoadout * i;
 			// The companion becomes a sibling of the hero, not a child, so it does not inherit the
 			// hero's transform.

@@ -161,7 +161,7 @@ public class GliderBoost : PlayerBooster
             wings = null;
         }
 
-        wings = GameObject.Instantiate(wingsPrototype) as Wings;
+        wings = GameObject.Instantiate(wingsPrototype);
         // The scale is saved before reparenting and written back afterwards, so the wings keep
         // their prefab scale in the hero's local space.
         Vector3 sca = wings.transform.localScale;

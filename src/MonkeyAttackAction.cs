@@ -84,7 +84,7 @@ public class MonkeyAttackAction : BattleEntity
 		Vector3 throwForce = new Vector3 (Random.Range (throwForceMax.x, throwForceMin.x), 
 		                                  Random.Range (throwForceMin.y, throwForceMax.y), 
 		                                  Random.Range (throwForceMin.z, throwForceMax.z));
-		FlyingWeapon fire = (SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(weapon, spawnNode.position, true) as FlyingWeapon);
+		FlyingWeapon fire = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(weapon, spawnNode.position, true);
 		fire.transform.position = spawnNode.position;
 		// Every Spine event on this animation state spawns a projectile, whatever the event's
 		// name.

@@ -14,7 +14,7 @@ public class MonkeyThrowMultipleAttackAction : AttackAction
 
 	protected virtual void SpawnFireball(Vector3 force)
 	{
-		FlyingWeapon fire = (SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(weapon, spawnNode.position, true) as FlyingWeapon);
+		FlyingWeapon fire = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(weapon, spawnNode.position, true);
 		fire.transform.position = spawnNode.position;
 		// Takes the projectile's damage from this action's attribute list.
 		fire.damage = (int)attributes[(int)BattleAttributeType.Damage];

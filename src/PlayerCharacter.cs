@@ -681,7 +681,7 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
             previousTime = Time.realtimeSinceStartup;
             float curr = UtilityFunctions.TweenExponentialIn(t);
 
-            Time.timeScale = curr*1f + ((float) 1f - curr) * minscale;
+            Time.timeScale = curr*1f + (1f - curr) * minscale;
             t += add * timedelta;
             yield return null;
         }

@@ -137,7 +137,7 @@ public class ThrowWeaponBooster : PlayerBooster
 
         UtilityFunctions.OptionalPlayParticles(optionalAttackParticles);
         FlyingWeapon weaponPrototype = UtilityFunctions.GetRandomEntryFromList<FlyingWeapon>(weaponPrototypes);
-        FlyingWeapon weaponInstance = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(weaponPrototype, spawnTransform.position, true) as FlyingWeapon;
+        FlyingWeapon weaponInstance = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(weaponPrototype, spawnTransform.position, true);
 
         weaponInstance.transform.position = spawnTransform.position;
 

@@ -13,7 +13,7 @@ public class ladybird : AttackAction
 		// destroyed.
 		if(previousShield == null) {
 			yield return StartCoroutine(base.Attack());
-			ShieldModifier shield = (ShieldModifier)Instantiate(shieldPrototype);
+			ShieldModifier shield = Instantiate(shieldPrototype);
 			shield.extraHealth = 1;
 			// The shield is parented to the player and reset to unit scale at the player's origin.
 			shield.transform.parent = SceneSingletonRequireExisting<IngameController>.Instance.Player.transform;
