@@ -43,8 +43,7 @@ public class CanBeTriggeredSpawnFlyingCompanionBooster : CanBeTriggeredSpawner
 				localScale.y *= followedCharacter.localScale.y;
 				flyingCompanion.transform.localScale = localScale;
 			}
-			IBoosterAttributeReceiver boosterAttributeReceiver = flyingCompanion;
-			boosterAttributeReceiver.SetAttributes(currentAttributes[0], currentAttributes[1], currentAttributes[2], currentAttributes[3]);
+			flyingCompanion.SetAttributes(currentAttributes[0], currentAttributes[1], currentAttributes[2], currentAttributes[3]);
 			flyingCompanion.StartRunning();
 			spawnedObjects.Add(flyingCompanion);
 			CompanionCardInfo companionCardInfo = flyingCompanion.GetComponent<CompanionCardInfo>();

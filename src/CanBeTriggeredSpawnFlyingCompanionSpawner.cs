@@ -41,8 +41,7 @@ public class CanBeTriggeredSpawnFlyingCompanionSpawner : CanBeTriggeredSpawner
 				localScale.y *= followedCharacter.localScale.y;
 				flyingCompanion.transform.localScale = localScale;
 			}
-			IBoosterAttributeReceiver boosterAttributeReceiver = flyingCompanion;
-			boosterAttributeReceiver.SetAttributes(currentAttributes[0], currentAttributes[1], currentAttributes[2], currentAttributes[3]);
+			flyingCompanion.SetAttributes(currentAttributes[0], currentAttributes[1], currentAttributes[2], currentAttributes[3]);
 			flyingCompanion.StartRunning();
 			// spawnedObjects gets this companion here, and RespawnImmediately adds it a second
 			// time.

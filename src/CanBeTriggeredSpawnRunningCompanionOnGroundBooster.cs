@@ -43,8 +43,7 @@ public class CanBeTriggeredSpawnRunningCompanionOnGroundBooster : CanBeTriggered
 				localScale.y *= followedCharacter.localScale.y;
 				runningCompanion.transform.localScale = localScale;
 			}
-			IBoosterAttributeReceiver boosterAttributeReceiver = runningCompanion;
-			boosterAttributeReceiver.SetAttributes(currentAttributes[0], currentAttributes[1], currentAttributes[2], currentAttributes[3]);
+			runningCompanion.SetAttributes(currentAttributes[0], currentAttributes[1], currentAttributes[2], currentAttributes[3]);
 			runningCompanion.StartRunning();
 			spawnedObjects.Add(runningCompanion);
 			CompanionCardInfo companionCardInfo = runningCompanion.GetComponent<CompanionCardInfo>();
