@@ -74,14 +74,14 @@ public abstract class CanBeTriggeredShieldBooster : CanBeTriggeredFollowerSpawne
 
 	protected void UpdateScale()
 	{
-		// For example, with 2 of 5 kills num is 0.4, so the scale is 0.6*0.5 + 0.4*10 = 4.3.
-		float num = (float)currentKills / destructionToActivate;
-		if (num > 1f)
+		// For example, with 2 of 5 kills intensity is 0.4, so the scale is 0.6*0.5 + 0.4*10 = 4.3.
+		float intensity = (float)currentKills / destructionToActivate;
+		if (intensity > 1f)
 		{
-			num = 1f;
+			intensity = 1f;
 		}
-		float num2 = (1f - num) * minScale + maxScale * num;
-		follower.transform.localScale = new Vector3(num2, num2, num2);
+		float scale = (1f - intensity) * minScale + maxScale * intensity;
+		follower.transform.localScale = new Vector3(scale, scale, scale);
 	}
 
 	protected IEnumerator ShieldSequence()

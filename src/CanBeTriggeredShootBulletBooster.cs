@@ -77,9 +77,9 @@ public class CanBeTriggeredShootBulletBooster : CanBeTriggeredBooster
 		{
 			base.StartSkill(items);
 			Respawnable respawnable = ObjectPool.Get<Respawnable>(this.respawnable, false);
-			Transform transform = respawnable.transform;
-			transform.parent = SceneSingletonRequireExisting<IngameController>.Instance.transform;
-			UtilityFunctions.CopyTransformWorldInRespawnsInfoList(position, base.transform.parent.rotation, transform);
+			Transform spawnedTransform = respawnable.transform;
+			spawnedTransform.parent = SceneSingletonRequireExisting<IngameController>.Instance.transform;
+			UtilityFunctions.CopyTransformWorldInRespawnsInfoList(position, base.transform.parent.rotation, spawnedTransform);
 			respawnable.Respawn();
 			if (spawnedObjects != null)
 			{

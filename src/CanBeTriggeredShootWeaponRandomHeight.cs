@@ -15,12 +15,12 @@ public class CanBeTriggeredShootWeaponRandomHeight : CanBeTriggeredSpawnerRandom
 		if (flyingWeapon != null)
 		{
 			flyingWeapon.ShootToDirection(shootSpeed * Vector3.right, flyingWeapon.transform.parent);
-			AttractResourcesDefferent componentInChildren = flyingWeapon.GetComponent<AttractResourcesDefferent>();
-			if (componentInChildren != null)
+			AttractResourcesDefferent attraction = flyingWeapon.GetComponent<AttractResourcesDefferent>();
+			if (attraction != null)
 			{
 				// When an AttractResourcesDefferent component is found, the attraction lasts
 				// currentAttributes[1] seconds, and the skill ends after that same time.
-				componentInChildren.time = currentAttributes[1];
+				attraction.time = currentAttributes[1];
 				StartCoroutine(StartMeteorShower(currentAttributes[1]));
 			}
 		}

@@ -29,10 +29,10 @@ public class CanBeTriggeredSpawnFlyingCompanionBooster : CanBeTriggeredSpawner
 			flyingCompanion.transform.position = followedCharacter.position + offset;
 			flyingCompanion.transform.parent = followedCharacter.parent;
 			flyingCompanion.EntityFollowed = followedCharacter.GetComponent<BattleEntity>();
-			FollowingBattleEntityMover component = flyingCompanion.GetComponent<FollowingBattleEntityMover>();
-			if (component != null)
+			FollowingBattleEntityMover mover = flyingCompanion.GetComponent<FollowingBattleEntityMover>();
+			if (mover != null)
 			{
-				component.SetTargetTranform(followedCharacter);
+				mover.SetTargetTranform(followedCharacter);
 			}
 			if (scaleCompanionWithHeroScale)
 			{
@@ -54,15 +54,15 @@ public class CanBeTriggeredSpawnFlyingCompanionBooster : CanBeTriggeredSpawner
 			// Stamps the companion with this booster's card id, adding the component if the prefab
 			// does not have one.
 			companionCardInfo.CardId = BoosterId;
-			FlyerSpawnerSequental component2 = flyingCompanion.GetComponent<FlyerSpawnerSequental>();
-			MagicBerryTime value;
+			FlyerSpawnerSequental flyerSpawner = flyingCompanion.GetComponent<FlyerSpawnerSequental>();
+			MagicBerryTime berryTime;
 			// Spawn timings are looked up by this object's name, so renaming it silently skips the
 			// override.
-			if ((component2 != null) && GameDatas.cards.BerryTimeDict.TryGetValue(this.name, out value))
+			if ((flyerSpawner != null) && GameDatas.cards.BerryTimeDict.TryGetValue(this.name, out berryTime))
 			{
-				component2.spawnTimeInitial = value.初始间隔;
-				component2.spawnTimeMin = value.最小间隔;
-				component2.spawnTimeMax = value.最大间隔;
+				flyerSpawner.spawnTimeInitial = berryTime.初始间隔;
+				flyerSpawner.spawnTimeMin = berryTime.最小间隔;
+				flyerSpawner.spawnTimeMax = berryTime.最大间隔;
 			}
 		}
 		return flyingCompanion;

@@ -29,10 +29,10 @@ public class CanBeTriggeredSpawnFlyingCompanionSpawner : CanBeTriggeredSpawner
 			flyingCompanion.transform.position = followedCharacter.position + offset;
 			flyingCompanion.transform.parent = followedCharacter.parent;
 			flyingCompanion.EntityFollowed = followedCharacter.GetComponent<BattleEntity>();
-			FollowingBattleEntityMover component = flyingCompanion.GetComponent<FollowingBattleEntityMover>();
-			if (component != null)
+			FollowingBattleEntityMover mover = flyingCompanion.GetComponent<FollowingBattleEntityMover>();
+			if (mover != null)
 			{
-				component.SetTargetTranform(followedCharacter);
+				mover.SetTargetTranform(followedCharacter);
 			}
 			if (scaleCompanionWithHeroScale)
 			{
@@ -52,15 +52,15 @@ public class CanBeTriggeredSpawnFlyingCompanionSpawner : CanBeTriggeredSpawner
 				companionCardInfo = flyingCompanion.gameObject.AddComponent<CompanionCardInfo>();
 			}
 			companionCardInfo.CardId = BoosterId;
-			FlyerSpawnerSequental component2 = flyingCompanion.GetComponent<FlyerSpawnerSequental>();
-			MagicBerryTime value;
+			FlyerSpawnerSequental flyerSpawner = flyingCompanion.GetComponent<FlyerSpawnerSequental>();
+			MagicBerryTime berryTime;
 			// Timings are taken from the data table only when the companion has the sequential
 			// spawner and an entry exists under this object's name.
-			if ((component2 != null) && GameDatas.cards.BerryTimeDict.TryGetValue(this.name, out value))
+			if ((flyerSpawner != null) && GameDatas.cards.BerryTimeDict.TryGetValue(this.name, out berryTime))
 			{
-				component2.spawnTimeInitial = value.初始间隔;
-				component2.spawnTimeMin = value.最小间隔;
-				component2.spawnTimeMax = value.最大间隔;
+				flyerSpawner.spawnTimeInitial = berryTime.初始间隔;
+				flyerSpawner.spawnTimeMin = berryTime.最小间隔;
+				flyerSpawner.spawnTimeMax = berryTime.最大间隔;
 			}
 		}
 		return flyingCompanion;

@@ -40,8 +40,8 @@ public class CanBeTriggeredSpawnResourceBooster : CanBeTriggeredFollowerSpawner
 		// For example, a direction of 0 with a 30-degree arc gives a random angle between -15 and
 		// 15 degrees from straight up.
 		float angle = spawnArcDirection - spawnArcAngle * 0.5f + spawnArcAngle * Random.Range(0f, 1f);
-		Vector3 vector = Quaternion.AngleAxis(angle, Vector3.forward) * Vector3.up;
-		vector *= ((spawnStrengthMinMax.x < spawnStrengthMinMax.y) ? Random.Range(spawnStrengthMinMax.x, spawnStrengthMinMax.y) : spawnStrengthMinMax.x);
+		Vector3 direction = Quaternion.AngleAxis(angle, Vector3.forward) * Vector3.up;
+		direction *= ((spawnStrengthMinMax.x < spawnStrengthMinMax.y) ? Random.Range(spawnStrengthMinMax.x, spawnStrengthMinMax.y) : spawnStrengthMinMax.x);
 		Collectable collectable;
 		// A boss fight drops resourceToSpawn; otherwise resourceToSpawnNormal is dropped.
 		if(SceneSingletonRequireExisting<IngameController>.Instance.BossInstance != null)
@@ -60,7 +60,7 @@ public class CanBeTriggeredSpawnResourceBooster : CanBeTriggeredFollowerSpawner
 		// Velocity is zeroed because the object came from a pool, so the impulse does not add to
 		// leftover motion.
 		rigidbody.velocity = Vector3.zero;
-		rigidbody.AddForce(vector, ForceMode.Impulse);
+		rigidbody.AddForce(direction, ForceMode.Impulse);
 	}
 
 	protected IEnumerator EnableCollectableAfter(float time, Collectable collectable)

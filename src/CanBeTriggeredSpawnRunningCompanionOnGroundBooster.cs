@@ -30,10 +30,10 @@ public class CanBeTriggeredSpawnRunningCompanionOnGroundBooster : CanBeTriggered
 			runningCompanion.transform.position = followedCharacter.position + offset;
 			runningCompanion.transform.parent = followedCharacter.parent;
 			runningCompanion.EntityFollowed = followedCharacter.GetComponent<BattleEntity>();
-			FollowingBattleEntityMover component = runningCompanion.GetComponent<FollowingBattleEntityMover>();
-			if (component != null)
+			FollowingBattleEntityMover mover = runningCompanion.GetComponent<FollowingBattleEntityMover>();
+			if (mover != null)
 			{
-				component.SetTargetTranform(followedCharacter);
+				mover.SetTargetTranform(followedCharacter);
 			}
 			if (scaleCompanionWithHeroScale)
 			{
@@ -54,15 +54,15 @@ public class CanBeTriggeredSpawnRunningCompanionOnGroundBooster : CanBeTriggered
 			// The card id ties the companion to this booster, adding the component if the prefab
 			// does not have one.
 			companionCardInfo.CardId = BoosterId;
-			FlyerSpawnerSequental component2 = runningCompanion.GetComponent<FlyerSpawnerSequental>();
-			MagicBerryTime value;
+			FlyerSpawnerSequental flyerSpawner = runningCompanion.GetComponent<FlyerSpawnerSequental>();
+			MagicBerryTime berryTime;
 			// Timings are taken from the data table only when the companion has the sequential
 			// spawner and an entry exists under this object's name.
-			if ((component2 != null) && GameDatas.cards.BerryTimeDict.TryGetValue(this.name, out value))
+			if ((flyerSpawner != null) && GameDatas.cards.BerryTimeDict.TryGetValue(this.name, out berryTime))
 			{
-				component2.spawnTimeInitial = value.初始间隔;
-				component2.spawnTimeMin = value.最小间隔;
-				component2.spawnTimeMax = value.最大间隔;
+				flyerSpawner.spawnTimeInitial = berryTime.初始间隔;
+				flyerSpawner.spawnTimeMin = berryTime.最小间隔;
+				flyerSpawner.spawnTimeMax = berryTime.最大间隔;
 			}
 		}
 		return runningCompanion;

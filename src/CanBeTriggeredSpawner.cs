@@ -154,10 +154,10 @@ public class CanBeTriggeredSpawner : CanBeTriggeredBooster
 	protected virtual Respawnable CreateRespawnable(Vector3 position)
 	{
 		Respawnable respawnable = SceneSingleton<BattleEntitySpawner>.Instance.CreateEntity(this.respawnable, position, true);
-		Transform transform = respawnable.transform;
-		transform.parent = SceneSingletonRequireExisting<IngameController>.Instance.transform;
+		Transform spawnedTransform = respawnable.transform;
+		spawnedTransform.parent = SceneSingletonRequireExisting<IngameController>.Instance.transform;
 		// Places the object at the spawn position with this booster's parent rotation.
-		UtilityFunctions.CopyTransformWorldInRespawnsInfoList(position, base.transform.parent.rotation, transform);
+		UtilityFunctions.CopyTransformWorldInRespawnsInfoList(position, base.transform.parent.rotation, spawnedTransform);
 		return respawnable;
 	}
 }

@@ -125,12 +125,12 @@ public class Cannon : MonoBehaviour
 		{
 			return;
 		}
-		PlayerCharacter componentInParent = coll.GetComponentInParent<PlayerCharacter>();
-		if (!(componentInParent == null) && !(spawner == null))
+		PlayerCharacter player = coll.GetComponentInParent<PlayerCharacter>();
+		if (player != null && spawner != null)
 		{
 			// Runs on the spawner rather than on this object, so that DestroyCannon stopping this
 			// object's coroutines cannot cut the sequence short.
-			spawner.StartCoroutine(ShootSequence(componentInParent));
+			spawner.StartCoroutine(ShootSequence(player));
 		}
 	}
 

@@ -31,7 +31,7 @@ public class CompanionMover : FollowingBattleEntityMover
 		}
 		// The horizontal offset switches while the hero is carried, so the companion keeps
 		// formation during flights.
-		float b = ((SceneSingletonRequireExisting<IngameController>.Instance.Player.CurrentState != OwnSideRunningBattleEntity.CharacterState.Carried) ? horizontalOffsetFromHeroWhenRunning : horizontalOffsetFromHeroWhenCarried);
-		return CalculateNeededForceToFollowTarget(SceneSingletonRequireExisting<IngameController>.Instance.playerTarget.CurrentActualMoveSpeedInSeconds, b);
+		float horizontalOffset = ((SceneSingletonRequireExisting<IngameController>.Instance.Player.CurrentState != OwnSideRunningBattleEntity.CharacterState.Carried) ? horizontalOffsetFromHeroWhenRunning : horizontalOffsetFromHeroWhenCarried);
+		return CalculateNeededForceToFollowTarget(SceneSingletonRequireExisting<IngameController>.Instance.playerTarget.CurrentActualMoveSpeedInSeconds, horizontalOffset);
 	}
 }

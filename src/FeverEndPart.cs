@@ -16,13 +16,13 @@ public class FeverEndPart : MonoBehaviour {
         }
 
         // The player collider may sit on a parent or on a sibling, so both are searched.
-        var comp = coll.GetComponentInParent<PlayerCharacter>();
+        var player = coll.GetComponentInParent<PlayerCharacter>();
 
-        if (comp == null && coll.transform.parent != null) {
-            comp = coll.transform.parent.GetComponentInChildren<PlayerCharacter>();
+        if (player == null && coll.transform.parent != null) {
+            player = coll.transform.parent.GetComponentInChildren<PlayerCharacter>();
         }
 
-        if (comp == null) {
+        if (player == null) {
             return;
         }
 

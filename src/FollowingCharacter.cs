@@ -35,13 +35,13 @@ public abstract class FollowingCharacter : BattleEntity
 
     protected virtual void HandleMoving(float deltaTime)
     {
-        Vector3 zero = Vector3.zero;
-        zero.x = this.GetForceX();
-        zero.y = this.GetForceY();
+        Vector3 force = Vector3.zero;
+        force.x = this.GetForceX();
+        force.y = this.GetForceY();
         // A zero force skips MoveCharacter, so depth is not reapplied on that frame.
-        if (zero != Vector3.zero)
+        if (force != Vector3.zero)
         {
-            this.MoveCharacter(zero * deltaTime);
+            this.MoveCharacter(force * deltaTime);
         }
     }
 
@@ -71,10 +71,10 @@ public abstract class FollowingCharacter : BattleEntity
 
     public virtual void DisableParticleSystem()
     {
-        ParticleSystem[] componentsInChildren = base.GetComponentsInChildren<ParticleSystem>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        ParticleSystem[] particles = base.GetComponentsInChildren<ParticleSystem>();
+        for (int i = 0; i < particles.Length; i++)
         {
-            componentsInChildren[i].Stop();
+            particles[i].Stop();
         }
     }
 }

@@ -67,10 +67,10 @@ public class FollowingCharacterSpawner : Booster
 			if(scaleCompanionWithHeroScale){
 				// Only x and y take on the hero's scale, so a mirrored hero (negative x) mirrors
 				// the companion as well, while z is left as it is.
-				Vector3 scaleMoreovr = companionInst.transform.localScale;
-				scaleMoreovr.x *= targetTransform.localScale.x;
-				scaleMoreovr.y *= targetTransform.localScale.y;
-				companionInst.transform.localScale = scaleMoreovr;
+				Vector3 scale = companionInst.transform.localScale;
+				scale.x *= targetTransform.localScale.x;
+				scale.y *= targetTransform.localScale.y;
+				companionInst.transform.localScale = scale;
 			}
 			IBoosterAttributeReceiver attributeReceiver = companionInst as IBoosterAttributeReceiver;
 			// Every companion prefab has to implement IBoosterAttributeReceiver, and
@@ -85,13 +85,13 @@ public class FollowingCharacterSpawner : Booster
 			cardInfo.CardId = BoosterId;
 			FlyerSpawnerSequental flyerSpawner = companionInst.GetComponent<FlyerSpawnerSequental>();
 			if(flyerSpawner != null){
-				MagicBerryTime mbt;
+				MagicBerryTime berryTime;
 				// The berry timings are looked up by this booster's object name; when there is no
 				// entry, the spawner's own timings stay in place.
-				if(GameDatas.cards.BerryTimeDict.TryGetValue(name, out mbt)){
-					flyerSpawner.spawnTimeInitial = mbt.初始间隔;
-					flyerSpawner.spawnTimeMin = mbt.最小间隔;
-					flyerSpawner.spawnTimeMax = mbt.最大间隔;
+				if(GameDatas.cards.BerryTimeDict.TryGetValue(name, out berryTime)){
+					flyerSpawner.spawnTimeInitial = berryTime.初始间隔;
+					flyerSpawner.spawnTimeMin = berryTime.最小间隔;
+					flyerSpawner.spawnTimeMax = berryTime.最大间隔;
 				}
 			}
 		}

@@ -31,9 +31,9 @@ public class GliderBoost : PlayerBooster
         HideWings();
     }
 
-    protected void HoldingToggled(BoostablePlayerCharacter cha, bool val)
+    protected void HoldingToggled(BoostablePlayerCharacter cha, bool holding)
     {
-        isToggled = val;
+        isToggled = holding;
         if (!isToggled)
         {
             HideWings();
@@ -164,10 +164,10 @@ public class GliderBoost : PlayerBooster
         wings = GameObject.Instantiate(wingsPrototype);
         // The scale is saved before reparenting and written back afterwards, so the wings keep
         // their prefab scale in the hero's local space.
-        Vector3 sca = wings.transform.localScale;
+        Vector3 scale = wings.transform.localScale;
         wings.transform.parent = node;
         wings.transform.localPosition = new Vector3(0.45f,0.5f,0);
-        wings.transform.localScale = sca;
+        wings.transform.localScale = scale;
         wings.Idle();
     }
 }

@@ -868,8 +868,8 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
             // instead.
             if (item is CollectableResource && item.collectType == Collectable.CollectType.diamond  && useAddition)
             {
-                var restmp = item as CollectableResource;
-                restmp.ingameCollectables = IngameCollectables.AdditionDiamond;
+                var resource = item as CollectableResource;
+                resource.ingameCollectables = IngameCollectables.AdditionDiamond;
             }
 			item.Collect(this);
 		}
@@ -936,16 +936,16 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
 		transform.localRotation = originalOrientation;
 	}
 
-	public void EnablePhysics(bool val, bool force = false) {
+	public void EnablePhysics(bool enable, bool force = false) {
 	}
 
-	public void EnableCollisions(bool val) {
-		((PlayerCharacterMover)mover).ControllerEnabled = val;
+	public void EnableCollisions(bool enable) {
+		((PlayerCharacterMover)mover).ControllerEnabled = enable;
 	}
 
-	protected void ShowZombieState(bool val) {
+	protected void ShowZombieState(bool show) {
 		if (dyingParticles != null) {
-			if (val) {
+			if (show) {
 				dyingParticles.Play();
 			} else {
 				dyingParticles.Stop();
@@ -1126,9 +1126,9 @@ public class PlayerCharacter : OwnSideRunningBattleEntity
     /// Entering dizziness sets the Dizzy state each time and disables input on the first level.
     /// Leaving it only resumes running and enables input once the counter reaches zero.
     /// </summary>
-    protected virtual void MakeCharacterDizzy(bool flag)
+    protected virtual void MakeCharacterDizzy(bool dizzy)
     {
-        if (flag)
+        if (dizzy)
         {
             Dizzy++;
 

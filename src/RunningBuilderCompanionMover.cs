@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class RunningBuilderCompanionMover : RunningCompanionMover {
 	protected override float GetForceX() {
-		RunningBuilderCompanion my = (RunningBuilderCompanion)entity;
+		RunningBuilderCompanion builder = (RunningBuilderCompanion)entity;
 
-		switch (my.CurrentBuilderState) {
+		switch (builder.CurrentBuilderState) {
 		case RunningBuilderCompanion.BuilderState.Idle:
 			return base.GetForceX();
 		case RunningBuilderCompanion.BuilderState.GoingToBuild:
-			float distance = my.BuildingSpot.x - transform.position.x;
+			float distance = builder.BuildingSpot.x - transform.position.x;
 			float targetSpeed = IngameController.Instance.playerTarget.CurrentActualMoveSpeedInSeconds;
 			return UtilityFunctions.CalculateSmoothFollowForce(targetSpeed, distance, maxSpeedMultiplier, distanceToUseMaxSpeedMultiplier);
 		default:
@@ -21,9 +21,9 @@ public class RunningBuilderCompanionMover : RunningCompanionMover {
 	}
 
 	protected override float GetForceY() {
-		RunningBuilderCompanion my = (RunningBuilderCompanion)entity;
+		RunningBuilderCompanion builder = (RunningBuilderCompanion)entity;
 		// Vertical force is held at zero during a build so the companion stays on the spot.
-		if (my.CurrentBuilderState == RunningBuilderCompanion.BuilderState.Building) {
+		if (builder.CurrentBuilderState == RunningBuilderCompanion.BuilderState.Building) {
 			return 0f;
 		}
 		return base.GetForceY();

@@ -67,9 +67,9 @@ public abstract class ShieldBooster : FollowPlayerBooster
         // With 5 kills needed, 2 kills gives intensity 0.4 and scale 0.6*0.5 + 0.4*10 = 4.3. Kills
         // are not capped, so the scale can go above maxScale.
         float intensity = (float)currentKills / destructionToActivate;
-        float sca = ((1 - intensity) * minScale) + (maxScale * intensity);
+        float scale = ((1 - intensity) * minScale) + (maxScale * intensity);
             
-        follower.transform.localScale = new Vector3(sca, sca, sca);
+        follower.transform.localScale = new Vector3(scale, scale, scale);
     }
 
     protected IEnumerator ShieldSequence()

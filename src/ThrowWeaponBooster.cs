@@ -157,7 +157,7 @@ public class ThrowWeaponBooster : PlayerBooster
         yield return null;
     }
 
-    protected void ShowCarryVisuals(bool val)
+    protected void ShowCarryVisuals(bool show)
     {
     }
 }
