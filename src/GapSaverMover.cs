@@ -31,10 +31,10 @@ public class GapSaverMover : FlyingCompanionMover
 		{
 			return action.GetForceX();
 		}
-		float offset = ((SceneSingletonRequireExisting<IngameController>.Instance.Player.CurrentState != OwnSideRunningBattleEntity.CharacterState.Carried) ? horizontalOffsetFromHeroWhenRunning : horizontalOffsetFromHeroWhenCarried);
+		float horizontalOffset = ((SceneSingletonRequireExisting<IngameController>.Instance.Player.CurrentState != OwnSideRunningBattleEntity.CharacterState.Carried) ? horizontalOffsetFromHeroWhenRunning : horizontalOffsetFromHeroWhenCarried);
 		// The follow target is the cached transform plus the carried or running offset plus the
 		// random X jitter.
-		float distanceX = cachedTargetTransform.position.x - base.transform.position.x + offset + offSettedPosition.x;
+		float distanceX = cachedTargetTransform.position.x - base.transform.position.x + horizontalOffset + offSettedPosition.x;
 		float currentActualMoveSpeedInSeconds = SceneSingletonRequireExisting<IngameController>.Instance.playerTarget.CurrentActualMoveSpeedInSeconds;
 		return UtilityFunctions.CalculateSmoothFollowForce(currentActualMoveSpeedInSeconds, distanceX, maxSpeedMultiplier, distanceToUseMaxSpeedMultiplier);
 	}
