@@ -92,7 +92,7 @@ public class Cannon : MonoBehaviour
 				break;
 			}
 			float rel = player.transform.position.x - base.transform.position.x;
-			if (rel < 0f - killDistance && !cannonActivated)
+			if (rel < -killDistance && !cannonActivated)
 			{
 				DestroyCannon();
 			}
@@ -125,12 +125,12 @@ public class Cannon : MonoBehaviour
 		{
 			return;
 		}
-		PlayerCharacter componentInParent = coll.GetComponentInParent<PlayerCharacter>();
-		if (!(componentInParent == null) && !(spawner == null))
+		PlayerCharacter player = coll.GetComponentInParent<PlayerCharacter>();
+		if (player != null && spawner != null)
 		{
 			// Runs on the spawner rather than on this object, so that DestroyCannon stopping this
 			// object's coroutines cannot cut the sequence short.
-			spawner.StartCoroutine(ShootSequence(componentInParent));
+			spawner.StartCoroutine(ShootSequence(player));
 		}
 	}
 
@@ -179,8 +179,8 @@ public class Cannon : MonoBehaviour
 
 	protected IEnumerator ShootSequence(PlayerCharacter player)
 	{
-		// A hero already being carried, or not in vitality status 0, is not taken.
-		if (player.IsReservedForCarrying || player.VitalityStatus != 0)
+		// A hero already being carried, or not alive, is not taken.
+		if (player.IsReservedForCarrying || player.VitalityStatus != BattleEntity.EntityVitalityStatus.Alive)
 		{
 			yield break;
 		}
@@ -211,7 +211,7 @@ public class Cannon : MonoBehaviour
 		yield return spawner.StartCoroutine(FlightSequence(player, target));
 		player.MakeCharacterCarried(false);
 		player.IsReservedForCarrying = false;
-		target.AddTemporarySpeedModifier(0f - speedAddition);
+		target.AddTemporarySpeedModifier(-speedAddition);
 		spawner.StartCoroutine(player.Land());
 		if (playerFellTooLow)
 		{
