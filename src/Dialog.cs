@@ -50,6 +50,6 @@ public abstract class Dialog : MonoBehaviour
 
 	public virtual void DialogRemovedFromStack()
 	{
-		base.gameObject.SetActive(value: false);
+		base.gameObject.SetActive(false);
 	}
 }

@@ -116,7 +116,7 @@ public abstract class DialogManager : MonoBehaviour
 				yield break;
 			}
 			yield return StartCoroutine(previous.Hide());
-			previous.gameObject.SetActive(value: false);
+			previous.gameObject.SetActive(false);
 			// Earlier copies of a SingleEntry dialog are removed from the stack, so it appears
 			// only once.
 			if (dialog.dialogType == Dialog.DialogType.SingleEntry)
@@ -133,10 +133,10 @@ public abstract class DialogManager : MonoBehaviour
 		}
 		else
 		{
-			yield return StartCoroutine(DialogsShown(value: true));
+			yield return StartCoroutine(DialogsShown(true));
 		}
 		DialogAdded(dialog);
-		dialog.gameObject.SetActive(value: true);
+		dialog.gameObject.SetActive(true);
 		yield return StartCoroutine(dialog.Show());
 		// The dialog is added to the list only after Show finishes, so CurrentActiveDialog does
 		// not return it while it is still animating.
@@ -174,13 +174,13 @@ public abstract class DialogManager : MonoBehaviour
 		if (dialogs.Count > 0)
 		{
 			dialog = dialogs[dialogs.Count - 1];
-			dialog.gameObject.SetActive(value: true);
+			dialog.gameObject.SetActive(true);
 			yield return StartCoroutine(dialog.Show());
 			DialogShowing(dialogShown: true);
 		}
 		else
 		{
-			yield return StartCoroutine(DialogsShown(value: false));
+			yield return StartCoroutine(DialogsShown(false));
 			DialogShowing(dialogShown: false);
 		}
 		ViewSwitchAllowed = switchAllowedAfterSequence;

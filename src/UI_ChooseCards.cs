@@ -55,7 +55,7 @@ public class UI_ChooseCards : MonoBehaviour
 		foreach (string cardId in allCardsID)
 		{
 			CardDefinition definitionForCardId = CardDefinitions.GetDefinitionForCardId(cardId);
-			if (!(definitionForCardId == null))
+			if (definitionForCardId != null)
 			{
 				switch (definitionForCardId.Slot)
 				{

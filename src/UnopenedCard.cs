@@ -138,11 +138,11 @@ public class UnopenedCard : BasicInputReceiver
 			card.transform.localScale = Vector3.one;
 			// The card sits one unit behind this object along local z.
 			card.transform.localPosition += new Vector3(0f, 0f, 1f);
-			card.gameObject.SetActive(value: true);
+			card.gameObject.SetActive(true);
 			CardFront = card.front;
-			CardFront.SetActive(value: false);
+			CardFront.SetActive(false);
 			CardBack = card.back;
-			CardBack.SetActive(value: false);
+			CardBack.SetActive(false);
 			cardInfo = card;
 		}
 	}
@@ -265,7 +265,7 @@ public class UnopenedCard : BasicInputReceiver
 		// The hit offset is divided by the bounds extents, so a tap on the top edge gives x = 1,
 		// which tilts around the x axis.
 		tilt.x = hitOffset.y / explicitBounds.extents.y;
-		tilt.y = (0f - hitOffset.x) / explicitBounds.extents.x;
+		tilt.y = -hitOffset.x / explicitBounds.extents.x;
 		// A tap at the exact centre would give no direction, so a random direction is used
 		// instead.
 		if (Mathf.Approximately(tilt.x, 0f) && Mathf.Approximately(tilt.y, 0f))
@@ -305,11 +305,11 @@ public class UnopenedCard : BasicInputReceiver
 		currentRotationForces = currentRotationForces.normalized * cardShakeForce;
 		if (CardFront != null)
 		{
-			CardFront.gameObject.SetActive(value: true);
+			CardFront.gameObject.SetActive(true);
 		}
 		playingAnimation = null;
 		SoundManager<MenuSoundManager>.instance.PlaySoundOnce(onCardRevealAudio);
-		if (!(CardFront == null) && !(CardBack == null))
+		if (CardFront != null && CardBack != null)
 		{
 			StartCoroutine(CardFrontSpin());
 			StartCoroutine(CardBackSpin());
@@ -327,7 +327,7 @@ public class UnopenedCard : BasicInputReceiver
 
 	protected IEnumerator CardBackSpin()
 	{
-		CardBack.gameObject.SetActive(value: true);
+		CardBack.gameObject.SetActive(true);
 		// IsCardExplode is set before the back's flip starts, and Open runs only after that flip
 		// ends.
 		cardInfo.IsCardExplode = true;
