@@ -29,8 +29,7 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updated = false;
-            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
             if (updated)
             {
@@ -68,8 +67,7 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updated = false;
-            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
             if (updated)
             {
@@ -128,8 +126,7 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updated = false;
-            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
             if (updated)
             {
@@ -154,8 +151,7 @@ public class CardUpLvHandle
 
         GameController.Instance.ServerHandler.DoRequest(req, (JSONObject json) =>
         {
-            bool updated = false;
-            updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
+            bool updated = NetworkRequestHandler.CheckResponseThenLoadGameState(json, true);
 
             if (updated)
             {
